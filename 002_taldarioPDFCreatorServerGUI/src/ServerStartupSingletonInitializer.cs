@@ -1,0 +1,28 @@
+using taldario.PDFCreator.UI.Presentation.Helper;
+using CommunicationClient;
+using SimpleInjector;
+
+namespace taldario.PDFCreator.Server.GUI
+{
+    public class ServerStartupSingletonInitializer : IStartupInitializer
+    {
+        private readonly Container _container;
+
+        public ServerStartupSingletonInitializer(Container container)
+        {
+            _container = container;
+        }
+
+        /// <summary>
+        /// Resolving both services here forces their creation at startup instead of on first use;
+        /// the results are deliberately discarded.
+        /// </summary>
+        public void Init()
+        {
+            // Settings change listeners only receive announcements raised after this instance
+            // exists.
+            _container.GetInstance<ISettingsChanged>();
+            _container.GetInstance<ICommunicationClientController>();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceProcess;
+
+namespace taldario.PDFCreatorServer.UI.Presentation.Helper
+{
+    /// <summary>
+    /// Wraps a named Windows service; Init must be called with the service name before other
+    /// members.
+    /// </summary>
+    public interface IServiceController
+    {
+        ServiceControllerStatus Status { get; set; }
+
+        event EventHandler<ServiceStatusChangedEventArgs> StatusChanged;
+
+        void Start();
+
+        void Stop();
+
+        void Close();
+
+        IList<string> GetNamesOfRunningServices();
+
+        void Init(string serviceName);
+    }
+}

@@ -1,0 +1,22 @@
+using taldario.PDFCreator.ErrorReport;
+
+namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
+{
+    /// <summary>
+    /// Hands out the one ErrorHelper it was constructed with; Build never creates a new one.
+    /// </summary>
+    public class ServerTartarosClientFactory : IServerTartarosClientFactory
+    {
+        private readonly ErrorHelper _errorHelper;
+
+        public ServerTartarosClientFactory(ErrorHelper errorHelper)
+        {
+            _errorHelper = errorHelper;
+        }
+
+        public ErrorHelper Build()
+        {
+            return _errorHelper;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Data.Entity;
+using System.Data.SQLite;
+
+namespace taldario.PDFCreatorServer.Service.ServiceCore.JobHistory
+{
+    /// <summary>
+    /// Registers the SQLite ADO.NET factory and its EF6 provider services so Entity Framework can
+    /// open SQLite connections.
+    /// </summary>
+    public class SQLiteConfiguration : DbConfiguration
+    {
+        public SQLiteConfiguration()
+        {
+            SetProviderFactory("System.Data.SQLite", SQLiteFactory.Instance);
+            SetProviderFactory("System.Data.SQLite.EF6", System.Data.SQLite.EF6.SQLiteProviderFactory.Instance);
+            // Provider services are taken from the EF6 factory but registered under the plain
+            // "System.Data.SQLite" invariant name.
+            SetProviderServices("System.Data.SQLite", (System.Data.Entity.Core.Common.DbProviderServices)System.Data.SQLite.EF6.SQLiteProviderFactory.Instance.GetService(typeof(System.Data.Entity.Core.Common.DbProviderServices)));
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using taldario.PDFCreator.Core.Printing.Printer;
+using taldario.PDFCreator.Core.StartupInterface;
+
+namespace taldario.PDFCreatorServer.Service.ServiceCore.Startup
+{
+    public class PrinterCondition : IStartupCondition
+    {
+        private readonly IPrinterProvider _printerProvider;
+
+        public PrinterCondition(IPrinterProvider printerProvider)
+        {
+            _printerProvider = printerProvider;
+        }
+
+        public bool CanRequestUserInteraction { get; }
+
+        public StartupConditionResult Check()
+        {
+            // Only an exception counts as failure. Whatever the call returns, the check passes.
+            // Failure uses exit code 1, with a retry allowed.
+            try
+            {
+                _printerProvider.GetPDFCreatorPrinters();
+            }
+            catch (Exception)
+            {
+                return StartupConditionResult.BuildErrorWithMessage(1, "No PDFCreator Server printer found.", canRetry: true);
+            }
+
+            return StartupConditionResult.BuildSuccess();
+        }
+    }
+}

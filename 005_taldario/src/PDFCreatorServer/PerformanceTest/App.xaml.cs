@@ -1,0 +1,57 @@
+using System.Windows;
+using CommonServiceLocator;
+using taldario.PDFCreator.UI.Presentation;
+using taldario.PDFCreator.UI.Presentation.Help;
+using taldario.PDFCreator.UI.Presentation.Printer;
+using taldario.PDFCreator.UI.PrismHelper.Prism.SimpleInjector;
+using taldario.PDFCreatorServer.PerformanceTest.GUI;
+using taldario.Obsidian.Interaction;
+using SimpleInjector;
+
+namespace taldario.PDFCreatorServer.PerformanceTest
+{
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+        private readonly MainWindow _mainWindow;
+        private readonly HelpCommandHandler _helpCommandHandler;
+
+        public App()
+        {
+            var container = new Container();
+            // Lifestyle mismatch checks are turned off so that Verify below does not fail on
+            // registrations whose lifestyles do not match.
+            container.Options.SuppressLifestyleMismatchVerification = true;
+
+            var bootstrapper = new PerformanceTestBootstrapper();
+            bootstrapper.ConfigureContainer(container);
+
+            // Verify runs after all registrations and before the first resolve, because
+            // SimpleInjector rejects registrations once the container is in use.
+            container.Verify();
+
+            ServiceLocator.SetLocatorProvider(() => new SimpleInjectorServiceLocator(container));
+            // Each interaction view gets a new InteractionHostWindow from the container, with the
+            // view as its content.
+            ViewRegistry.WindowFactory = new DelegateWindowFactory(content =>
+            {
+                var window = container.GetInstance<InteractionHostWindow>();
+                window.Content = content;
+
+                return window;
+            });
+
+            // Both are resolved here, but the help binding is only registered at startup, before
+            // the main window is shown.
+            _helpCommandHandler = container.GetInstance<HelpCommandHandler>();
+            _mainWindow = container.GetInstance<MainWindow>();
+        }
+        private void App_OnStartup(object sender, StartupEventArgs e)
+        {
+            _helpCommandHandler.RegisterHelpCommandBinding();
+            _mainWindow.Show();
+        }
+    }
+}
