@@ -4,11 +4,11 @@ using System.IO;
 using System.Linq;
 using Microsoft.Win32;
 using NLog;
-using taldario.PDFCreator.Core.Jobs;
-using taldario.PDFCreator.Core.Settings.Enums;
-using taldario.PDFCreator.Shared.Helper.Logging;
+using taldario.Communication;
+using taldario.PDFCreator.Conversion.Jobs.JobInfo;
+using taldario.PDFCreator.Conversion.Settings.Enums;
+using taldario.PDFCreator.Core.Services.Logging;
 using taldario.PDFCreator.Utilities;
-using taldario.PDFCreator.Utilities.Communication;
 using taldario.PDFCreator.Utilities.IO;
 
 namespace taldario.PDFCreator.Server.PrintJobSource

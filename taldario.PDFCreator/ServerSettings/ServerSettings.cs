@@ -1,0 +1,69 @@
+using System.Collections.ObjectModel;
+using taldario.DataStorage;
+using taldario.DataStorage.Storage;
+using taldario.PDFCreator.Conversion.Settings;
+
+namespace taldario.PDFCreatorServer.Service.Settings
+{
+    /// <summary>
+    /// All settings of the server. ApplicationSettings are stored in the section GeneralSettings,
+    /// where the print-job source reads the logging level.
+    /// </summary>
+    public class ServerSettings : SettingsBase
+    {
+        public ServerAppSettings ServerAppSettings { get; set; } = new ServerAppSettings();
+        public ObservableCollection<ConversionProfile> Queues { get; set; } = new ObservableCollection<ConversionProfile>();
+
+        public ApplicationSettings ApplicationSettings { get; set; } = new ApplicationSettings();
+
+        public ServerSettings Copy() => CopyAs<ServerSettings>();
+
+        public void LoadData(IStorage storage)
+        {
+            var data = Data.CreateDataStorage();
+            storage.ReadData(data);
+            ReadData(data);
+        }
+
+        public void ReadData(Data data)
+        {
+            ServerAppSettings.ReadValues(data, "ServerAppSettings\\");
+            ApplicationSettings.ReadValues(data, "GeneralSettings\\");
+            var queues = new QueueList();
+            queues.ReadValues(data);
+            Queues = queues.Queues;
+        }
+
+        public void SaveData(IStorage storage)
+        {
+            var data = Data.CreateDataStorage();
+            StoreData(data);
+            storage.WriteData(data);
+        }
+
+        public void StoreData(Data data)
+        {
+            ServerAppSettings.StoreValues(data, "ServerAppSettings\\");
+            ApplicationSettings.StoreValues(data, "GeneralSettings\\");
+            new QueueList { Queues = Queues }.StoreValues(data);
+        }
+
+        private class QueueList : SettingsBase
+        {
+            public ObservableCollection<ConversionProfile> Queues { get; set; } = new ObservableCollection<ConversionProfile>();
+        }
+    }
+
+    public class ServerAppSettings : SettingsBase
+    {
+        /// <summary>
+        /// The version of the stored settings that this program writes; older ones are upgraded.
+        /// </summary>
+        public const int ApplicationSettingsVersion = 1;
+
+        public int SettingsVersion { get; set; }
+        public int NumberOfThreads { get; set; }
+        public bool DoesStoreFailedJobs { get; set; }
+        public string FailedJobsFolder { get; set; } = "";
+    }
+}
