@@ -54,13 +54,25 @@ namespace taldario.PDFCreatorServer.Service.Settings
             return settings;
         }
 
+        /// <summary>
+        /// The shared documents, or the documents of the account where a system has none.
+        /// </summary>
+        private static string DocumentsFolder
+        {
+            get
+            {
+                var folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
+                return string.IsNullOrEmpty(folder) ? Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) : folder;
+            }
+        }
+
         private static ConversionProfile CreateDefaultQueue()
         {
             return new ConversionProfile
             {
                 Name = "Default Queue",
                 Guid = Guid.NewGuid().ToString(),
-                TargetDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "PDFCreator Server", "Default Queue"),
+                TargetDirectory = Path.Combine(DocumentsFolder, "PDFCreator Server", "Default Queue"),
                 FileNameTemplate = "<Title>",
                 OutputFormat = OutputFormat.Pdf,
                 AutoSave = { Enabled = true, ExistingFileBehaviour = AutoSaveExistingFileBehaviour.AppendIndex }
