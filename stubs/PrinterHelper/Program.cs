@@ -72,7 +72,10 @@ namespace PrinterHelper
             if (string.IsNullOrWhiteSpace(name))
                 throw new ArgumentException("A printer needs a name.");
             using (var printer = Registry.LocalMachine.CreateSubKey(PrintKey + @"\Printers\" + name))
+            {
+                printer.SetValue("Name", name);
                 printer.SetValue("Port", PortName);
+            }
             Console.WriteLine("Printer " + name + " added.");
         }
 
@@ -91,7 +94,10 @@ namespace PrinterHelper
                 if (printer == null)
                     throw new ArgumentException("There is no printer " + oldName + ".");
                 using (var renamed = printers.CreateSubKey(newName))
+                {
+                    renamed.SetValue("Name", newName);
                     renamed.SetValue("Port", printer.GetValue("Port"));
+                }
             }
             DeletePrinter(oldName);
             Console.WriteLine("Printer " + oldName + " renamed to " + newName + ".");

@@ -69,14 +69,18 @@ namespace taldario.PDFCreator.Core.Printing.Printer
             {
                 if (printers == null)
                     return new List<string>();
-                return printers.GetSubKeyNames().Where(name =>
+                var names = new List<string>();
+                foreach (var keyName in printers.GetSubKeyNames())
                 {
-                    using (var printer = printers.OpenSubKey(name))
+                    using (var printer = printers.OpenSubKey(keyName))
                     {
                         var port = printer?.GetValue("Port")?.ToString();
-                        return !string.IsNullOrEmpty(port) && portReader.ReadPrinterPort(port) != null;
+                        // The printer's name as it was given; the key name may differ in case.
+                        if (!string.IsNullOrEmpty(port) && portReader.ReadPrinterPort(port) != null)
+                            names.Add(printer.GetValue("Name")?.ToString() ?? keyName);
                     }
-                }).OrderBy(name => name).ToList();
+                }
+                return names.OrderBy(name => name).ToList();
             }
         }
     }
