@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using SimpleInjector;
+using taldario.PDFCreator.Conversion.Settings;
+using taldario.PDFCreatorServer.Service;
+using taldario.PDFCreatorServer.Service.ServiceCore;
+using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
+using taldario.PDFCreatorServer.Service.ServiceCore.Wrapper;
+using taldario.PDFCreatorServer.Service.Settings;
+using Xunit;
+
+namespace PDFCreatorServer.Tests.Service
+{
+    /// <summary>
+    /// The server as the service builds it, with two queues mapped to two printers.
+    /// </summary>
+    public class ServerTest : IDisposable
+    {
+        private readonly Container _container;
+        private readonly Server _server;
+        private readonly ConversionProfile _queueA;
+        private readonly ConversionProfile _queueB;
+        private readonly string _spool;
+
+        public ServerTest()
+        {
+            TestEnvironment.Init();
+            _container = ServiceBootstrapper.ConfigureContainer();
+            _queueA = new ConversionProfile { Name = "A", Guid = "queue-a", TargetDirectory = TestEnvironment.NewFolder(), FileNameTemplate = "<Title>" };
+            _queueB = new ConversionProfile { Name = "B", Guid = "queue-b", TargetDirectory = TestEnvironment.NewFolder(), FileNameTemplate = "<PrinterName>-<Title>" };
+            var settings = new ServerSettings { ServerAppSettings = { NumberOfThreads = 2 }, Queues = { _queueA, _queueB } };
+            settings.ApplicationSettings.PrinterMappings.Add(new PrinterMapping { PrinterName = "Printer A", ProfileGuid = "queue-a" });
+            settings.ApplicationSettings.PrinterMappings.Add(new PrinterMapping { PrinterName = "Printer B", ProfileGuid = "queue-b" });
+            _container.GetInstance<IServerSettingsProvider>().UpdateSettings(settings);
+            _spool = _container.GetInstance<IServerFolderProvider>().SpoolFolder;
+            _server = _container.GetInstance<Server>();
+        }
+
+        public void Dispose()
+        {
+            if (_server.IsRunning)
+                _server.Stop();
+            _container.Dispose();
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            var deadline = DateTime.Now.AddSeconds(30);
+            while (!condition() && DateTime.Now < deadline)
+                Thread.Sleep(100);
+            Assert.True(condition());
+        }
+
+        private string SpoolJob(string printer, string title, string postScript = null)
+        {
+            var folder = Path.Combine(_spool, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return TestEnvironment.WriteJob(folder, printer, title, postScript);
+        }
+
+        [Fact]
+        public void JobsAreConvertedIntoTheFolderOfTheirPrintersQueue()
+        {
+            _server.Start();
+            _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer A", "Report"));
+            _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer A", "Report"));
+            _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer B", "Offer"));
+
+            WaitFor(() => Directory.GetFiles(_queueA.TargetDirectory).Length == 2 && Directory.GetFiles(_queueB.TargetDirectory).Length == 1);
+            Assert.Equal(new[] { "Report.pdf", "Report_2.pdf" }, Directory.GetFiles(_queueA.TargetDirectory).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal("Printer B-Offer.pdf", Path.GetFileName(Directory.GetFiles(_queueB.TargetDirectory).Single()));
+            Assert.StartsWith("%PDF", File.ReadAllText(Directory.GetFiles(_queueB.TargetDirectory).Single()));
+            // The spooled files of finished jobs are gone.
+            WaitFor(() => !Directory.EnumerateFiles(_spool, "*", SearchOption.AllDirectories).Any());
+        }
+
+        [Fact]
+        public void JobsLeftInTheSpoolAreConvertedAtStart()
+        {
+            SpoolJob("Printer A", "Leftover");
+            _server.Start();
+            WaitFor(() => File.Exists(Path.Combine(_queueA.TargetDirectory, "Leftover.pdf")));
+        }
+
+        [Fact]
+        public void BrokenJobIsCleanedUpAndTheServerGoesOn()
+        {
+            _server.Start();
+            var broken = SpoolJob("Printer A", "Broken", "%!PS\nthis is not postscript { showpage\n");
+            _server.PrintJobSource.CreateNewPrintJob(broken);
+            WaitFor(() => !File.Exists(broken));
+            _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer A", "After"));
+            WaitFor(() => File.Exists(Path.Combine(_queueA.TargetDirectory, "After.pdf")));
+            Assert.Single(Directory.GetFiles(_queueA.TargetDirectory));
+        }
+
+        [Fact]
+        public void ForwardedResultIsConvertedByTheFurtherQueue()
+        {
+            _queueA.ForwardToFurtherProfile.Enabled = true;
+            _queueA.ForwardToFurtherProfile.ProfileGuid = "queue-b";
+            _queueB.FileNameTemplate = "<Title>";
+            _server.Start();
+            _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer A", "Forwarded"));
+            WaitFor(() => File.Exists(Path.Combine(_queueB.TargetDirectory, "Forwarded.pdf")));
+            Assert.True(File.Exists(Path.Combine(_queueA.TargetDirectory, "Forwarded.pdf")));
+        }
+
+        [Fact]
+        public void StopEndsWithinThirtySeconds()
+        {
+            _server.Start();
+            var started = DateTime.Now;
+            _server.Stop();
+            Assert.False(_server.IsRunning);
+            Assert.True(DateTime.Now - started < TimeSpan.FromSeconds(30));
+        }
+    }
+}
