@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using taldario.PDFCreator.Core.Printing.Printer;
+using taldario.PDFCreator.Utilities;
+
+namespace taldario.PDFCreator.Core.Printing.Printer
+{
+    public interface IPrinterHelper : IPrinterProvider
+    {
+        /// <summary>
+        /// A printer name from the base name that Windows allows and that no printer has yet.
+        /// </summary>
+        string CreateValidPrinterName(string baseName);
+    }
+
+    public class PrinterHelper : IPrinterHelper
+    {
+        private readonly IPrinterProvider _printerProvider = new PrinterProvider();
+
+        public ICollection<string> GetPDFCreatorPrinters()
+        {
+            return _printerProvider.GetPDFCreatorPrinters();
+        }
+
+        public string CreateValidPrinterName(string baseName)
+        {
+            var name = new string((baseName ?? "").Where(c => c != '!' && c != ',' && c != '\\').ToArray()).Trim();
+            if (name == "")
+                name = "PDFCreator Server";
+            var printers = GetPDFCreatorPrinters();
+            var unique = name;
+            for (var i = 2; printers.Any(p => string.Equals(p, unique, StringComparison.OrdinalIgnoreCase)); i++)
+                unique = name + " " + i;
+            return unique;
+        }
+    }
+}
+
+namespace taldario.PDFCreator.UI.Presentation.Assistants
+{
+    public interface IUacAssistant
+    {
+        bool CheckForPrinterHelper();
+        bool AddPrinter(string printerName, bool singlePort);
+        bool AddPrinters(string[] printerNames, bool singlePort);
+        bool RenamePrinter(string oldName, string newName);
+        bool DeletePrinter(string printerName);
+        bool DeletePrinter(string[] printerNames);
+    }
+
+    /// <summary>
+    /// Changes printers through PrinterHelper.exe beside the program, which needs administrator
+    /// rights. All printers print to the pdfcmon port.
+    /// </summary>
+    public class UacAssistant : IUacAssistant
+    {
+        private readonly IAssemblyHelper _assemblyHelper;
+
+        public UacAssistant(IAssemblyHelper assemblyHelper)
+        {
+            _assemblyHelper = assemblyHelper;
+        }
+
+        private string PrinterHelperPath => Path.Combine(_assemblyHelper.GetAssemblyDirectory(), "PrinterHelper.exe");
+
+        public bool CheckForPrinterHelper() => File.Exists(PrinterHelperPath);
+
+        public bool AddPrinter(string printerName, bool singlePort) => AddPrinters(new[] { printerName }, singlePort);
+
+        public bool AddPrinters(string[] printerNames, bool singlePort) => RunPrinterHelper(printerNames.Select(p => "/AddPrinter=" + p));
+
+        public bool RenamePrinter(string oldName, string newName) => RunPrinterHelper(new[] { "/RenamePrinter=" + oldName, "/NewName=" + newName });
+
+        public bool DeletePrinter(string printerName) => DeletePrinter(new[] { printerName });
+
+        public bool DeletePrinter(string[] printerNames) => RunPrinterHelper(printerNames.Select(p => "/DeletePrinter=" + p));
+
+        private bool RunPrinterHelper(IEnumerable<string> arguments)
+        {
+            var argumentText = string.Join(" ", arguments.Select(a => "\"" + a + "\""));
+            // Where .exe files are no programs of the system, Mono runs the helper.
+            var onWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+            var startInfo = onWindows
+                ? new ProcessStartInfo(PrinterHelperPath, argumentText) { Verb = "runas", UseShellExecute = true }
+                : new ProcessStartInfo("mono", "\"" + PrinterHelperPath + "\" " + argumentText) { UseShellExecute = false };
+            using (var process = Process.Start(startInfo))
+            {
+                process.WaitForExit();
+                return process.ExitCode == 0;
+            }
+        }
+    }
+}
