@@ -6,6 +6,7 @@ using taldario.PDFCreator.Conversion.Settings.Enums;
 using taldario.PDFCreator.Core.Services.Logging;
 using taldario.PDFCreator.Core.StartupInterface;
 using taldario.PDFCreatorServer.Service.ServiceCore;
+using taldario.PDFCreatorServer.Service.ServiceCore.JobHistory;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
 
 namespace taldario.PDFCreatorServer.Service
@@ -36,6 +37,7 @@ namespace taldario.PDFCreatorServer.Service
                 _container.GetInstance<IServerSettingsManager>().LoadSettings();
                 _server = _container.GetInstance<Server>();
                 _server.Start();
+                _container.GetInstance<IServerJobHistoryDataMapper>().LaunchCleanUpTimer();
                 _logger.Info("{0} started", Name);
             }
             catch (StartupConditionFailedException ex)

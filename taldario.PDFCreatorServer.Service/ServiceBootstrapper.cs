@@ -29,6 +29,7 @@ using taldario.PDFCreatorServer.Service.ServiceCore.EventHandling;
 using taldario.PDFCreatorServer.Service.ServiceCore.Factories;
 using taldario.PDFCreatorServer.Service.ServiceCore.Helper;
 using taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports;
+using taldario.PDFCreatorServer.Service.ServiceCore.JobHistory;
 using taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing;
 using taldario.PDFCreatorServer.Service.ServiceCore.PrintJobSource;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
@@ -100,7 +101,14 @@ namespace taldario.PDFCreatorServer.Service
             container.Register<IConversionWorkflow, ServerConversionWorkflow>();
             container.RegisterSingleton<IWorkflowFactory>(() => new WorkflowFactory(container.GetInstance<IConversionWorkflow>));
             container.RegisterSingleton<IRunningJobsTracker, RunningJobsTracker>();
-            container.Collection.Register<IJobEventsHandler>(new[] { typeof(RunningJobsJobEventsHandler) }, Lifestyle.Singleton);
+            container.Collection.Register<IJobEventsHandler>(new[] { typeof(HistoryJobEventsHandler), typeof(RunningJobsJobEventsHandler) }, Lifestyle.Singleton);
+
+            // Job history
+            container.RegisterSingleton<IDBPathProvider, DBPathProvider>();
+            container.RegisterSingleton<IJobHistoryRepository, JobHistoryRepository>();
+            container.RegisterSingleton<IFileInfoProvider, FileInfoProvider>();
+            container.RegisterSingleton<ITimer, TimerWrapper>();
+            container.RegisterSingleton<IServerJobHistoryDataMapper, ServerJobHistoryDataMapper>();
             container.RegisterSingleton<IPeriodicTempFolderCleaner, PeriodicTempFolderCleaner>();
             container.RegisterSingleton<IPdfCreatorFolderCleanUp, PdfCreatorFolderCleanUp>();
 

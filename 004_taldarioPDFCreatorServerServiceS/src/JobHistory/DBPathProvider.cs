@@ -13,7 +13,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobHistory
         {
             // The database lives in the shared ProgramData area so every account the service runs
             // under finds the same file.
-            SqLiteDBFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"taldario\PDFCreator Server");
+            SqLiteDBFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "taldario", "PDFCreator Server");
             SqLiteDBPath = Path.Combine(SqLiteDBFolder, "MonitoringSQLiteDb.sqlite");
         }
     }

@@ -16,6 +16,16 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobHistory
             // Provider services are taken from the EF6 factory but registered under the plain
             // "System.Data.SQLite" invariant name.
             SetProviderServices("System.Data.SQLite", (System.Data.Entity.Core.Common.DbProviderServices)System.Data.SQLite.EF6.SQLiteProviderFactory.Instance.GetService(typeof(System.Data.Entity.Core.Common.DbProviderServices)));
+            // The SQLite connection names no provider factory of its own, so EF is told which one it has.
+            SetProviderFactoryResolver(new SQLiteProviderFactoryResolver());
+        }
+
+        private class SQLiteProviderFactoryResolver : System.Data.Entity.Infrastructure.IDbProviderFactoryResolver
+        {
+            public System.Data.Common.DbProviderFactory ResolveProviderFactory(System.Data.Common.DbConnection connection)
+            {
+                return connection is SQLiteConnection ? SQLiteFactory.Instance : System.Data.Common.DbProviderFactories.GetFactory(connection);
+            }
         }
     }
 }
