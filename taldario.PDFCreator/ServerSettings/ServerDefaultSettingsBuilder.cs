@@ -45,8 +45,9 @@ namespace taldario.PDFCreatorServer.Service.Settings
         /// Defaults for the settings the user can restore, with the queues and printers of the
         /// current settings kept.
         /// </summary>
-        public SettingsBase CreateDefaultSettings(ServerSettings currentSettings)
+        public SettingsBase CreateDefaultSettings(SettingsBase current)
         {
+            var currentSettings = (ServerSettings)current;
             var settings = (ServerSettings)CreateDefaultSettings("", currentSettings.ApplicationSettings.Language);
             settings.Queues = currentSettings.Copy().Queues;
             settings.ApplicationSettings.PrinterMappings = currentSettings.Copy().ApplicationSettings.PrinterMappings;
