@@ -8,7 +8,6 @@ namespace SystemInterface.IO
     public interface IFile
     {
         bool Exists(string path);
-        void Delete(string path);
     }
 
     public interface IDirectory
@@ -29,9 +28,6 @@ namespace SystemInterface.IO
     {
         bool Exists { get; }
         long Length { get; }
-        string Name { get; }
-        string DirectoryName { get; }
-        System.DateTime CreationTime { get; }
     }
 }
 
@@ -95,12 +91,6 @@ namespace SystemInterface.IO
         {
             var withoutExtension = path.Substring(0, path.Length - GetExtension(path).Length);
             return string.IsNullOrEmpty(extension) ? withoutExtension : withoutExtension + (extension.StartsWith(".") ? extension : "." + extension);
-        }
-
-        public static string GetDirectoryName(string path)
-        {
-            var separator = path.LastIndexOfAny(new[] { '/', '\\' });
-            return separator < 0 ? "" : path.Substring(0, separator);
         }
     }
 }

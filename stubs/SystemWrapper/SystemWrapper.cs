@@ -12,7 +12,6 @@ namespace SystemWrapper.IO
     public class FileWrap : IFile
     {
         public bool Exists(string path) => File.Exists(path);
-        public void Delete(string path) => File.Delete(path);
     }
 
     public class DirectoryWrap : IDirectory
@@ -40,9 +39,6 @@ namespace SystemWrapper.IO
 
         public bool Exists => _fileInfo.Exists;
         public long Length => _fileInfo.Length;
-        public string Name => _fileInfo.Name;
-        public string DirectoryName => _fileInfo.DirectoryName;
-        public DateTime CreationTime => _fileInfo.CreationTime;
     }
 }
 
