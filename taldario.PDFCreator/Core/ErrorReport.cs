@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -39,12 +40,33 @@ namespace taldario.PDFCreator.ErrorReport
                 Environment = Environment,
                 Level = SentryLevel.Error,
                 Message = new SentryMessage { Formatted = ex.Message },
-                Fingerprint = new[] { ex.GetType().FullName + "|" + (ex.StackTrace ?? ex.Message) }
+                Fingerprint = new[] { ex.GetType().FullName + "|" + (ex.StackTrace ?? ex.Message) },
+                SentryExceptions = ExceptionChain(ex).Select(e => new Sentry.Protocol.SentryException
+                {
+                    Type = e.GetType().FullName,
+                    Value = e.Message,
+                    Module = e.GetType().Assembly.GetName().Name,
+                    Stacktrace = new SentryStackTrace
+                    {
+                        Frames = (new StackTrace(e, true).GetFrames() ?? new StackFrame[0]).Select(f => new SentryStackFrame
+                        {
+                            Module = f.GetMethod()?.DeclaringType?.FullName,
+                            Function = f.GetMethod()?.Name,
+                            LineNumber = f.GetFileLineNumber()
+                        }).ToList()
+                    }
+                }).ToList()
             };
             if (additionalEntries != null)
                 foreach (var entry in additionalEntries)
                     report.SetExtra(entry.Key, entry.Value);
             return report;
+        }
+
+        private static IEnumerable<Exception> ExceptionChain(Exception ex)
+        {
+            for (var e = ex; e != null; e = e.InnerException)
+                yield return e;
         }
 
         public void SaveReport(SentryEvent report, string reportFile)
