@@ -6,6 +6,7 @@ using taldario.PDFCreator.Conversion.Settings.Enums;
 using taldario.PDFCreator.Core.Services.Logging;
 using taldario.PDFCreator.Core.StartupInterface;
 using taldario.PDFCreatorServer.Service.ServiceCore;
+using taldario.PDFCreatorServer.Service.ServiceCore.DirectCommunication;
 using taldario.PDFCreatorServer.Service.ServiceCore.JobHistory;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
 
@@ -37,6 +38,7 @@ namespace taldario.PDFCreatorServer.Service
                 _container.GetInstance<IServerSettingsManager>().LoadSettings();
                 _server = _container.GetInstance<Server>();
                 _server.Start();
+                _container.GetInstance<ClientHub>().Start();
                 _container.GetInstance<IServerJobHistoryDataMapper>().LaunchCleanUpTimer();
                 _logger.Info("{0} started", Name);
             }
@@ -55,6 +57,8 @@ namespace taldario.PDFCreatorServer.Service
 
         protected override void OnStop()
         {
+            // The GUIs are told first, while the jobs still end.
+            _container?.GetInstance<ClientHub>().Stop();
             _server?.Stop();
             _container?.Dispose();
             _logger.Info("{0} stopped", Name);

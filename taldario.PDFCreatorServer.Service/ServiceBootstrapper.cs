@@ -8,6 +8,7 @@ using SystemWrapper.IO;
 using SystemWrapper.Microsoft.Win32;
 using taldario.DataStorage.Storage;
 using taldario.LicenseValidator.Interface;
+using taldario.PDFCreatorServer.Service.ServiceCore.DirectCommunication;
 using taldario.PDFCreator.Conversion.ActionsInterface;
 using taldario.PDFCreator.Conversion.Jobs;
 using taldario.PDFCreator.Conversion.Jobs.FolderProvider;
@@ -101,7 +102,9 @@ namespace taldario.PDFCreatorServer.Service
             container.Register<IConversionWorkflow, ServerConversionWorkflow>();
             container.RegisterSingleton<IWorkflowFactory>(() => new WorkflowFactory(container.GetInstance<IConversionWorkflow>));
             container.RegisterSingleton<IRunningJobsTracker, RunningJobsTracker>();
-            container.Collection.Register<IJobEventsHandler>(new[] { typeof(HistoryJobEventsHandler), typeof(RunningJobsJobEventsHandler) }, Lifestyle.Singleton);
+            // The GUIs hear of every job through the hub, the same instance the service starts.
+            container.RegisterSingleton<ClientHub>();
+            container.Collection.Register<IJobEventsHandler>(new[] { typeof(HistoryJobEventsHandler), typeof(RunningJobsJobEventsHandler), typeof(ClientHub) }, Lifestyle.Singleton);
 
             // Job history
             container.RegisterSingleton<IDBPathProvider, DBPathProvider>();
