@@ -94,3 +94,11 @@ namespace SystemInterface.IO
         }
     }
 }
+
+namespace SystemInterface.Diagnostics
+{
+    public interface IProcess
+    {
+        void Start(string fileName);
+    }
+}

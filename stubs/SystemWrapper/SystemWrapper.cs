@@ -67,3 +67,11 @@ namespace SystemWrapper.Microsoft.Win32
         public IRegistryKey LocalMachine => new RegistryKeyWrap(Registry.LocalMachine);
     }
 }
+
+namespace SystemWrapper.Diagnostics
+{
+    public class ProcessWrap : SystemInterface.Diagnostics.IProcess
+    {
+        public void Start(string fileName) => System.Diagnostics.Process.Start(fileName);
+    }
+}

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -71,12 +72,18 @@ namespace taldario.PDFCreator.Conversion.Jobs.JobInfo
             }
             SplitDocument = data.GetValue("Job\\SplitDocument") ?? "";
             TotalPages = SourceFiles.Sum(s => s.TotalPages);
+            PrintDateTime = File.GetLastWriteTime(infFile);
         }
 
         public string InfFile { get; set; }
         public List<SourceFileInfo> SourceFiles { get; set; } = new List<SourceFileInfo>();
         public Metadata Metadata { get; set; } = new Metadata();
         public int TotalPages { get; set; }
+
+        /// <summary>
+        /// When the job was printed: the time its .inf was written.
+        /// </summary>
+        public DateTime PrintDateTime { get; set; } = DateTime.Now;
 
         /// <summary>
         /// The rest of a split document, to be converted as a job of its own; empty when there is none.

@@ -30,6 +30,12 @@ namespace taldario.PDFCreator.Conversion.Jobs.Jobs
         public List<string> OutputFiles { get; set; } = new List<string>();
         public string JobTempFolder { get; set; } = "";
         public string JobTempOutputFolder { get; set; } = "";
+
+        /// <summary>
+        /// Set when the job has been converted; NumberOfPages then holds its pages.
+        /// </summary>
+        public bool Completed { get; set; }
+        public int NumberOfPages { get; set; }
     }
 }
 

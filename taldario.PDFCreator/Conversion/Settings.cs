@@ -65,6 +65,16 @@ namespace taldario.PDFCreator.Conversion.Settings
 
     public class PrinterMapping : SettingsBase
     {
+        public PrinterMapping()
+        {
+        }
+
+        public PrinterMapping(string printerName, string profileGuid)
+        {
+            PrinterName = printerName;
+            ProfileGuid = profileGuid;
+        }
+
         public string PrinterName { get; set; } = "";
         public string ProfileGuid { get; set; } = "";
     }
@@ -91,6 +101,12 @@ namespace taldario.PDFCreator.Conversion.Settings
     public class JobHistory : SettingsBase
     {
         public bool Enabled { get; set; } = true;
+
+        /// <summary>
+        /// Rows on a page of the history screen, and the column its search looks in.
+        /// </summary>
+        public int Capacity { get; set; } = 25;
+        public taldario.PDFCreatorServer.UI.Presentation.Views.History.TableColumns Column { get; set; } = taldario.PDFCreatorServer.UI.Presentation.Views.History.TableColumns.Filename;
     }
 
     public class UsageStatistics : SettingsBase

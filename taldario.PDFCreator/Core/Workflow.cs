@@ -2,8 +2,29 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using taldario.PDFCreator.Conversion.Jobs;
 using taldario.PDFCreator.Conversion.Jobs.JobInfo;
 using taldario.PDFCreator.Conversion.Jobs.Jobs;
+
+namespace taldario.PDFCreator.Conversion.Jobs
+{
+    /// <summary>
+    /// The error codes of a step; true when there are none.
+    /// </summary>
+    public class ActionResult : List<int>
+    {
+        public ActionResult()
+        {
+        }
+
+        public ActionResult(int errorCode)
+        {
+            Add(errorCode);
+        }
+
+        public static implicit operator bool(ActionResult result) => result != null && result.Count == 0;
+    }
+}
 
 namespace taldario.PDFCreator.Core.Workflow
 {
@@ -27,23 +48,6 @@ namespace taldario.PDFCreator.Core.Workflow
 
         public WorkflowResultState State { get; }
         public ActionResult ActionResult { get; }
-    }
-
-    /// <summary>
-    /// The error codes of a step; true when there are none.
-    /// </summary>
-    public class ActionResult : List<int>
-    {
-        public ActionResult()
-        {
-        }
-
-        public ActionResult(int errorCode)
-        {
-            Add(errorCode);
-        }
-
-        public static implicit operator bool(ActionResult result) => result != null && result.Count == 0;
     }
 
     public interface IConversionWorkflow

@@ -9,7 +9,7 @@ namespace taldario.PDFCreatorServer.Service.Settings
     /// All settings of the server. ApplicationSettings are stored in the section GeneralSettings,
     /// where the print-job source reads the logging level.
     /// </summary>
-    public class ServerSettings : SettingsBase
+    public class ServerSettings : SettingsBase, ISettings
     {
         public ServerAppSettings ServerAppSettings { get; set; } = new ServerAppSettings();
         public ObservableCollection<ConversionProfile> Queues { get; set; } = new ObservableCollection<ConversionProfile>();
@@ -17,6 +17,16 @@ namespace taldario.PDFCreatorServer.Service.Settings
         public ApplicationSettings ApplicationSettings { get; set; } = new ApplicationSettings();
 
         public ServerSettings Copy() => CopyAs<ServerSettings>();
+
+        /// <summary>
+        /// A copy of the queues and server settings that keeps this instance's application settings.
+        /// </summary>
+        public ServerSettings CopyAndPreserveApplicationSettings()
+        {
+            var copy = Copy();
+            copy.ApplicationSettings = ApplicationSettings;
+            return copy;
+        }
 
         public void LoadData(IStorage storage)
         {

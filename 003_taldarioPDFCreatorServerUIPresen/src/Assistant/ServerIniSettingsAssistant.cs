@@ -1,4 +1,5 @@
 using taldario.DataStorage;
+using taldario.DataStorage.Storage;
 using taldario.Obsidian;
 using taldario.Obsidian.Trigger;
 using taldario.PDFCreator.Conversion.ActionsInterface;

@@ -2,6 +2,7 @@ using taldario.Obsidian;
 using taldario.PDFCreator.UI.Interactions;
 using taldario.PDFCreator.UI.Presentation;
 using taldario.PDFCreator.UI.Presentation.Commands;
+using taldario.PDFCreator.Core.Controller;
 using taldario.PDFCreator.UI.Presentation.Helper.TestPage;
 using taldario.PDFCreator.UI.Presentation.Helper.Translation;
 using taldario.PDFCreator.UI.Presentation.ViewModelBases;

@@ -27,7 +27,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
     /// Prints the test page by building a server job from the .inf file and running it through the
     /// server workflow.
     /// </summary>
-    public class ServerTestPageHelper : TestPageHelperBase
+    public class ServerTestPageHelper : TestPageHelperBase, IServerTestPageHelper
     {
         private readonly SystemHelper _systemHelper;
         private readonly IDirectory _directory;
@@ -109,7 +109,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
             var result = serverWorkflow.RunWorkflow(job);
 
             // Success requires both a finished workflow and at least one output file.
-            if (result == WorkflowResultState.Finished && job.OutputFiles.Any())
+            if (result.State == WorkflowResultState.Success && job.OutputFiles.Any())
                 return true;
 
             // The error dialog is shown only when the action result reports failure. It is built
@@ -128,6 +128,11 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
                 });
 
             return true;
+        }
+
+        public void PrintQueueSettingsTestPage(ConversionProfile queue)
+        {
+            CreateAndPrintTestPage(queue, false);
         }
 
         private static void ApplyTestPageRestrictions(ConversionProfile profile)

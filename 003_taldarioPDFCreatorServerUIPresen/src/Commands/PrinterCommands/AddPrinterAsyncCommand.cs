@@ -4,7 +4,6 @@ using taldario.Obsidian;
 using taldario.PDFCreator.Conversion.Settings;
 using taldario.PDFCreator.UI.Presentation;
 using taldario.PDFCreator.UI.Presentation.Assistants;
-using taldario.PDFCreator.UI.Presentation.Types;
 
 namespace taldario.PDFCreatorServer.UI.Presentation.Commands.PrinterCommands
 {

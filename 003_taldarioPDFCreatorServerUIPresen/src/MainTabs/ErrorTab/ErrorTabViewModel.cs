@@ -1,5 +1,4 @@
 using taldario.Obsidian;
-using taldario.PDFCreator.Conversion.Ghostscript;
 using taldario.PDFCreator.Conversion.Jobs;
 using taldario.PDFCreator.ErrorReport;
 using taldario.PDFCreator.UI.Presentation.DesignTime.Helper;

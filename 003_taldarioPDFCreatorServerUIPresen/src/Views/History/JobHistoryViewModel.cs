@@ -1,5 +1,3 @@
-using ErrorReport.Reporter;
-using ErrorReport.Services;
 using taldario.Obsidian;
 using taldario.Obsidian.Trigger;
 using taldario.PDFCreatorServer.Service.ServiceCore.EventHandling;
@@ -7,7 +5,6 @@ using taldario.PDFCreatorServer.Service.ServiceCore.JobHistory;
 using taldario.PDFCreatorServer.UI.Presentation.Commands;
 using taldario.PDFCreatorServer.UI.Presentation.Helper;
 using taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads;
-using taldario.PDFCreatorServer.UI.Presentation.Visibility;
 using taldario.PDFCreator.Conversion.Jobs;
 using taldario.PDFCreator.Conversion.Settings;
 using taldario.PDFCreator.Core.Services;
@@ -46,6 +43,45 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
         private readonly ISettingsChanged _settingsChanged;
         private readonly IEventAggregator _eventAggregator;
         private readonly ServerSaveChangedSettingsCommand _saveSettingsCommand;
+
+        public JobHistoryViewModel(IServerJobHistoryDataMapper serverJobHistoryDataMapper, IInteractionRequest interactionRequest,
+            ICurrentSettings<JobHistory> jobHistoryProvider, IServerThreadStateManager serverThreadStateManager, IDispatcher dispatcher,
+            IHistoryGraphHelper historyGraphHelper, ISettingsChanged settingsChanged, IEventAggregator eventAggregator,
+            ServerSaveChangedSettingsCommand saveSettingsCommand, IPdfCreatorService creatorService, IServiceClientEvents clientServiceEvents,
+            taldario.PDFCreator.UI.Presentation.Helper.Translation.ITranslationUpdater translationUpdater) : base(translationUpdater)
+        {
+            _serverJobHistoryDataMapper = serverJobHistoryDataMapper;
+            _interactionRequest = interactionRequest;
+            _jobHistoryProvider = jobHistoryProvider;
+            _serverThreadStateManager = serverThreadStateManager;
+            _dispatcher = dispatcher;
+            _historyGraphHelper = historyGraphHelper;
+            _settingsChanged = settingsChanged;
+            _eventAggregator = eventAggregator;
+            _saveSettingsCommand = saveSettingsCommand;
+
+            SearchRowLimits = new[] { 25, 50, 100, 250 };
+            ToDate = DateTime.Today;
+            FromDate = ToDate.Subtract(TimeSpan.FromDays(365));
+            HistoryJobsList = new List<JobHistoryJob>();
+
+            ToggleHistoryEnabledCommand = new DelegateCommand(_ => HistoryEnabled = !HistoryEnabled);
+            RefreshHistoryAsyncCommand = new AsyncCommand(_ => RefreshHistoryAsync());
+            DeleteTableAsyncCommand = new AsyncCommand(DeleteTable);
+            ApplySearchOptionsAsyncCommand = new AsyncCommand(SearchWithFilterAsync);
+            ResetSearchAsyncCommand = new AsyncCommand(ResetSearchExecute);
+            FirstPageCommand = new AsyncCommand(_ => Search(1), _ => CurrentPage > 1);
+            PreviousPageCommand = new AsyncCommand(_ => Search(CurrentPage - 1), _ => CurrentPage > 1);
+            NextPageCommand = new AsyncCommand(_ => Search(CurrentPage + 1), _ => CurrentPage < TotalPageCount);
+            LastPageCommand = new AsyncCommand(_ => Search(TotalPageCount), _ => CurrentPage < TotalPageCount);
+            GoToCurrentPageCommand = new AsyncCommand(_ => Search(CurrentPage));
+            SortColumnCommand = new DelegateCommand(SortColumn);
+            OpenDirectoryInExplorerCommand = new DelegateCommand(OpenDirectoryInExplorerExecute);
+
+            SetupIsConnected(creatorService);
+            SetupClientServiceEvents(clientServiceEvents);
+            SetupThreadState();
+        }
 
         public bool IsConnectedToService { get; set; }
         public ICommand ToggleHistoryEnabledCommand { get; }
@@ -285,7 +321,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
             // page until the count below is recomputed.
             if (currentPage < 1)
                 currentPage = 1;
-            if (currentPage > TotalPageCount)
+            if (TotalPageCount > 0 && currentPage > TotalPageCount)
                 currentPage = TotalPageCount;
 
             // Row offset of the page's first row, e.g. page 3 at 20 rows gives 40.
@@ -328,7 +364,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
             // Counts cover only the rows of the current page, not the whole history.
             ErrorsCount = HistoryJobsList.Count(hj => hj.Result == "Error").ToString();
             RaisePropertyChanged(nameof(ErrorsCount));
-            FinishedCount = HistoryJobsList.Count(hj => hj.Result == "Finished").ToString();
+            FinishedCount = HistoryJobsList.Count(hj => hj.Result == "Success").ToString();
             RaisePropertyChanged(nameof(FinishedCount));
         }
 

@@ -20,7 +20,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
             {
                 switch (info.Status)
                 {
-                    case ThreadStatus.Done:
+                    case ThreadStatus.Waiting:
                     case ThreadStatus.NotStarted:
                         return ReducedOpacity;
                 }

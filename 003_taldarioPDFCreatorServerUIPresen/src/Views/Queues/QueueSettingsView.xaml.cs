@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Prism;
 using Prism.Events;
 using taldario.PDFCreator.Conversion.Jobs;
-using taldario.PDFCreator.Core.Interactions;
 using taldario.PDFCreator.Core.Services;
 using taldario.PDFCreator.Utilities.Threading;
 using taldario.PDFCreator.Utilities.Tokens;
