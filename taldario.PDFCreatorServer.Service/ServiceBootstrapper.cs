@@ -25,6 +25,7 @@ using taldario.PDFCreator.Core.Workflow;
 using taldario.PDFCreator.Core.Workflow.ComposeTargetFilePath;
 using taldario.PDFCreator.ErrorReport;
 using taldario.PDFCreator.Utilities;
+using taldario.PDFCreator.Core.SettingsManagementInterface;
 using taldario.PDFCreatorServer.Service.ServiceCore;
 using taldario.PDFCreatorServer.Service.ServiceCore.EventHandling;
 using taldario.PDFCreatorServer.Service.ServiceCore.Factories;
@@ -50,7 +51,37 @@ namespace taldario.PDFCreatorServer.Service
         public static Container ConfigureContainer()
         {
             var container = new Container();
+            RegisterServiceCore(container, "Service");
 
+            // Startup conditions, in the order they are checked
+            container.Collection.Register<IStartupCondition>(new[] { typeof(PdfcmonCondition), typeof(PrinterHelperCondition), typeof(PrinterCondition) }, Lifestyle.Singleton);
+            container.RegisterSingleton<ICheckAllStartupConditions, CheckAllConditionsAndLog>();
+
+            // Jobs
+            container.RegisterSingleton<Server>();
+            container.RegisterSingleton<PipeServerWrapper>();
+            container.RegisterSingleton<IPrintJobSource, PipedPrintJobSource>();
+            container.RegisterSingleton<IJobFinder, JobFinder>();
+            container.RegisterSingleton<IJobInfoDuplicator, JobInfoDuplicator>();
+            container.RegisterSingleton<IPrintQueueManager, PrintQueueManager>();
+            container.RegisterSingleton<IWorkerManagerFactory, WorkerManagerFactory>();
+            container.RegisterSingleton<ILogCollector, LogCollector>();
+            container.RegisterSingleton<IRunningJobsTracker, RunningJobsTracker>();
+            // The GUIs hear of every job through the hub, the same instance the service starts.
+            container.RegisterSingleton<ClientHub>();
+            container.Collection.Register<IJobEventsHandler>(new[] { typeof(HistoryJobEventsHandler), typeof(RunningJobsJobEventsHandler), typeof(ClientHub) }, Lifestyle.Singleton);
+            container.RegisterSingleton<IPeriodicTempFolderCleaner, PeriodicTempFolderCleaner>();
+            container.RegisterSingleton<IPdfCreatorFolderCleanUp, PdfCreatorFolderCleanUp>();
+
+            return container;
+        }
+
+        /// <summary>
+        /// What the service and the admin GUI share: settings, printers and folders, the
+        /// conversion of a job, the job history and error reports.
+        /// </summary>
+        public static void RegisterServiceCore(Container container, string environment)
+        {
             container.RegisterSingleton<IFile, FileWrap>();
             container.RegisterSingleton<IDirectory, DirectoryWrap>();
             container.RegisterSingleton<IRegistry, RegistryWrap>();
@@ -77,23 +108,11 @@ namespace taldario.PDFCreatorServer.Service
             container.AddRegistration(typeof(IServerFolderProvider), folderProvider);
             container.AddRegistration(typeof(ITempFolderProvider), folderProvider);
 
-            // Startup conditions, in the order they are checked
-            container.Collection.Register<IStartupCondition>(new[] { typeof(PdfcmonCondition), typeof(PrinterHelperCondition), typeof(PrinterCondition) }, Lifestyle.Singleton);
-            container.RegisterSingleton<ICheckAllStartupConditions, CheckAllConditionsAndLog>();
-
             // Jobs
-            container.RegisterSingleton<Server>();
-            container.RegisterSingleton<PipeServerWrapper>();
-            container.RegisterSingleton<IPrintJobSource, PipedPrintJobSource>();
-            container.RegisterSingleton<IJobFinder, JobFinder>();
             container.RegisterSingleton<ITitleReplacerProvider, ServerTitleReplacerProvider>();
             container.RegisterSingleton<IJobInfoManager, ServerJobInfoManager>();
-            container.RegisterSingleton<IJobInfoDuplicator, JobInfoDuplicator>();
-            container.RegisterSingleton<IPrintQueueManager, PrintQueueManager>();
-            container.RegisterSingleton<IWorkerManagerFactory, WorkerManagerFactory>();
             container.RegisterSingleton<IServerJobBuilder, ServerJobBuilder>();
             container.RegisterSingleton<IJobCleanUp, JobCleanUp>();
-            container.RegisterSingleton<ILogCollector, LogCollector>();
             container.RegisterSingleton<IPathUtil, PathUtil>();
             container.RegisterSingleton<ISplitDocumentFilePathHelper, SplitDocumentFilePathHelper>();
             container.RegisterSingleton<OutputFormatHelper>();
@@ -101,10 +120,6 @@ namespace taldario.PDFCreatorServer.Service
             container.RegisterSingleton<IGhostscriptConverter, GhostscriptConverter>();
             container.Register<IConversionWorkflow, ServerConversionWorkflow>();
             container.RegisterSingleton<IWorkflowFactory>(() => new WorkflowFactory(container.GetInstance<IConversionWorkflow>));
-            container.RegisterSingleton<IRunningJobsTracker, RunningJobsTracker>();
-            // The GUIs hear of every job through the hub, the same instance the service starts.
-            container.RegisterSingleton<ClientHub>();
-            container.Collection.Register<IJobEventsHandler>(new[] { typeof(HistoryJobEventsHandler), typeof(RunningJobsJobEventsHandler), typeof(ClientHub) }, Lifestyle.Singleton);
 
             // Job history
             container.RegisterSingleton<IDBPathProvider, DBPathProvider>();
@@ -112,17 +127,13 @@ namespace taldario.PDFCreatorServer.Service
             container.RegisterSingleton<IFileInfoProvider, FileInfoProvider>();
             container.RegisterSingleton<ITimer, TimerWrapper>();
             container.RegisterSingleton<IServerJobHistoryDataMapper, ServerJobHistoryDataMapper>();
-            container.RegisterSingleton<IPeriodicTempFolderCleaner, PeriodicTempFolderCleaner>();
-            container.RegisterSingleton<IPdfCreatorFolderCleanUp, PdfCreatorFolderCleanUp>();
 
             // Error reports
             container.RegisterSingleton<ILicenseChecker, LicenseChecker>();
-            container.RegisterInstance(new ErrorHelper("PDFCreator Server", "Service", typeof(ServiceBootstrapper).Assembly.GetName().Version,
+            container.RegisterInstance(new ErrorHelper("PDFCreator Server", environment, typeof(ServiceBootstrapper).Assembly.GetName().Version,
                 ConfigurationManager.AppSettings["SentryDsn"]));
             container.RegisterSingleton<IServerTartarosClientFactory, ServerTartarosClientFactory>();
             container.RegisterSingleton<IErrorHandlingHelper, ErrorHandlingHelper>();
-
-            return container;
         }
     }
 }

@@ -330,7 +330,18 @@ namespace Prism.Regions
             region.Host = host;
             if (_registeredViews.TryGetValue(regionName, out var types))
                 foreach (var type in types)
-                    region.Activate(_container.Resolve(type));
+                    Show(region, _container.Resolve(type));
+        }
+
+        /// <summary>
+        /// Shows the view in its region and joins the regions the view holds.
+        /// </summary>
+        private void Show(Region region, object view)
+        {
+            region.Activate(view);
+            if (view is DependencyObject element)
+                foreach (var host in FindHosts(element).Where(h => h != region.Host))
+                    Attach(GetRegionName(host), host);
         }
 
         public IRegionManager RegisterViewWithRegion(string regionName, Type viewType)
@@ -346,8 +357,7 @@ namespace Prism.Regions
             try
             {
                 var region = Regions[regionName];
-                var view = _contentLoader.LoadContent(target);
-                region.Activate(view);
+                Show(region, _contentLoader.LoadContent(target));
                 region.NavigationService.Journal.CurrentEntry = new RegionNavigationJournalEntry { Uri = new Uri(target, UriKind.Relative) };
                 navigationCallback?.Invoke(new NavigationResult(true));
             }
@@ -394,5 +404,19 @@ namespace Prism
         protected abstract void RegisterTypes(IContainerRegistry containerRegistry);
 
         protected abstract Window CreateShell();
+    }
+}
+
+namespace Prism.Ioc
+{
+    public static class ContainerRegistryExtensions
+    {
+        /// <summary>
+        /// Registers the view so that regions can navigate to it by the name.
+        /// </summary>
+        public static IContainerRegistry RegisterForNavigation<TView>(this IContainerRegistry containerRegistry, string name)
+        {
+            return containerRegistry.Register(typeof(object), typeof(TView), name);
+        }
     }
 }

@@ -289,6 +289,28 @@ namespace taldario.PDFCreator.Core.Controller.Routing
     {
     }
 
+    public interface IStartupRoutine
+    {
+        IEnumerable<IStartupAction> GetAllActions();
+    }
+
+    public class StartupRoutine : IStartupRoutine
+    {
+        private readonly List<IStartupAction> _actions;
+
+        public StartupRoutine(IEnumerable<IStartupAction> actions)
+        {
+            _actions = actions.ToList();
+        }
+
+        public IEnumerable<IStartupAction> GetAllActions() => _actions;
+    }
+}
+
+namespace taldario.PDFCreator.UI.Presentation.Routing
+{
+    using taldario.PDFCreator.Core.Controller.Routing;
+
     /// <summary>
     /// Navigates a region to a view when the main window opens; the window runs it.
     /// </summary>
@@ -319,23 +341,6 @@ namespace taldario.PDFCreator.Core.Controller.Routing
         public void Execute()
         {
         }
-    }
-
-    public interface IStartupRoutine
-    {
-        IEnumerable<IStartupAction> GetAllActions();
-    }
-
-    public class StartupRoutine : IStartupRoutine
-    {
-        private readonly List<IStartupAction> _actions;
-
-        public StartupRoutine(IEnumerable<IStartupAction> actions)
-        {
-            _actions = actions.ToList();
-        }
-
-        public IEnumerable<IStartupAction> GetAllActions() => _actions;
     }
 }
 

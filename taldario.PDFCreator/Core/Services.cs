@@ -89,6 +89,48 @@ namespace taldario.PDFCreator.Core.Services.Logging
         }
     }
 
+    /// <summary>
+    /// Keeps the last log lines of the program in memory, for an error report.
+    /// </summary>
+    public class InMemoryLogger
+    {
+        private readonly int _capacity;
+        private readonly Queue<string> _logs = new Queue<string>();
+
+        public InMemoryLogger(int capacity)
+        {
+            _capacity = capacity;
+        }
+
+        /// <summary>
+        /// From now on every log line of every level is kept, beside the targets already set up.
+        /// </summary>
+        public void Register()
+        {
+            var config = LogManager.Configuration ?? new LoggingConfiguration();
+            var target = new MethodCallTarget("InMemory", (info, parameters) => Add(info));
+            config.AddTarget(target);
+            config.LoggingRules.Add(new LoggingRule("*", LogLevel.Trace, LogLevel.Fatal, target));
+            LogManager.Configuration = config;
+        }
+
+        private void Add(LogEventInfo info)
+        {
+            lock (_logs)
+            {
+                _logs.Enqueue(info.TimeStamp.ToString("yyyy-MM-dd HH:mm:ss") + " [" + info.Level + "] " + info.LoggerName + ": " + info.FormattedMessage);
+                while (_logs.Count > _capacity)
+                    _logs.Dequeue();
+            }
+        }
+
+        public IList<string> GetLogs()
+        {
+            lock (_logs)
+                return _logs.ToList();
+        }
+    }
+
     public interface ILogCollector
     {
         /// <summary>
@@ -237,6 +279,12 @@ namespace taldario.PDFCreator.Conversion.ActionsInterface
 
 namespace taldario.PDFCreator.Core.SettingsManagementInterface
 {
+    public interface IInstallationPathProvider
+    {
+        string ApplicationRegistryPath { get; }
+        string SettingsRegistryPath { get; }
+    }
+
     public class LanguageChangedEventArgs : EventArgs
     {
         public LanguageChangedEventArgs(ApplicationSettings applicationSettings, IList<ConversionProfile> profiles)
@@ -306,6 +354,11 @@ namespace taldario.PDFCreator.Core.StartupInterface
         public int ExitCode { get; }
         public string Message { get; }
         public bool CanRetry { get; }
+
+        /// <summary>
+        /// An error built with a message is shown to the user.
+        /// </summary>
+        public bool ShowMessage => !IsSuccessful && !string.IsNullOrEmpty(Message);
 
         public static StartupConditionResult BuildSuccess() => new StartupConditionResult(true, 0, "", false);
 

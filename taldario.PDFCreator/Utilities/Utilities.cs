@@ -29,6 +29,8 @@ namespace taldario.PDFCreator.Utilities
 
         public bool HasArgument(string name) => _arguments.ContainsKey(name);
 
+        public bool HasArgumentWithValue(string name) => !string.IsNullOrEmpty(GetArgument(name));
+
         public string GetArgument(string name) => _arguments.TryGetValue(name, out var value) ? value : null;
     }
 
@@ -76,13 +78,7 @@ namespace taldario.PDFCreator.Utilities
         }
     }
 
-    public interface IInstallationPathProvider
-    {
-        string ApplicationRegistryPath { get; }
-        string SettingsRegistryPath { get; }
-    }
-
-    public class InstallationPathProvider : IInstallationPathProvider
+    public class InstallationPathProvider : Core.SettingsManagementInterface.IInstallationPathProvider
     {
         public InstallationPathProvider(string applicationRegistryPath, string settingsRegistryPath, string applicationGuid, Microsoft.Win32.RegistryHive registryHive)
         {

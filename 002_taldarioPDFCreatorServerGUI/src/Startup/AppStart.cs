@@ -140,7 +140,7 @@ public class AppStart : IAppStart
                 a.IsLicenseStillValid())
            )
         {
-            startupNavigationAction.Target = RegionViewName.ApplicationSettingsView;
+            startupNavigationAction.Target = RegionNames.ApplicationSettingsView;
         }
         else
         {

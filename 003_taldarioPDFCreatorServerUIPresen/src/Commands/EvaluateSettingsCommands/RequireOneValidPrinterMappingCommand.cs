@@ -18,7 +18,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Commands.EvaluateSettingsCom
     /// Settings check that succeeds only if at least one printer mapping points to a profile that
     /// still exists.
     /// </summary>
-    class RequireOneValidPrinterMappingCommand : TranslatableCommandBase<EvaluateSettingsAndNotifyUserTranslation>, IWaitableCommand
+    public class RequireOneValidPrinterMappingCommand : TranslatableCommandBase<EvaluateSettingsAndNotifyUserTranslation>, IWaitableCommand
     {
         private readonly ICurrentSettings<ObservableCollection<ConversionProfile>> _currentConversionProfiles;
         private readonly ICurrentSettings<ApplicationSettings> _currentApplicationSettings;

@@ -1,0 +1,109 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Prism.Regions;
+using taldario.Obsidian;
+using taldario.PDFCreator.Conversion.Jobs;
+using taldario.PDFCreator.Core.Controller.Routing;
+using taldario.PDFCreator.Core.Services.Macros;
+using taldario.PDFCreator.UI.Presentation.Helper.Translation;
+using taldario.PDFCreator.UI.Presentation.Routing;
+using taldario.PDFCreator.UI.Presentation.UserControls.Settings;
+using taldario.PDFCreator.UI.Presentation.ViewModelBases;
+using taldario.PDFCreatorServer.UI.Presentation.Commands;
+using taldario.PDFCreatorServer.UI.Presentation.Commands.EvaluateSettingsCommands;
+using taldario.PDFCreatorServer.UI.Presentation.Helper;
+using taldario.PDFCreatorServer.UI.Presentation.Regions;
+using Translatable;
+
+namespace taldario.PDFCreatorServer.UI.Presentation
+{
+    public class MainServerShellTranslation : ITranslatable
+    {
+        public string Title { get; private set; } = "PDFCreator Server";
+        public string JobHistory { get; private set; } = "Job History";
+        public string Queues { get; private set; } = "Queues";
+        public string Settings { get; private set; } = "Settings";
+        public string ErrorReports { get; private set; } = "Error Reports";
+        public string StartService { get; private set; } = "Start service";
+        public string StopService { get; private set; } = "Stop service";
+        public string RestartService { get; private set; } = "Restart service";
+        public string ServiceRunning { get; private set; } = "The service is running.";
+        public string ServiceStopped { get; private set; } = "The service is stopped.";
+    }
+
+    /// <summary>
+    /// The main window: it navigates the main region between job history, queues, application
+    /// settings and error reports, and starts, stops and restarts the service. The service starts
+    /// after the settings are checked, saved and have at least one printer.
+    /// </summary>
+    public class MainServerShellViewModel : TranslatableViewModelBase<MainServerShellTranslation>
+    {
+        private readonly IRegionManager _regionManager;
+        private readonly IPdfCreatorService _pdfCreatorService;
+        private readonly ApplicationSettingsViewModel _applicationSettings;
+        private readonly EvaluateServerStartSettingsAndNotifyUserCommand _evaluateSettingsCommand;
+        private readonly ServerSaveChangedSettingsCommand _saveSettingsCommand;
+        private readonly IWaitableCommand _requirePrinterMappingCommand;
+
+        public MainServerShellViewModel(ITranslationUpdater translationUpdater, IRegionManager regionManager, IPdfCreatorService pdfCreatorService, IDispatcher dispatcher,
+            ApplicationSettingsViewModel applicationSettings, EvaluateServerStartSettingsAndNotifyUserCommand evaluateSettingsCommand,
+            ServerSaveChangedSettingsCommand saveSettingsCommand, RequireOneValidPrinterMappingCommand requirePrinterMappingCommand)
+            : base(translationUpdater)
+        {
+            _regionManager = regionManager;
+            _pdfCreatorService = pdfCreatorService;
+            _applicationSettings = applicationSettings;
+            _evaluateSettingsCommand = evaluateSettingsCommand;
+            _saveSettingsCommand = saveSettingsCommand;
+            _requirePrinterMappingCommand = requirePrinterMappingCommand;
+            NavigateCommand = new DelegateCommand(target => _regionManager.RequestNavigate(ServerRegionAndViewNames.ServerMainRegion, (string)target));
+            StartServiceCommand = new DelegateCommand(_ => StartService());
+            StopServiceCommand = new AsyncCommand(_ => _pdfCreatorService.StopAsync());
+            RestartServiceCommand = new AsyncCommand(_ => _pdfCreatorService.RestartAsync());
+            _pdfCreatorService.StatusChanged += (sender, args) => dispatcher.BeginInvoke(() => RaisePropertyChanged(nameof(IsServiceRunning)));
+        }
+
+        public ICommand NavigateCommand { get; }
+        public ICommand StartServiceCommand { get; }
+        public ICommand StopServiceCommand { get; }
+        public ICommand RestartServiceCommand { get; }
+        public bool IsServiceRunning => _pdfCreatorService.IsRunning();
+
+        /// <summary>
+        /// Runs the navigation and tab selection that the start chose.
+        /// </summary>
+        public void MainShellStartupAction(StartupRoutine routine)
+        {
+            foreach (var action in routine.GetAllActions())
+            {
+                if (action is StartupNavigationAction navigation)
+                    _regionManager.RequestNavigate(navigation.Region, navigation.Target);
+                else if (action is StartupSelectTabAction selectTab)
+                    _applicationSettings.SelectTab(selectTab.Tab);
+            }
+        }
+
+        private void StartService()
+        {
+            RunThen(_evaluateSettingsCommand, () =>
+            {
+                _saveSettingsCommand.ExecuteWithoutNotification();
+                RunThen(_requirePrinterMappingCommand, () => _ = _pdfCreatorService.StartAsync());
+            });
+        }
+
+        private static void RunThen(IWaitableCommand command, Action next)
+        {
+            EventHandler<MacroCommandIsDoneEventArgs> isDone = null;
+            isDone = (sender, args) =>
+            {
+                command.IsDone -= isDone;
+                if (args.ResponseStatus == ResponseStatus.Success)
+                    next();
+            };
+            command.IsDone += isDone;
+            command.Execute(null);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using taldario.PDFCreator.UI.Presentation.Helper;
+
+namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings.DebugSettings
+{
+    public partial class EventLogSettingView
+    {
+        public EventLogSettingView(DebugSettingsViewModel viewModel)
+        {
+            DataContext = viewModel;
+            TransposerHelper.Register(this, viewModel);
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using taldario.PDFCreator.UI.Presentation.Helper;
+
+namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings.Shared
+{
+    public partial class SaveCancelButtonsControl
+    {
+        public SaveCancelButtonsControl(SaveCancelButtonsViewModel viewModel)
+        {
+            DataContext = viewModel;
+            TransposerHelper.Register(this, viewModel);
+            InitializeComponent();
+        }
+    }
+}
