@@ -134,32 +134,25 @@ namespace taldario.PDFCreator.UI.Presentation.Help
     }
 
     /// <summary>
-    /// Opens the page of the user guide for a topic: Help\LANGUAGE\TOPIC.html beside the program,
-    /// in the language of the translator.
+    /// The user guide of the program's language: UserGuide\PDFCreator_english.chm beside it.
     /// </summary>
     public class UserGuideHelper : IUserGuideHelper
     {
-        private readonly Core.Services.Translation.BaseTranslationHelper _translationHelper;
-        private readonly IProcess _process;
-        private string _language = "en";
+        private readonly Utilities.UserGuide.IUserGuideLauncher _userGuideLauncher;
+        private readonly Utilities.IAssemblyHelper _assemblyHelper;
 
-        public UserGuideHelper(Core.Services.Translation.BaseTranslationHelper translationHelper, IProcess process)
+        public UserGuideHelper(Utilities.UserGuide.IUserGuideLauncher userGuideLauncher, Utilities.IAssemblyHelper assemblyHelper)
         {
-            _translationHelper = translationHelper;
-            _process = process;
+            _userGuideLauncher = userGuideLauncher;
+            _assemblyHelper = assemblyHelper;
         }
 
         public void UpdateLanguage()
         {
-            _language = _translationHelper.CurrentLanguage ?? "en";
+            _userGuideLauncher.SetUserGuide(Path.Combine(_assemblyHelper.GetAssemblyDirectory(), "UserGuide", "PDFCreator_english.chm"));
         }
 
-        public void ShowHelp(HelpTopic topic)
-        {
-            var page = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location ?? ""), "Help", _language, topic + ".html");
-            if (File.Exists(page))
-                _process.Start(page);
-        }
+        public void ShowHelp(HelpTopic topic) => _userGuideLauncher.ShowHelp(topic);
     }
 
     /// <summary>
@@ -529,5 +522,160 @@ namespace taldario.PDFCreator.ErrorReport
                     client.FlushAsync(TimeSpan.FromSeconds(10)).Wait();
                 }
         }
+    }
+}
+
+namespace taldario.PDFCreator.Utilities.UserGuide
+{
+    public interface IUserGuideLauncher
+    {
+        void SetUserGuide(string userGuidePath);
+        void ShowHelp(HelpTopic topic);
+    }
+}
+
+namespace taldario.PDFCreatorServer.Service.ServiceCore.Assistant
+{
+    /// <summary>
+    /// Opens the server's user guide (a compiled help file) at the page of a topic.
+    /// </summary>
+    public class ServerUserGuideLauncher : taldario.PDFCreator.Utilities.UserGuide.IUserGuideLauncher
+    {
+        private string _userGuidePath;
+
+        public void SetUserGuide(string userGuidePath)
+        {
+            _userGuidePath = userGuidePath;
+        }
+
+        public void ShowHelp(HelpTopic topic)
+        {
+            if (File.Exists(_userGuidePath))
+                System.Diagnostics.Process.Start("hh.exe", "\"" + _userGuidePath + "::/" + topic + ".html\"");
+        }
+    }
+}
+
+namespace taldario.PDFCreator.Utilities.Process
+{
+    /// <summary>
+    /// Starts programs; registered for the tools, nothing asks it yet.
+    /// </summary>
+    public interface IProcessStarter
+    {
+    }
+
+    public class ProcessStarter : IProcessStarter
+    {
+    }
+
+    /// <summary>
+    /// Opens files with the program the system has for them; registered, nothing asks it yet.
+    /// </summary>
+    public interface IShellExecuteHelper
+    {
+    }
+
+    public class ShellExecuteHelper : IShellExecuteHelper
+    {
+    }
+}
+
+namespace taldario.PDFCreator.UI.Presentation.UserControls.Misc
+{
+    /// <summary>
+    /// The clipboard; registered for the tools, nothing asks it yet.
+    /// </summary>
+    public interface IClipboardService
+    {
+    }
+
+    public class ClipboardService : IClipboardService
+    {
+    }
+}
+
+namespace taldario.PDFCreator.UI.Presentation.Helper
+{
+    /// <summary>
+    /// The colour that marks highlighted text.
+    /// </summary>
+    public interface IHightlightColorRegistration
+    {
+        System.Windows.Media.Color HighlightColor { get; }
+    }
+
+    public class HightlightColorRegistration : IHightlightColorRegistration
+    {
+        public HightlightColorRegistration(System.Windows.Media.Color highlightColor)
+        {
+            HighlightColor = highlightColor;
+        }
+
+        public System.Windows.Media.Color HighlightColor { get; }
+    }
+
+    /// <summary>
+    /// Plays the program's sounds; registered for the tools, nothing asks it yet.
+    /// </summary>
+    public interface ISoundPlayer
+    {
+    }
+
+    public class SoundPlayer : ISoundPlayer
+    {
+    }
+}
+
+namespace taldario.PDFCreator.Conversion.Actions
+{
+    /// <summary>
+    /// Runs the script of a profile; the server's queues run none, nothing asks it yet.
+    /// </summary>
+    public interface IScriptActionHelper
+    {
+    }
+
+    /// <summary>
+    /// Checks the order of a profile's actions; registered, nothing asks it yet.
+    /// </summary>
+    public interface IActionOrderChecker
+    {
+    }
+
+    public class ActionOrderChecker : IActionOrderChecker
+    {
+    }
+}
+
+namespace taldario.PDFCreator.Conversion.Actions.Actions
+{
+    public class ScriptAction : Conversion.Actions.IScriptActionHelper
+    {
+    }
+}
+
+namespace taldario.PDFCreator.Core.Printing.Printer
+{
+    /// <summary>
+    /// The names the product's printers are given; registered, nothing asks it yet.
+    /// </summary>
+    public interface IPDFCreatorNameProvider
+    {
+    }
+
+    public class PDFCreatorNameProvider : IPDFCreatorNameProvider
+    {
+    }
+
+    /// <summary>
+    /// All printers of the system; registered, nothing asks it yet.
+    /// </summary>
+    public interface ISystemPrinterProvider
+    {
+    }
+
+    public class SystemPrinterProvider : ISystemPrinterProvider
+    {
     }
 }

@@ -33,6 +33,8 @@ namespace taldario.PDFCreator.UI.Interactions.Enums
     {
         None,
         Info,
+        Information,
+        Exclamation,
         Question,
         Warning,
         Error,

@@ -89,6 +89,7 @@ public class ServerUiBootstrapper
         container.RegisterSingleton<PdfServerToolsLicensingStartUpCondition>();
         container.RegisterSingleton<BaseTranslationHelper>();
         container.RegisterSingleton<IProcess, ProcessWrap>();
+        container.RegisterSingleton<taldario.PDFCreator.Utilities.UserGuide.IUserGuideLauncher, taldario.PDFCreatorServer.Service.ServiceCore.Assistant.ServerUserGuideLauncher>();
         container.RegisterSingleton<IUserGuideHelper, UserGuideHelper>();
         container.RegisterSingleton<HelpCommandHandler>();
         container.RegisterSingleton<IUpdateHelper, UpdateHelper>();

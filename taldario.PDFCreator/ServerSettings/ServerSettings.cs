@@ -28,11 +28,12 @@ namespace taldario.PDFCreatorServer.Service.Settings
             return copy;
         }
 
-        public void LoadData(IStorage storage)
+        public bool LoadData(IStorage storage)
         {
             var data = Data.CreateDataStorage();
             storage.ReadData(data);
             ReadData(data);
+            return true;
         }
 
         public void ReadData(Data data)
@@ -44,11 +45,12 @@ namespace taldario.PDFCreatorServer.Service.Settings
             Queues = queues.Queues;
         }
 
-        public void SaveData(IStorage storage)
+        public bool SaveData(IStorage storage)
         {
             var data = Data.CreateDataStorage();
             StoreData(data);
             storage.WriteData(data);
+            return true;
         }
 
         public void StoreData(Data data)

@@ -2,7 +2,6 @@ using System.Windows;
 using CommonServiceLocator;
 using taldario.PDFCreator.UI.Presentation;
 using taldario.PDFCreator.UI.Presentation.Help;
-using taldario.PDFCreator.UI.Presentation.Printer;
 using taldario.PDFCreator.UI.PrismHelper.Prism.SimpleInjector;
 using taldario.PDFCreatorServer.PerformanceTest.GUI;
 using taldario.Obsidian.Interaction;
@@ -24,6 +23,8 @@ namespace taldario.PDFCreatorServer.PerformanceTest
             // Lifestyle mismatch checks are turned off so that Verify below does not fail on
             // registrations whose lifestyles do not match.
             container.Options.SuppressLifestyleMismatchVerification = true;
+            // The windows and view models are not registered: the container creates them as they are asked for.
+            container.Options.ResolveUnregisteredConcreteTypes = true;
 
             var bootstrapper = new PerformanceTestBootstrapper();
             bootstrapper.ConfigureContainer(container);

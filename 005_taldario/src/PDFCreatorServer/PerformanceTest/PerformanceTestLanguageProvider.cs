@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using taldario.PDFCreator.Core.Services;
 using taldario.PDFCreator.Core.Services.Translation;
-using taldario.PDFCreator.Core.SettingsManagement;
+using taldario.PDFCreator.Core.SettingsManagementInterface;
 
 namespace taldario.PDFCreatorServer.PerformanceTest
 {

@@ -3,7 +3,7 @@ using taldario.DataStorage;
 using taldario.DataStorage.Storage;
 using taldario.PDFCreator.Conversion.Settings;
 using taldario.PDFCreator.Core.Printing.Printer;
-using taldario.PDFCreator.Core.SettingsManagement;
+using taldario.PDFCreator.Core.SettingsManagementInterface;
 using taldario.PDFCreator.UI.Presentation.Assistants;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
 using taldario.PDFCreatorServer.Service.ServiceCore.Wrapper;

@@ -7,7 +7,7 @@ using System.Printing;
 using System.Windows.Documents;
 using System.Windows;
 
-namespace taldario.PDFCreator.Server.PerformanceTest.Test
+namespace taldario.PDFCreatorServer.PerformanceTest.Printer
 {
   /// <summary>
   /// A helper class to print *.rtf files, which are used as print documents
@@ -93,14 +93,14 @@ namespace taldario.PDFCreator.Server.PerformanceTest.Test
       printDia.PrintDocument(paginator, DocumentName);
     }
 
-    public static IList<string> GetPrintDocuments()
+    public static IList<string> GetPrintableFilesFromDirectory(string directory)
     {
-      if (!Directory.Exists(DocumentPath))
+      if (!Directory.Exists(directory))
         return new List<string>();
 
       // Searches subfolders but returns only file names, so the same name in two subfolders
       // appears twice and Print, which joins the name to the root folder, does not find it.
-      return Directory.EnumerateFiles(DocumentPath, "*.rtf", SearchOption.AllDirectories).Select(Path.GetFileName).ToList();
+      return Directory.EnumerateFiles(directory, "*.rtf", SearchOption.AllDirectories).Select(Path.GetFileName).ToList();
     }
   }
 }
