@@ -25,7 +25,8 @@ namespace taldario.PDFCreatorServer.Service
 
         public PdfCreatorServerService()
         {
-            ServiceName = Name;
+            // The name the admin GUI and the performance test look for among the services.
+            ServiceName = "PDFCreatorServer";
         }
 
         protected override void OnStart(string[] args)

@@ -25,6 +25,14 @@ namespace PDFCreatorServer.Tests
         {
         }
 
+        public static void WaitFor(Func<bool> condition)
+        {
+            var deadline = DateTime.Now.AddSeconds(30);
+            while (!condition() && DateTime.Now < deadline)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(condition());
+        }
+
         public static string NewFolder()
         {
             var folder = Path.Combine(Root, Guid.NewGuid().ToString("N"));

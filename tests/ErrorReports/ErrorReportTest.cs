@@ -56,14 +56,6 @@ namespace PDFCreatorServer.Tests.ErrorReports
             _container.Dispose();
         }
 
-        private static void WaitFor(Func<bool> condition)
-        {
-            var deadline = DateTime.Now.AddSeconds(30);
-            while (!condition() && DateTime.Now < deadline)
-                Thread.Sleep(100);
-            Assert.True(condition());
-        }
-
         private string Spool(string title)
         {
             var folder = Path.Combine(_spool, Guid.NewGuid().ToString("N"));
@@ -85,9 +77,9 @@ namespace PDFCreatorServer.Tests.ErrorReports
         {
             _server.Start();
             var first = Spool("First");
-            WaitFor(() => !File.Exists(first) && Directory.GetFiles(_errorLog, "*.err").Length == 1);
+            TestEnvironment.WaitFor(() => !File.Exists(first) && Directory.GetFiles(_errorLog, "*.err").Length == 1);
             var second = Spool("Second");
-            WaitFor(() => !File.Exists(second));
+            TestEnvironment.WaitFor(() => !File.Exists(second));
         }
 
         [Fact]
@@ -97,7 +89,7 @@ namespace PDFCreatorServer.Tests.ErrorReports
             Assert.Single(Directory.GetFiles(_errorLog, "*.err"));
             _queue.TargetDirectory = TestEnvironment.NewFolder();
             Spool("After");
-            WaitFor(() => File.Exists(Path.Combine(_queue.TargetDirectory, "After.pdf")));
+            TestEnvironment.WaitFor(() => File.Exists(Path.Combine(_queue.TargetDirectory, "After.pdf")));
 
             var report = ReadByTheGui().GetAllErrors().Single();
             var text = _container.GetInstance<ErrorHelper>().ComposeErrorText(report);

@@ -45,14 +45,6 @@ namespace PDFCreatorServer.Tests.Service
             _container.Dispose();
         }
 
-        private static void WaitFor(Func<bool> condition)
-        {
-            var deadline = DateTime.Now.AddSeconds(30);
-            while (!condition() && DateTime.Now < deadline)
-                Thread.Sleep(100);
-            Assert.True(condition());
-        }
-
         private string SpoolJob(string printer, string title, string postScript = null)
         {
             var folder = Path.Combine(_spool, Guid.NewGuid().ToString("N"));
@@ -68,12 +60,12 @@ namespace PDFCreatorServer.Tests.Service
             _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer A", "Report"));
             _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer B", "Offer"));
 
-            WaitFor(() => Directory.GetFiles(_queueA.TargetDirectory).Length == 2 && Directory.GetFiles(_queueB.TargetDirectory).Length == 1);
+            TestEnvironment.WaitFor(() => Directory.GetFiles(_queueA.TargetDirectory).Length == 2 && Directory.GetFiles(_queueB.TargetDirectory).Length == 1);
             Assert.Equal(new[] { "Report.pdf", "Report_2.pdf" }, Directory.GetFiles(_queueA.TargetDirectory).Select(Path.GetFileName).OrderBy(n => n));
             Assert.Equal("Printer B-Offer.pdf", Path.GetFileName(Directory.GetFiles(_queueB.TargetDirectory).Single()));
             Assert.StartsWith("%PDF", File.ReadAllText(Directory.GetFiles(_queueB.TargetDirectory).Single()));
             // The spooled files of finished jobs are gone.
-            WaitFor(() => !Directory.EnumerateFiles(_spool, "*", SearchOption.AllDirectories).Any());
+            TestEnvironment.WaitFor(() => !Directory.EnumerateFiles(_spool, "*", SearchOption.AllDirectories).Any());
         }
 
         [Fact]
@@ -81,7 +73,7 @@ namespace PDFCreatorServer.Tests.Service
         {
             SpoolJob("Printer A", "Leftover");
             _server.Start();
-            WaitFor(() => File.Exists(Path.Combine(_queueA.TargetDirectory, "Leftover.pdf")));
+            TestEnvironment.WaitFor(() => File.Exists(Path.Combine(_queueA.TargetDirectory, "Leftover.pdf")));
         }
 
         [Fact]
@@ -90,9 +82,9 @@ namespace PDFCreatorServer.Tests.Service
             _server.Start();
             var broken = SpoolJob("Printer A", "Broken", "%!PS\nthis is not postscript { showpage\n");
             _server.PrintJobSource.CreateNewPrintJob(broken);
-            WaitFor(() => !File.Exists(broken));
+            TestEnvironment.WaitFor(() => !File.Exists(broken));
             _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer A", "After"));
-            WaitFor(() => File.Exists(Path.Combine(_queueA.TargetDirectory, "After.pdf")));
+            TestEnvironment.WaitFor(() => File.Exists(Path.Combine(_queueA.TargetDirectory, "After.pdf")));
             Assert.Single(Directory.GetFiles(_queueA.TargetDirectory));
         }
 
@@ -104,7 +96,7 @@ namespace PDFCreatorServer.Tests.Service
             _queueB.FileNameTemplate = "<Title>";
             _server.Start();
             _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer A", "Forwarded"));
-            WaitFor(() => File.Exists(Path.Combine(_queueB.TargetDirectory, "Forwarded.pdf")));
+            TestEnvironment.WaitFor(() => File.Exists(Path.Combine(_queueB.TargetDirectory, "Forwarded.pdf")));
             Assert.True(File.Exists(Path.Combine(_queueA.TargetDirectory, "Forwarded.pdf")));
         }
 

@@ -4,7 +4,6 @@ using taldario.PDFCreator.Conversion.Jobs;
 using taldario.PDFCreator.Conversion.Settings;
 using taldario.PDFCreator.Core.Services;
 using taldario.PDFCreator.UI.Presentation;
-using taldario.PDFCreator.UI.Presentation.Commands;
 using taldario.PDFCreator.UI.Presentation.Helper.Translation;
 using taldario.PDFCreator.UI.Presentation.UserControls.Profiles;
 using taldario.PDFCreatorServer.UI.Presentation.Commands.QueueManagementCommands;
@@ -13,7 +12,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Queues
 {
     /// <summary>
     /// The queues: the list, the selected queue that the views below edit, and the commands that
-    /// add, rename and remove queues and print a test page.
+    /// add, rename and remove queues.
     /// </summary>
     public class QueueSettingsViewModel : ProfileUserControlViewModel<QueueSettingsTranslation>
     {
@@ -27,7 +26,6 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Queues
             AddQueueCommand = commandLocator.GetCommand<QueueAddCommand>();
             RenameQueueCommand = commandLocator.GetCommand<QueueRenameCommand>();
             RemoveQueueCommand = commandLocator.GetCommand<QueueRemoveCommand>();
-            TestPageCommand = commandLocator.GetCommand<IPrintTestPageAsyncCommand>();
         }
 
         public ObservableCollection<ConversionProfile> Queues => _queues.Settings;
@@ -47,6 +45,5 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Queues
         public ICommand AddQueueCommand { get; }
         public ICommand RenameQueueCommand { get; }
         public ICommand RemoveQueueCommand { get; }
-        public ICommand TestPageCommand { get; }
     }
 }
