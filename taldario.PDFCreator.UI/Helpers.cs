@@ -71,11 +71,10 @@ namespace taldario.PDFCreator.UI.Presentation.Helper
     }
 
     /// <summary>
-    /// The edition of the program: the server edition has every feature.
+    /// The edition of the program: the server edition, which has every feature.
     /// </summary>
     public class EditionHelper
     {
-        public bool IsServer => true;
     }
 
     public static class CollectionExtensions
@@ -325,6 +324,7 @@ namespace taldario.PDFCreator.Core.Services.Translation
     {
         public string UnknownError { get; private set; } = "Unknown error";
         public string ConversionFailed { get; private set; } = "The conversion failed.";
+        public string FurtherQueueMissing { get; private set; } = "The queue to forward to does not exist.";
         public string NoTargetDirectory { get; private set; } = "The queue has no target folder.";
         public string NoFileNameTemplate { get; private set; } = "The queue has no file name template.";
     }
@@ -351,9 +351,10 @@ namespace taldario.PDFCreator.Core.Services.Translation
         {
             switch (errorCode)
             {
-                case 12000: return _translation.ConversionFailed;
-                case 12100: return _translation.NoTargetDirectory;
-                case 12101: return _translation.NoFileNameTemplate;
+                case PDFCreatorServer.Service.ServiceCore.Factories.ErrorCodes.ConversionFailed: return _translation.ConversionFailed;
+                case PDFCreatorServer.Service.ServiceCore.Factories.ErrorCodes.FurtherQueueMissing: return _translation.FurtherQueueMissing;
+                case (int)UI.Presentation.NavigationChecks.ProfileErrorCode.NoTargetDirectory: return _translation.NoTargetDirectory;
+                case (int)UI.Presentation.NavigationChecks.ProfileErrorCode.NoFileNameTemplate: return _translation.NoFileNameTemplate;
                 default: return _translation.UnknownError;
             }
         }
@@ -426,12 +427,6 @@ namespace taldario.PDFCreator.UI.PrismHelper.Prism.SimpleInjector
         public IContainerRegistry RegisterSingleton(Type from, Type to)
         {
             _container.RegisterSingleton(from, to);
-            return this;
-        }
-
-        public IContainerRegistry Register(Type from, Type to)
-        {
-            _container.Register(from, to);
             return this;
         }
 

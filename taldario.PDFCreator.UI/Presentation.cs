@@ -144,18 +144,6 @@ namespace taldario.PDFCreator.UI.Presentation.Helper.Translation
                 _registered.Add(setTranslation);
             setTranslation(_translationFactory);
         }
-
-        /// <summary>
-        /// Sets every registered translation again, after the language has changed.
-        /// </summary>
-        public void Update()
-        {
-            Action<ITranslationFactory>[] registered;
-            lock (_registered)
-                registered = _registered.ToArray();
-            foreach (var setTranslation in registered)
-                setTranslation(_translationFactory);
-        }
     }
 }
 

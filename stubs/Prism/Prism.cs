@@ -31,15 +31,6 @@ namespace Prism.Events
             lock (_subscribers)
                 _subscribers.Remove(action);
         }
-
-        public void Publish()
-        {
-            Action[] subscribers;
-            lock (_subscribers)
-                subscribers = _subscribers.ToArray();
-            foreach (var subscriber in subscribers)
-                subscriber();
-        }
     }
 
     public class PubSubEvent<TPayload> : EventBase
@@ -59,15 +50,6 @@ namespace Prism.Events
         {
             lock (_subscribers)
                 _subscribers.Remove(action);
-        }
-
-        public void Publish(TPayload payload)
-        {
-            Action<TPayload>[] subscribers;
-            lock (_subscribers)
-                subscribers = _subscribers.ToArray();
-            foreach (var subscriber in subscribers)
-                subscriber(payload);
         }
     }
 
@@ -103,7 +85,6 @@ namespace Prism.Ioc
     {
         IContainerRegistry RegisterInstance(Type type, object instance);
         IContainerRegistry RegisterSingleton(Type from, Type to);
-        IContainerRegistry Register(Type from, Type to);
         IContainerRegistry Register(Type from, Type to, string name);
         bool IsRegistered(Type type);
     }
@@ -111,14 +92,6 @@ namespace Prism.Ioc
     public interface IContainerExtension : IContainerProvider, IContainerRegistry
     {
         void FinalizeExtension();
-    }
-
-    /// <summary>
-    /// The container of the running application, as its application base set it.
-    /// </summary>
-    public static class ContainerLocator
-    {
-        public static IContainerExtension Current { get; set; }
     }
 }
 
@@ -153,18 +126,6 @@ namespace Prism.Regions
         public RegionNavigationJournal Journal { get; } = new RegionNavigationJournal();
     }
 
-    public class NavigationResult
-    {
-        public NavigationResult(bool? result, Exception error = null)
-        {
-            Result = result;
-            Error = error;
-        }
-
-        public bool? Result { get; }
-        public Exception Error { get; }
-    }
-
     public interface IRegionNavigationContentLoader
     {
         object LoadContent(string viewName);
@@ -193,33 +154,15 @@ namespace Prism.Regions
     }
 
     /// <summary>
-    /// A named region: its views and the one active view, shown in its host control.
+    /// A named region: the view it shows in its host control, and where it navigated.
     /// </summary>
     public class Region
     {
-        private readonly List<object> _views = new List<object>();
-
-        public Region(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
         public ContentControl Host { get; set; }
         public RegionNavigationService NavigationService { get; } = new RegionNavigationService();
-        public IEnumerable<object> Views => _views;
-        public object ActiveView { get; private set; }
-
-        public void Add(object view)
-        {
-            if (!_views.Contains(view))
-                _views.Add(view);
-        }
 
         public void Activate(object view)
         {
-            Add(view);
-            ActiveView = view;
             if (Host != null)
                 Host.Content = view;
         }
@@ -236,16 +179,10 @@ namespace Prism.Regions
                 lock (_regions)
                 {
                     if (!_regions.TryGetValue(regionName, out var region))
-                        _regions[regionName] = region = new Region(regionName);
+                        _regions[regionName] = region = new Region();
                     return region;
                 }
             }
-        }
-
-        public bool ContainsRegionWithName(string regionName)
-        {
-            lock (_regions)
-                return _regions.ContainsKey(regionName);
         }
 
         public bool Remove(string regionName)
@@ -259,7 +196,7 @@ namespace Prism.Regions
     {
         RegionCollection Regions { get; }
         IRegionManager RegisterViewWithRegion(string regionName, Type viewType);
-        void RequestNavigate(string regionName, string target, Action<NavigationResult> navigationCallback = null);
+        void RequestNavigate(string regionName, string target);
     }
 
     /// <summary>
@@ -352,19 +289,11 @@ namespace Prism.Regions
             return this;
         }
 
-        public void RequestNavigate(string regionName, string target, Action<NavigationResult> navigationCallback = null)
+        public void RequestNavigate(string regionName, string target)
         {
-            try
-            {
-                var region = Regions[regionName];
-                Show(region, _contentLoader.LoadContent(target));
-                region.NavigationService.Journal.CurrentEntry = new RegionNavigationJournalEntry { Uri = new Uri(target, UriKind.Relative) };
-                navigationCallback?.Invoke(new NavigationResult(true));
-            }
-            catch (Exception ex)
-            {
-                navigationCallback?.Invoke(new NavigationResult(false, ex));
-            }
+            var region = Regions[regionName];
+            Show(region, _contentLoader.LoadContent(target));
+            region.NavigationService.Journal.CurrentEntry = new RegionNavigationJournalEntry { Uri = new Uri(target, UriKind.Relative) };
         }
     }
 }
@@ -382,7 +311,6 @@ namespace Prism
         public void Initialize()
         {
             Container = CreateContainerExtension();
-            ContainerLocator.Current = Container;
             RegisterRequiredTypes(Container);
             RegisterTypes(Container);
             Container.FinalizeExtension();

@@ -67,12 +67,12 @@ namespace Translatable
 
     public class TranslationFactory : ITranslationFactory
     {
+        /// <summary>
+        /// Without a source the English texts of the classes stay.
+        /// </summary>
         public TranslationFactory(ITranslationSource translationSource)
         {
-            TranslationSource = translationSource;
         }
-
-        public ITranslationSource TranslationSource { get; }
 
         public T CreateTranslation<T>() where T : ITranslatable, new()
         {

@@ -57,8 +57,6 @@ namespace taldario.Obsidian
         public bool CanExecute(object parameter) => true;
 
         public void Execute(object parameter) => _execute((T)parameter);
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public interface IAsyncCommand : ICommand

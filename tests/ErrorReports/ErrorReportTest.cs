@@ -99,24 +99,6 @@ namespace PDFCreatorServer.Tests.ErrorReports
         }
 
         [Fact]
-        public void ReportsAreClearedOneByOneAndAll()
-        {
-            ConvertThrowingJobTwice();
-            var gui = ReadByTheGui();
-            gui.ClearReport(gui.GetAllErrors().Single());
-            Assert.Empty(Directory.GetFiles(_errorLog));
-            Assert.Empty(gui.GetAllErrors());
-
-            _helper.BuildAndSaveReport(new InvalidOperationException("one"));
-            _helper.BuildAndSaveReport(new ArgumentException("two"));
-            gui = ReadByTheGui();
-            Assert.Equal(2, gui.GetAllErrors().Count);
-            gui.ClearReports();
-            Assert.Empty(Directory.GetFiles(_errorLog));
-            Assert.Empty(gui.GetAllErrors());
-        }
-
-        [Fact]
         public void ReportIsSentToTheConfiguredAddress()
         {
             _helper.BuildAndSaveReport(new InvalidOperationException("to be sent"));

@@ -97,12 +97,15 @@ namespace PDFCreatorServer.Tests.Gui
 
             Assert.Equal(2, tab.Errors.Count);
             Assert.Contains(tab.SelectedItem.Message.Formatted, tab.ComposeErrorText);
+            var errorLog = gui.Core.GetInstance<taldario.PDFCreatorServer.Service.ServiceCore.Wrapper.IServerFolderProvider>().ErrorLogFolder;
             tab.ClearSelectedCommand.Execute(tab.SelectedItem);
             dispatcher.RunPending();
             Assert.Single(tab.Errors);
+            Assert.Single(Directory.GetFiles(errorLog));
             tab.ClearCommand.Execute(null);
             dispatcher.RunPending();
             Assert.Empty(tab.Errors);
+            Assert.Empty(Directory.GetFiles(errorLog));
         }
 
         [Fact]
