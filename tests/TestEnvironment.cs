@@ -18,7 +18,7 @@ namespace PDFCreatorServer.Tests
         static TestEnvironment()
         {
             Environment.SetEnvironmentVariable("windir", Path.Combine(Root, "Windows"));
-            PrinterHelper("/InstallPort");
+            PrinterHelper("/InstallPort", "/AddPrinter=PDFCreator Server");
         }
 
         public static void Init()
