@@ -112,7 +112,9 @@ namespace taldario.PDFCreatorServer.Service
             container.RegisterSingleton<ITitleReplacerProvider, ServerTitleReplacerProvider>();
             container.RegisterSingleton<IJobInfoManager, ServerJobInfoManager>();
             container.RegisterSingleton<IServerJobBuilder, ServerJobBuilder>();
-            container.RegisterSingleton<IJobCleanUp, JobCleanUp>();
+            // The worker manager cleans up failed jobs, which the settings may keep; the workflow cleans up finished ones.
+            container.RegisterConditional<IJobCleanUp, FailedJobCleanUp>(Lifestyle.Singleton, c => c.Consumer.ImplementationType == typeof(WorkerManagerFactory));
+            container.RegisterConditional<IJobCleanUp, JobCleanUp>(Lifestyle.Singleton, c => !c.Handled);
             container.RegisterSingleton<IPathUtil, PathUtil>();
             container.RegisterSingleton<ISplitDocumentFilePathHelper, SplitDocumentFilePathHelper>();
             container.RegisterSingleton<OutputFormatHelper>();

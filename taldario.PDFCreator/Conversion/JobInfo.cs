@@ -50,6 +50,9 @@ namespace taldario.PDFCreator.Conversion.Jobs.JobInfo
         public JobInfo(string infFile)
         {
             InfFile = infFile;
+            // A missing .inf is no empty job: it fails as reading a missing file does.
+            if (!File.Exists(infFile))
+                throw new FileNotFoundException("The job file is missing.", infFile);
             var data = Data.CreateDataStorage();
             new IniStorage(infFile).ReadData(data);
             var folder = Path.GetDirectoryName(Path.GetFullPath(infFile));

@@ -65,7 +65,7 @@ namespace taldario.PDFCreator.Core.Workflow
 
     public class JobCleanUp : IJobCleanUp
     {
-        public void DoCleanUp(string jobTempFolder, IList<SourceFileInfo> sourceFiles, string infFile)
+        public virtual void DoCleanUp(string jobTempFolder, IList<SourceFileInfo> sourceFiles, string infFile)
         {
             if (!string.IsNullOrEmpty(jobTempFolder) && Directory.Exists(jobTempFolder))
                 Directory.Delete(jobTempFolder, true);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using SimpleInjector;
 using taldario.PDFCreator.Conversion.Settings;
@@ -76,9 +77,14 @@ namespace PDFCreatorServer.Tests.Service
             TestEnvironment.WaitFor(() => File.Exists(Path.Combine(_queueA.TargetDirectory, "Leftover.pdf")));
         }
 
-        [Fact]
-        public void BrokenJobIsCleanedUpAndTheServerGoesOn()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void BrokenJobIsCleanedUpAndTheServerGoesOn(bool storeFailedJobs)
         {
+            var appSettings = _container.GetInstance<IServerSettingsProvider>().Settings.ServerAppSettings;
+            appSettings.DoesStoreFailedJobs = storeFailedJobs;
+            appSettings.FailedJobsFolder = TestEnvironment.NewFolder();
             _server.Start();
             var broken = SpoolJob("Printer A", "Broken", "%!PS\nthis is not postscript { showpage\n");
             _server.PrintJobSource.CreateNewPrintJob(broken);
@@ -86,6 +92,26 @@ namespace PDFCreatorServer.Tests.Service
             _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer A", "After"));
             TestEnvironment.WaitFor(() => File.Exists(Path.Combine(_queueA.TargetDirectory, "After.pdf")));
             Assert.Single(Directory.GetFiles(_queueA.TargetDirectory));
+            // Only with the setting on are the failed job's files kept, in a folder of their own.
+            var name = Path.GetFileNameWithoutExtension(broken);
+            Assert.Equal(storeFailedJobs ? new[] { name + ".inf", name + ".ps" } : new string[0],
+                Directory.GetFiles(appSettings.FailedJobsFolder, "*", SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(f => f));
+        }
+
+        [Fact]
+        public void AnnouncedJobWithoutInfIsDroppedAndTheServerGoesOn()
+        {
+            _server.Start();
+            var program = Assembly.Load("PrintJobSource").GetType("taldario.PDFCreator.Server.PrintJobSource.Program");
+            var main = program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            // A typing mistake in the path: the announced .inf does not exist.
+            main.Invoke(null, new object[] { new[] { "/InfoDataFile=" + Path.Combine(TestEnvironment.NewFolder(), "typo", "typo.inf") } });
+            main.Invoke(null, new object[] { new[] { "/InfoDataFile=" + TestEnvironment.WriteJob(TestEnvironment.NewFolder(), "Printer A", "After") } });
+            TestEnvironment.WaitFor(() => File.Exists(Path.Combine(_queueA.TargetDirectory, "After.pdf")));
+            TestEnvironment.WaitFor(() => !Directory.EnumerateFiles(_spool, "*", SearchOption.AllDirectories).Any());
+            Assert.Single(Directory.GetFiles(_queueA.TargetDirectory));
+            Assert.False(Directory.Exists(Path.Combine(_spool, "typo")));
+            Assert.True(_server.IsRunning);
         }
 
         [Fact]
