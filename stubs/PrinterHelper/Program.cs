@@ -4,7 +4,9 @@
 // code reads them, and puts pdfcmon.dll into %windir%\System32.
 //
 //   PrinterHelper.exe /InstallPort                      the pdfcmon port and pdfcmon.dll
-//   PrinterHelper.exe /AddPrinter=NAME [/AddPrinter=NAME2 ...]
+//   PrinterHelper.exe [/SinglePort] /AddPrinter=NAME [/AddPrinter=NAME2 ...]
+//                                                      with /SinglePort each printer gets a port of its
+//                                                      own, pdfcmon_NAME, with pdfcmon's temp folder
 //   PrinterHelper.exe /RenamePrinter=OLD /NewName=NEW
 //   PrinterHelper.exe /DeletePrinter=NAME [/DeletePrinter=NAME2 ...]
 using System;
@@ -23,6 +25,7 @@ namespace PrinterHelper
             try
             {
                 string renameFrom = null;
+                var singlePort = false;
                 foreach (var arg in args)
                 {
                     var text = arg.TrimStart('/', '-');
@@ -32,7 +35,8 @@ namespace PrinterHelper
                     switch (name.ToLowerInvariant())
                     {
                         case "installport": InstallPort(); break;
-                        case "addprinter": AddPrinter(value); break;
+                        case "singleport": singlePort = true; break;
+                        case "addprinter": AddPrinter(value, singlePort); break;
                         case "deleteprinter": DeletePrinter(value); break;
                         case "renameprinter": renameFrom = value; break;
                         case "newname": RenamePrinter(renameFrom, value); break;
@@ -67,14 +71,30 @@ namespace PrinterHelper
             Console.WriteLine("Port " + PortName + " installed.");
         }
 
-        private static void AddPrinter(string name)
+        /// <summary>
+        /// A pdfcmon port that writes into the temp folder of the pdfcmon port, where the service
+        /// looks for jobs.
+        /// </summary>
+        private static string AddPort(string name)
+        {
+            using (var pdfcmon = Registry.LocalMachine.OpenSubKey(PrintKey + @"\Monitors\pdfcmon\Ports\" + PortName))
+            using (var port = Registry.LocalMachine.CreateSubKey(PrintKey + @"\Monitors\pdfcmon\Ports\" + name))
+            {
+                port.SetValue("Description", "PDFCreator Server port");
+                port.SetValue("TempFolderName", pdfcmon?.GetValue("TempFolderName") ?? "PDFCreator Server");
+            }
+            return name;
+        }
+
+        private static void AddPrinter(string name, bool singlePort)
         {
             if (string.IsNullOrWhiteSpace(name))
                 throw new ArgumentException("A printer needs a name.");
+            var portName = singlePort ? AddPort(PortName + "_" + name) : PortName;
             using (var printer = Registry.LocalMachine.CreateSubKey(PrintKey + @"\Printers\" + name))
             {
                 printer.SetValue("Name", name);
-                printer.SetValue("Port", PortName);
+                printer.SetValue("Port", portName);
             }
             Console.WriteLine("Printer " + name + " added.");
         }

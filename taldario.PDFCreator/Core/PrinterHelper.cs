@@ -53,7 +53,7 @@ namespace taldario.PDFCreator.UI.Presentation.Assistants
 
     /// <summary>
     /// Changes printers through PrinterHelper.exe beside the program, which needs administrator
-    /// rights. All printers print to the pdfcmon port.
+    /// rights. Printers print to the pdfcmon port, or each to a port of its own (singlePort).
     /// </summary>
     public class UacAssistant : IUacAssistant
     {
@@ -70,7 +70,8 @@ namespace taldario.PDFCreator.UI.Presentation.Assistants
 
         public bool AddPrinter(string printerName, bool singlePort) => AddPrinters(new[] { printerName }, singlePort);
 
-        public bool AddPrinters(string[] printerNames, bool singlePort) => RunPrinterHelper(printerNames.Select(p => "/AddPrinter=" + p));
+        public bool AddPrinters(string[] printerNames, bool singlePort) =>
+            RunPrinterHelper((singlePort ? new[] { "/SinglePort" } : new string[0]).Concat(printerNames.Select(p => "/AddPrinter=" + p)));
 
         public bool RenamePrinter(string oldName, string newName) => RunPrinterHelper(new[] { "/RenamePrinter=" + oldName, "/NewName=" + newName });
 

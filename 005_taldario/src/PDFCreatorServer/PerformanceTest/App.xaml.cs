@@ -1,5 +1,7 @@
 using System.Windows;
 using CommonServiceLocator;
+using CommunicationClient;
+using taldario.PDFCreator.Core.ServiceLocator;
 using taldario.PDFCreator.UI.Presentation;
 using taldario.PDFCreator.UI.Presentation.Help;
 using taldario.PDFCreator.UI.PrismHelper.Prism.SimpleInjector;
@@ -34,6 +36,10 @@ namespace taldario.PDFCreatorServer.PerformanceTest
             container.Verify();
 
             ServiceLocator.SetLocatorProvider(() => new SimpleInjectorServiceLocator(container));
+            // The message and input dialogs take their view models from here, as in the admin GUI.
+            RestrictedServiceLocator.Current = new WhitelistedServiceLocator(container);
+            // Created now, so settings saved by the tool make the running service reload them.
+            container.GetInstance<ICommunicationClientController>();
             // Each interaction view gets a new InteractionHostWindow from the container, with the
             // view as its content.
             ViewRegistry.WindowFactory = new DelegateWindowFactory(content =>

@@ -1,3 +1,4 @@
+using CommunicationClient;
 using taldario.DataStorage.Storage;
 using taldario.Obsidian;
 using taldario.Obsidian.Interaction;
@@ -99,6 +100,7 @@ namespace taldario.PDFCreatorServer.PerformanceTest
             container.Register<HelpCommandHandler>();
             container.RegisterSingleton<IThreadManager, ThreadManager>();
             container.RegisterSingleton<IServiceClientEvents, ServiceClientEvents>();
+            container.RegisterSingleton<ICommunicationClientController, CommunicationClientController>();
             container.RegisterSingleton<IUserGuideLauncher, ServerUserGuideLauncher>();
             container.RegisterSingleton<IUserGuideHelper, UserGuideHelper>();
             container.RegisterSingleton<ITranslationUpdater, TranslationUpdater>();
