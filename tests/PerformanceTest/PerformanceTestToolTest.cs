@@ -1,13 +1,19 @@
 using System;
 using System.IO;
 using System.Linq;
+using CommunicationClient;
+using Microsoft.Win32;
+using SimpleInjector;
 using taldario.PDFCreator.Conversion.Settings;
+using taldario.PDFCreator.Core.Printing.Port;
 using taldario.PDFCreator.Core.Printing.Printer;
 using taldario.PDFCreator.UI.Presentation.Assistants;
 using taldario.PDFCreator.Utilities;
 using taldario.PDFCreatorServer.PerformanceTest;
 using taldario.PDFCreatorServer.PerformanceTest.Result;
 using taldario.PDFCreatorServer.Service;
+using taldario.PDFCreatorServer.Service.ServiceCore.DirectCommunication;
+using taldario.PDFCreatorServer.Service.ServiceCore.EventHandling;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
 using Xunit;
 
@@ -19,10 +25,10 @@ namespace PDFCreatorServer.Tests.PerformanceTest
     /// </summary>
     public class PerformanceTestToolTest
     {
-        private static PerformanceTestSettingsManager NewSettingsManager(out IServerSettingsLoader loader, out IUacAssistant uacAssistant, out IPrinterHelper printerHelper)
+        private static PerformanceTestSettingsManager NewSettingsManager(out IServerSettingsLoader loader, out IUacAssistant uacAssistant, out IPrinterHelper printerHelper, Container tool = null)
         {
             TestEnvironment.Init();
-            loader = ServiceBootstrapper.ConfigureContainer().GetInstance<IServerSettingsLoader>();
+            loader = (tool ?? ServiceBootstrapper.ConfigureContainer()).GetInstance<IServerSettingsLoader>();
             uacAssistant = new UacAssistant(new AssemblyHelper(typeof(PerformanceTestToolTest).Assembly));
             printerHelper = new taldario.PDFCreator.Core.Printing.Printer.PrinterHelper();
             return new PerformanceTestSettingsManager(loader, uacAssistant, printerHelper);
@@ -36,7 +42,9 @@ namespace PDFCreatorServer.Tests.PerformanceTest
             Directory.SetCurrentDirectory(TestEnvironment.NewFolder());
             try
             {
+                // First run: no ini yet, and closing finds nothing to save.
                 var settings = manager.LoadSettings();
+                Assert.False(manager.CheckForChangesInPresets(settings));
                 settings.GeneralSettings.Runs = 3;
                 settings.Presets.Add(new Preset { Name = "Small", Jobs = 10, Printers = 2, Threads = 4, Document = "a.rtf" });
                 manager.SaveSettings(settings);
@@ -97,6 +105,63 @@ namespace PDFCreatorServer.Tests.PerformanceTest
             Assert.DoesNotContain(printer + " Test", printers);
             Assert.Equal(original.ServerAppSettings.NumberOfThreads, loader.LoadSettings().ServerAppSettings.NumberOfThreads);
             uacAssistant.DeletePrinter(printer);
+        }
+
+        [Fact]
+        public void TestPrintersGetAPortEachWhenOnePortPerPrinterIsSet()
+        {
+            NewSettingsManager(out _, out var uacAssistant, out _);
+            var printers = new[] { "Performance Port A", "Performance Port B" };
+            // As the test adds its printers when OnePortPerPrinter is set.
+            uacAssistant.AddPrinters(printers, true);
+            try
+            {
+                var ports = printers.Select(printer =>
+                {
+                    using (var key = Registry.LocalMachine.OpenSubKey(PrinterProvider.PrintersKey + "\\" + printer))
+                        return (string)key.GetValue("Port");
+                }).ToList();
+                Assert.Equal(2, ports.Distinct().Count());
+                // Their jobs still reach the spool folder the service reads.
+                var portReader = new PrinterPortReader();
+                Assert.All(ports, port => Assert.Equal(portReader.ReadPrinterPort("pdfcmon").TempFolderName, portReader.ReadPrinterPort(port).TempFolderName));
+            }
+            finally
+            {
+                uacAssistant.DeletePrinter(printers);
+            }
+        }
+
+        [Fact]
+        public void SettingsOfTheTestAndTheirRestoreReachTheRunningService()
+        {
+            var service = ServiceBootstrapper.ConfigureContainer();
+            service.GetInstance<IServerSettingsManager>().LoadSettings();
+            var serviceSettings = service.GetInstance<IServerSettingsProvider>();
+            var hub = service.GetInstance<ClientHub>();
+            hub.Start();
+            try
+            {
+                // The tool's link to the service hears the events of its settings loader, as the
+                // tool's container joins them (WPF keeps that container from being built here).
+                var tool = ServiceBootstrapper.ConfigureContainer();
+                new CommunicationClientController(tool.GetInstance<IServiceClientEvents>());
+                var manager = NewSettingsManager(out var loader, out _, out _, tool);
+                manager.BackUpExistingSettings();
+                var settings = loader.LoadSettings();
+                var threads = settings.ServerAppSettings.NumberOfThreads;
+                settings.ServerAppSettings.NumberOfThreads = threads == 1 ? 2 : 1;
+                loader.SaveSettingsInRegistry(settings);
+                TestEnvironment.WaitFor(() => serviceSettings.Settings.ServerAppSettings.NumberOfThreads != threads);
+
+                manager.RestoreSettings();
+                TestEnvironment.WaitFor(() => serviceSettings.Settings.ServerAppSettings.NumberOfThreads == threads);
+            }
+            finally
+            {
+                hub.Stop();
+                service.Dispose();
+            }
         }
     }
 }
