@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -29,20 +28,11 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
             var settings = _serverSettingsProvider.Settings.ServerAppSettings;
             if (settings.DoesStoreFailedJobs && !string.IsNullOrWhiteSpace(settings.FailedJobsFolder))
             {
-                try
-                {
-                    var folder = new UniqueDirectory(Path.Combine(settings.FailedJobsFolder, Path.GetFileNameWithoutExtension(infFile))).MakeUniqueDirectory();
-                    Directory.CreateDirectory(folder);
-                    foreach (var file in sourceFiles.Select(s => s.Filename).Append(infFile).Where(File.Exists))
-                        File.Move(file, Path.Combine(folder, Path.GetFileName(file)));
-                    _logger.Info("Files of the failed job {0} stored in {1}", infFile, folder);
-                }
-                catch (Exception ex)
-                {
-                    // The worker calls this in its own error handling: a folder that cannot be
-                    // written must not end the service.
-                    _logger.Error("The files of the failed job {0} could not be stored: {1}", infFile, ex);
-                }
+                var folder = new UniqueDirectory(Path.Combine(settings.FailedJobsFolder, Path.GetFileNameWithoutExtension(infFile))).MakeUniqueDirectory();
+                Directory.CreateDirectory(folder);
+                foreach (var file in sourceFiles.Select(s => s.Filename).Append(infFile).Where(File.Exists))
+                    File.Move(file, Path.Combine(folder, Path.GetFileName(file)));
+                _logger.Info("Files of the failed job {0} stored in {1}", infFile, folder);
             }
             base.DoCleanUp(jobTempFolder, sourceFiles, infFile);
         }
