@@ -214,10 +214,13 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings.DebugSetting
     {
         private readonly ICurrentSettings<ApplicationSettings> _applicationSettings;
 
-        public DebugSettingsViewModel(ITranslationUpdater translationUpdater, ICurrentSettings<ApplicationSettings> applicationSettings, IIniSettingsAssistant iniSettingsAssistant)
+        public DebugSettingsViewModel(ITranslationUpdater translationUpdater, ICurrentSettings<ApplicationSettings> applicationSettings, IIniSettingsAssistant iniSettingsAssistant,
+            ICurrentSettingsProvider currentSettingsProvider)
             : base(translationUpdater)
         {
             _applicationSettings = applicationSettings;
+            // Restoring or loading settings replaces them; the view shows the new ones.
+            currentSettingsProvider.SettingsChanged += (sender, args) => RaisePropertyChanged(nameof(LoggingLevel));
             ExportSettingsCommand = new DelegateCommand(_ => iniSettingsAssistant.SaveIniSettings());
             LoadSettingsCommand = new AsyncCommand(_ => iniSettingsAssistant.LoadIniSettings());
         }
@@ -323,10 +326,16 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings.General
     {
         private readonly ICurrentSettings<ApplicationSettings> _applicationSettings;
 
-        public GeneralSettingsViewModel(ITranslationUpdater translationUpdater, ICurrentSettings<ApplicationSettings> applicationSettings, ILanguageProvider languageProvider)
+        public GeneralSettingsViewModel(ITranslationUpdater translationUpdater, ICurrentSettings<ApplicationSettings> applicationSettings, ILanguageProvider languageProvider,
+            ICurrentSettingsProvider currentSettingsProvider)
             : base(translationUpdater)
         {
             _applicationSettings = applicationSettings;
+            currentSettingsProvider.SettingsChanged += (sender, args) =>
+            {
+                RaisePropertyChanged(nameof(CurrentLanguage));
+                RaisePropertyChanged(nameof(UpdateInterval));
+            };
             Languages = languageProvider.GetAvailableLanguages().ToList();
         }
 
@@ -367,9 +376,10 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings.UsageStatist
     {
         private readonly ICurrentSettings<UsageStatistics> _usageStatistics;
 
-        public UsageStatisticsViewModel(ITranslationUpdater translationUpdater, ICurrentSettings<UsageStatistics> usageStatistics) : base(translationUpdater)
+        public UsageStatisticsViewModel(ITranslationUpdater translationUpdater, ICurrentSettings<UsageStatistics> usageStatistics, ICurrentSettingsProvider currentSettingsProvider) : base(translationUpdater)
         {
             _usageStatistics = usageStatistics;
+            currentSettingsProvider.SettingsChanged += (sender, args) => RaisePropertyChanged(nameof(Enable));
         }
 
         public bool Enable
@@ -400,9 +410,11 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings.TitleReplace
     {
         private readonly ICurrentSettings<ObservableCollection<TitleReplacement>> _titleReplacements;
 
-        public TitleReplacementsViewModel(ITranslationUpdater translationUpdater, ICurrentSettings<ObservableCollection<TitleReplacement>> titleReplacements) : base(translationUpdater)
+        public TitleReplacementsViewModel(ITranslationUpdater translationUpdater, ICurrentSettings<ObservableCollection<TitleReplacement>> titleReplacements,
+            ICurrentSettingsProvider currentSettingsProvider) : base(translationUpdater)
         {
             _titleReplacements = titleReplacements;
+            currentSettingsProvider.SettingsChanged += (sender, args) => RaisePropertyChanged(nameof(TitleReplacements));
             AddCommand = new DelegateCommand(_ => TitleReplacements.Add(new TitleReplacement()));
             RemoveCommand = new DelegateCommand(r => TitleReplacements.Remove((TitleReplacement)r), r => r is TitleReplacement);
         }

@@ -1,6 +1,7 @@
 using taldario.PDFCreator.UI.Presentation.Helper;
 using CommunicationClient;
 using SimpleInjector;
+using taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads;
 
 namespace taldario.PDFCreator.Server.GUI
 {
@@ -14,7 +15,7 @@ namespace taldario.PDFCreator.Server.GUI
         }
 
         /// <summary>
-        /// Resolving both services here forces their creation at startup instead of on first use;
+        /// Resolving these services here forces their creation at startup instead of on first use;
         /// the results are deliberately discarded.
         /// </summary>
         public void Init()
@@ -23,6 +24,9 @@ namespace taldario.PDFCreator.Server.GUI
             // exists.
             _container.GetInstance<ISettingsChanged>();
             _container.GetInstance<ICommunicationClientController>();
+            // The login reply with the running jobs comes as soon as the link to the service
+            // starts, so the thread rows listen from here on.
+            _container.GetInstance<IServerThreadStateManager>();
         }
     }
 }

@@ -6,6 +6,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
     {
         public string JobHistory { get; private set; } = "Job History";
         public string HistoryEnabled { get; private set; } = "Record the job history";
+        public string ShowChart { get; private set; } = "Show chart";
         public string ClearHistory { get; private set; } = "Clear history";
         public string AskClearHistory { get; private set; } = "Do you want to delete all entries of the job history?";
         public string Search { get; private set; } = "Search";
