@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using Prism.Ioc;
+using Prism.Regions;
 using taldario.Obsidian;
 using taldario.PDFCreator.UI.Interactions;
 using taldario.PDFCreator.UI.Interactions.Enums;
@@ -103,13 +105,17 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Dialogs
 namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings
 {
     /// <summary>
-    /// One tab of the application settings: its view model as header and its views.
+    /// One tab of the application settings: its view model as header and its views, made when
+    /// they are first shown.
     /// </summary>
     public class SettingsTab
     {
+        private IList<object> _views;
+
         public string Name { get; set; }
         public object Header { get; set; }
-        public IList<object> Views { get; set; }
+        public Func<IList<object>> CreateViews { get; set; }
+        public IList<object> Views => _views ?? (_views = CreateViews());
     }
 
     /// <summary>
@@ -119,13 +125,15 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings
     {
         private SettingsTab _selectedTab;
 
-        public ApplicationSettingsViewModel(IApplicationSettingsTabs applicationSettingsTabs, IContainerExtension container)
+        public ApplicationSettingsViewModel(IApplicationSettingsTabs applicationSettingsTabs, IContainerExtension container, IRegionManager regionManager)
         {
             Tabs = applicationSettingsTabs.Tabs.Select(tab => new SettingsTab
             {
                 Name = tab.ViewTypes.First().Name,
                 Header = container.Resolve(tab.ViewModelType),
-                Views = tab.ViewTypes.Select(container.Resolve).ToList()
+                // The tab's views and, as view discovery does, those the shell registered with the
+                // tab's region since, each once.
+                CreateViews = () => tab.ViewTypes.Union(regionManager.GetViewTypes(tab.RegionName)).Select(container.Resolve).ToList()
             }).ToList();
             _selectedTab = Tabs.FirstOrDefault();
         }

@@ -196,14 +196,15 @@ namespace Prism.Regions
     {
         RegionCollection Regions { get; }
         IRegionManager RegisterViewWithRegion(string regionName, Type viewType);
+        IEnumerable<Type> GetViewTypes(string regionName);
         void RequestNavigate(string regionName, string target);
     }
 
     /// <summary>
     /// Regions are named by the attached property RegionName on a ContentControl; the region
     /// manager of a window is attached with SetRegionManager and its regions found with
-    /// UpdateRegions. A view registered with a region is created when the region shows first;
-    /// navigation creates the view registered under the target's name.
+    /// UpdateRegions. A view registered with a region, once each, is created when the region shows
+    /// first; navigation creates the view registered under the target's name.
     /// </summary>
     public class RegionManager : IRegionManager
     {
@@ -285,8 +286,17 @@ namespace Prism.Regions
         {
             if (!_registeredViews.TryGetValue(regionName, out var types))
                 _registeredViews[regionName] = types = new List<Type>();
-            types.Add(viewType);
+            if (!types.Contains(viewType))
+                types.Add(viewType);
             return this;
+        }
+
+        /// <summary>
+        /// The views registered with the region, in their order: what view discovery puts there.
+        /// </summary>
+        public IEnumerable<Type> GetViewTypes(string regionName)
+        {
+            return _registeredViews.TryGetValue(regionName, out var types) ? types.ToList() : new List<Type>();
         }
 
         public void RequestNavigate(string regionName, string target)
