@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using CommunicationClient;
 using NLog;
 using SystemInterface.Diagnostics;
 using SystemInterface.IO;
@@ -15,6 +16,11 @@ using taldario.PDFCreator.Server.GUI.Startup;
 using taldario.PDFCreator.Core.SettingsManagementInterface;
 using taldario.DataStorage.Storage;
 using taldario.PDFCreator.Core.StartupInterface;
+using taldario.PDFCreator.Server.GUI;
+using taldario.PDFCreator.UI.Presentation.Helper;
+using taldario.PDFCreatorServer.Service;
+using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
+using taldario.PDFCreatorServer.UI.Presentation.Settings;
 using taldario.PDFCreatorServer.Service.ServiceCore.EventHandling;
 using taldario.PDFCreatorServer.Service.ServiceCore.Factories;
 using taldario.PDFCreatorServer.Service.ServiceCore.Helper;
@@ -77,6 +83,23 @@ namespace PDFCreatorServer.Tests.Gui
             // The next job runs on the thread that has waited longest.
             events.RaiseJobStarted(new InformJobArgs(new[] { NewJob(3) }));
             Assert.Equal(new[] { 3, 2 }, threads.ThreadDataCollectionView.Select(t => t.Id));
+        }
+
+        [Fact]
+        public void RunningJobsOfTheLoginReplyReachTheThreadRowsFromTheStart()
+        {
+            TestEnvironment.Init();
+            var container = ServiceBootstrapper.ConfigureContainer();
+            container.RegisterSingleton<ServerCurrentSettingsProvider>();
+            container.RegisterSingleton<ISettingsChanged, ServerSettingsChanged>();
+            container.RegisterSingleton<ICommunicationClientController, CommunicationClientController>();
+            container.RegisterSingleton<IServerThreadStateManager, ServerServerThreadStateManager>();
+            new ServerStartupSingletonInitializer(container).Init();
+
+            // The GUI's start loads the settings, then the link's login reply brings the running jobs.
+            container.GetInstance<IServerSettingsManager>().LoadSettings();
+            container.GetInstance<IServiceClientEvents>().RaiseServiceConnected(new InformJobArgs(new[] { NewJob(7) }));
+            Assert.Equal(ThreadStatus.Running, container.GetInstance<IServerThreadStateManager>().ThreadDataCollectionView.Single(t => t.Id == 7).Status);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
@@ -6,9 +7,11 @@ using taldario.PDFCreator.Conversion.Settings;
 using taldario.PDFCreator.UI.Interactions;
 using taldario.PDFCreator.UI.Interactions.Enums;
 using taldario.PDFCreator.UI.Presentation.Assistants;
+using taldario.PDFCreator.UI.Presentation.DesignTime;
 using taldario.PDFCreatorServer.Service.Settings;
 using taldario.PDFCreatorServer.UI.Presentation.Commands.PrinterCommands;
 using taldario.PDFCreatorServer.UI.Presentation.Commands.QueueManagementCommands;
+using taldario.PDFCreatorServer.UI.Presentation.Views.Queues;
 using Xunit;
 
 namespace PDFCreatorServer.Tests.Gui
@@ -58,6 +61,39 @@ namespace PDFCreatorServer.Tests.Gui
         }
 
         [Fact]
+        public void QueueListFollowsSavedSettingsRenamesAndRemovals()
+        {
+            var viewModel = new QueueSettingsViewModel(_gui.TranslationUpdater, _gui.Current, _gui.Settings(s => s.Queues), new DesignTimeCommandLocator(), new QueuedDispatcher());
+            var announced = new List<string>();
+            viewModel.PropertyChanged += (sender, args) => announced.Add(args.PropertyName);
+            viewModel.MountView();
+
+            // Saving replaces the queues by copies: the list and the selection follow them.
+            _gui.Current.Profiles.Add(new ConversionProfile { Name = "Second", Guid = "second" });
+            announced.Clear();
+            _gui.Current.StoreCurrentSettings();
+            Assert.Contains(nameof(viewModel.Queues), announced);
+            Assert.Same(_gui.Current.Profiles[0], viewModel.SelectedQueue);
+
+            announced.Clear();
+            _gui.Request.Input = "Renamed";
+            new QueueRenameCommand(_gui.Request, _gui.Current, _gui.Settings(s => s.Queues), _gui.TranslationUpdater).Execute(null);
+            Assert.Contains(nameof(viewModel.Queues), announced);
+            Assert.Equal(new[] { "Renamed", "Second" }, viewModel.Queues.Select(q => q.Name));
+
+            // A removed queue gives way to the one left; without queues the hint shows.
+            var remove = new QueueRemoveCommand(_gui.Request, _gui.Settings(s => s.Queues), _gui.Settings(s => s.ApplicationSettings.PrinterMappings), _gui.Current,
+                _gui.TranslationUpdater, _gui.UacAssistant);
+            remove.Execute(null);
+            Assert.Equal("Second", viewModel.SelectedQueue.Name);
+            announced.Clear();
+            remove.Execute(null);
+            Assert.True(viewModel.HasNoQueues);
+            Assert.Contains(nameof(viewModel.HasNoQueues), announced);
+            viewModel.UnmountView();
+        }
+
+        [Fact]
         public void QueueNamesMustBeNewAndNotEmpty()
         {
             var rename = new QueueRenameCommand(_gui.Request, _gui.Current, _gui.Settings(s => s.Queues), _gui.TranslationUpdater);
@@ -97,8 +133,11 @@ namespace PDFCreatorServer.Tests.Gui
             _gui.Request.Input = _printer + " B";
             var rename = new RenamePrinterAsyncCommand(_gui.Current, mappings, assistant);
             Assert.True(rename.CanExecute(_printer));
+            var shown = Mappings.Single();
             await rename.ExecuteAsync(_printer);
             Assert.Equal(_printer + " B", Mappings.Single().PrinterName);
+            // The printer list shows the renamed printer as a new item.
+            Assert.NotSame(shown, Mappings.Single());
             Assert.Contains(_printer + " B", _gui.PrinterHelper.GetPDFCreatorPrinters());
             Assert.DoesNotContain(_printer, _gui.PrinterHelper.GetPDFCreatorPrinters());
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
@@ -14,6 +15,9 @@ using taldario.PDFCreator.UI.Interactions.Enums;
 using taldario.PDFCreator.UI.Presentation.DesignTime;
 using taldario.PDFCreator.UI.Presentation.Helper;
 using taldario.PDFCreator.UI.Presentation.NavigationChecks;
+using taldario.PDFCreator.UI.Presentation.UserControls.Settings.DebugSettings;
+using taldario.PDFCreator.UI.Presentation.UserControls.Settings.TitleReplacementSettings;
+using taldario.PDFCreator.UI.Presentation.UserControls.Settings.UsageStatisticsSettings;
 using taldario.PDFCreatorServer.Service.ServiceCore;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
 using taldario.PDFCreatorServer.Service.Settings;
@@ -128,6 +132,22 @@ namespace PDFCreatorServer.Tests.Gui
             Assert.Equal(new ApplicationSettings().LoggingLevel, _gui.SettingsProvider.Settings.ApplicationSettings.LoggingLevel);
             Assert.DoesNotContain(_gui.SettingsProvider.Settings.ApplicationSettings.TitleReplacement, r => r.Search == "x");
             Assert.Equal(queues, _gui.SettingsProvider.Settings.Queues.Select(q => q.Guid));
+        }
+
+        [Fact]
+        public void SettingsTabsShowTheRestoredSettings()
+        {
+            var announced = new List<string>();
+            var titleReplacements = new TitleReplacementsViewModel(_gui.TranslationUpdater, _gui.Settings(s => s.ApplicationSettings.TitleReplacement), _gui.Current);
+            var debug = new DebugSettingsViewModel(_gui.TranslationUpdater, _gui.Settings(s => s.ApplicationSettings), null, _gui.Current);
+            var usageStatistics = new UsageStatisticsViewModel(_gui.TranslationUpdater, _gui.Settings(s => s.ApplicationSettings.UsageStatistics), _gui.Current);
+            titleReplacements.PropertyChanged += (sender, args) => announced.Add(args.PropertyName);
+            debug.PropertyChanged += (sender, args) => announced.Add(args.PropertyName);
+            usageStatistics.PropertyChanged += (sender, args) => announced.Add(args.PropertyName);
+
+            new RestoreServerSettingsViewModel(_gui.Request, _gui.TranslationUpdater, new GpoSettingsDefaults(), _gui.SettingsProvider,
+                _gui.Core.GetInstance<IDefaultSettingsBuilder>()).RestoreSettingsCommand.Execute(null);
+            Assert.Equal(new[] { nameof(titleReplacements.TitleReplacements), nameof(debug.LoggingLevel), nameof(usageStatistics.Enable) }, announced);
         }
 
         [Fact]

@@ -9,7 +9,7 @@ using taldario.PDFCreator.UI.Presentation.Assistants;
 namespace taldario.PDFCreatorServer.UI.Presentation.Commands.PrinterCommands
 {
     /// <summary>
-    /// Renames an installed printer and updates the matching mapping in place.
+    /// Renames an installed printer and puts a mapping with the new name in the old one's place.
     /// </summary>
     public class RenamePrinterAsyncCommand : AsyncCommandBase
     {
@@ -51,7 +51,8 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Commands.PrinterCommands
             // name.
             if (!string.IsNullOrEmpty(newPrinterName) && pm != null)
             {
-                pm.PrinterName = newPrinterName;
+                // A new object, so the lists of printers show the new name.
+                _printerMappingProvider.Settings[_printerMappingProvider.Settings.IndexOf(pm)] = new PrinterMapping(newPrinterName, pm.ProfileGuid);
             }
         }
     }
