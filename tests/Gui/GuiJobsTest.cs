@@ -107,6 +107,9 @@ namespace PDFCreatorServer.Tests.Gui
         {
             var gui = new GuiContext(new ServerSettings());
             var errors = gui.Core.GetInstance<IErrorHandlingHelper>();
+            var errorLog = gui.Core.GetInstance<taldario.PDFCreatorServer.Service.ServiceCore.Wrapper.IServerFolderProvider>().ErrorLogFolder;
+            // Reports of earlier tests go; on a new machine the folder is not there yet.
+            Directory.CreateDirectory(errorLog);
             errors.GetAllErrors();
             errors.ClearReports();
             errors.BuildAndSaveReport(new InvalidOperationException("first"));
@@ -120,7 +123,6 @@ namespace PDFCreatorServer.Tests.Gui
 
             Assert.Equal(2, tab.Errors.Count);
             Assert.Contains(tab.SelectedItem.Message.Formatted, tab.ComposeErrorText);
-            var errorLog = gui.Core.GetInstance<taldario.PDFCreatorServer.Service.ServiceCore.Wrapper.IServerFolderProvider>().ErrorLogFolder;
             tab.ClearSelectedCommand.Execute(tab.SelectedItem);
             dispatcher.RunPending();
             Assert.Single(tab.Errors);
