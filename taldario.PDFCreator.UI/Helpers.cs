@@ -89,15 +89,18 @@ namespace taldario.PDFCreator.UI.Presentation.Helper
 namespace taldario.PDFCreator.UI.Presentation.Wrapper
 {
     /// <summary>
-    /// The dispatcher of the application, or of the thread that created it when there is none.
+    /// The dispatcher of the window's thread, set by the thread that shows the window; before that
+    /// the dispatcher of the application, or of the thread that created it when there is none.
     /// </summary>
     public class DispatcherWrapper : IDispatcher
     {
         private readonly Dispatcher _dispatcher = Application.Current?.Dispatcher ?? Dispatcher.CurrentDispatcher;
 
+        public static Dispatcher WindowDispatcher { get; set; }
+
         public void BeginInvoke(Action action)
         {
-            _dispatcher.BeginInvoke(action);
+            (WindowDispatcher ?? _dispatcher).BeginInvoke(action);
         }
     }
 

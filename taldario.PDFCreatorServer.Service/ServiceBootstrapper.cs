@@ -65,7 +65,6 @@ namespace taldario.PDFCreatorServer.Service
             container.RegisterSingleton<IJobInfoDuplicator, JobInfoDuplicator>();
             container.RegisterSingleton<IPrintQueueManager, PrintQueueManager>();
             container.RegisterSingleton<IWorkerManagerFactory, WorkerManagerFactory>();
-            container.RegisterSingleton<ILogCollector, LogCollector>();
             container.RegisterSingleton<IRunningJobsTracker, RunningJobsTracker>();
             // The GUIs hear of every job through the hub, the same instance the service starts.
             container.RegisterSingleton<ClientHub>();
@@ -117,6 +116,7 @@ namespace taldario.PDFCreatorServer.Service
             container.RegisterSingleton<ISplitDocumentFilePathHelper, SplitDocumentFilePathHelper>();
             container.RegisterSingleton<OutputFormatHelper>();
             container.RegisterSingleton<ITargetFilePathComposer, ServerTargetFilePathComposer>();
+            container.RegisterSingleton<ILogCollector, LogCollector>();
             container.RegisterSingleton<IGhostscriptConverter, GhostscriptConverter>();
             container.Register<IConversionWorkflow, ServerConversionWorkflow>();
             container.RegisterSingleton<IWorkflowFactory>(() => new WorkflowFactory(container.GetInstance<IConversionWorkflow>));

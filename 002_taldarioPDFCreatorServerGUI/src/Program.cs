@@ -27,8 +27,8 @@ public class Program
     [STAThread]
     public static void Main(string[] args)
     {
-        // The mutex is taken before anything else so a second instance blocks or fails here, and
-        // it is released in the finally block even when startup throws.
+        // The mutex is taken before anything else; a second instance goes on without it to the
+        // startup conditions. It is released in the finally block even when startup throws.
         var globalMutex = AcquireGlobalMutex();
         try
         {

@@ -77,12 +77,15 @@ public class ServerUiBootstrapper
 {
     public void ConfigureContainer(Container container)
     {
+        // Views and the view models that build views are created on the window's thread that
+        // resolves them; a verification on the first resolve would create them all on this one.
+        container.Options.EnableAutoVerification = false;
         ServiceBootstrapper.RegisterServiceCore(container, "GUI");
         // A test page is recorded in the history like every job.
         container.Collection.Register<IJobEventsHandler>(new[] { typeof(HistoryJobEventsHandler) }, Lifestyle.Singleton);
 
         // Start
-        container.Register<AppStart>();
+        container.Register<Startup.AppStart>();
         container.Register<ExportSettingsAppStart>();
         container.Collection.Register<IStartupCondition>(new[] { typeof(SingleUiInstanceCondition), typeof(ServiceCondition) }, Lifestyle.Singleton);
         container.RegisterSingleton<ICheckAllStartupConditions, CheckAllConditionsAndShowMessage>();
@@ -170,6 +173,8 @@ public class ServerUiBootstrapper
                      typeof(WorkflowEditorTestPageUserControlViewModel), typeof(SaveCancelButtonsViewModel)
                  })
             container.RegisterSingleton(viewModel, viewModel);
+        // One view holds the tab views of its view model on every visit.
+        container.RegisterSingleton<ApplicationSettingsView>();
 
         // Views, new for each window
         foreach (var view in new[]

@@ -192,7 +192,8 @@ namespace taldario.PDFCreator.Utilities
     }
 
     /// <summary>
-    /// A mutex over all sessions of the machine: Acquire waits until no other process holds it.
+    /// A mutex over all sessions of the machine: Acquire takes it when no other process holds it and
+    /// returns at once either way.
     /// </summary>
     public class GlobalMutex
     {
@@ -208,7 +209,7 @@ namespace taldario.PDFCreator.Utilities
         {
             try
             {
-                _acquired = _mutex.WaitOne();
+                _acquired = _mutex.WaitOne(0);
             }
             catch (AbandonedMutexException)
             {

@@ -4,11 +4,13 @@ using taldario.PDFCreator.Core.ServiceLocator;
 using taldario.PDFCreator.UI.Presentation;
 using taldario.PDFCreator.UI.Presentation.Routing;
 using taldario.PDFCreator.UI.Presentation.Workflow;
+using taldario.PDFCreator.UI.Presentation.Wrapper;
 using taldario.PDFCreator.Core.Controller.Routing;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
 using taldario.PDFCreatorServer.UI.Presentation;
 using taldario.PDFCreatorServer.UI.Presentation.Regions;
 using System.Diagnostics;
+using System.Windows.Threading;
 using Prism.Events;
 using Prism.Regions;
 using taldario.PDFCreatorServer.UI.Presentation.Views.History;
@@ -71,6 +73,8 @@ public class ServerShellManager : IServerShellManager
                 RunStartup();
             if (MainShell == null)
             {
+                // The view models post to this thread, the window's.
+                DispatcherWrapper.WindowDispatcher = Dispatcher.CurrentDispatcher;
                 // Replaces the current settings with a copy so the window edits a separate
                 // instance.
                 _serverSettingsProvider.UpdateSettings(_serverSettingsProvider.Settings.Copy());

@@ -181,7 +181,7 @@ public class AppStart : IAppStart
         if (_translationHelper.CurrentLanguage != null)
             return;
 
-        var regValue = Registry.LocalMachine.OpenSubKey("SOFTWARE\\taldario\\PDFCreator Server\\Settings\\ApplicationSettings");
+        var regValue = Registry.LocalMachine.OpenSubKey("SOFTWARE\\taldario\\PDFCreator Server\\Settings\\GeneralSettings");
 
         if (regValue != null)
         {

@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading.Tasks;
+using SimpleInjector;
+using taldario.PDFCreator.Core.Services.JobEvents;
+using taldario.PDFCreator.Server.GUI.Startup;
+using taldario.PDFCreator.Utilities;
+using taldario.PDFCreatorServer.Service;
+using taldario.PDFCreatorServer.Service.ServiceCore.Factories;
+using taldario.PDFCreatorServer.Service.ServiceCore.JobHistory;
+using Translatable;
+using Xunit;
+
+namespace PDFCreatorServer.Tests.Gui
+{
+    /// <summary>
+    /// The start of the admin GUI: the service core its container shares, and one instance.
+    /// </summary>
+    public class GuiStartTest
+    {
+        [Fact]
+        public void GuiServiceCoreResolvesTheConversionWorkflow()
+        {
+            TestEnvironment.Init();
+            var container = new Container();
+            // The GUI's container joins the service core as ServerUiBootstrapper does (WPF aside).
+            ServiceBootstrapper.RegisterServiceCore(container, "GUI");
+            container.Collection.Register<IJobEventsHandler>(new[] { typeof(HistoryJobEventsHandler) }, Lifestyle.Singleton);
+
+            Assert.IsType<ServerConversionWorkflow>(container.GetInstance<IWorkflowFactory>().CreateWorkflow());
+        }
+
+        [Fact]
+        public void SecondInstanceFailsItsConditionAtOnce()
+        {
+            var name = "PDFCreatorServerTest-" + Guid.NewGuid();
+            var first = new GlobalMutex(name);
+            first.Acquire();
+            // The second instance: a process of this one's name, while the first holds the mutex.
+            var copy = Path.Combine(TestEnvironment.NewFolder(), Process.GetCurrentProcess().ProcessName);
+            File.Copy("/bin/sleep", copy);
+            using (var second = Process.Start(copy, "30"))
+            {
+                Assert.True(Task.Run(() => new GlobalMutex(name).Acquire()).Wait(5000));
+                var result = new SingleUiInstanceCondition(new TranslationFactory(null)).Check();
+                second.Kill();
+                first.Release();
+
+                Assert.False(result.IsSuccessful);
+                Assert.True(result.ShowMessage);
+            }
+        }
+    }
+}
