@@ -4,18 +4,23 @@ using System.IO;
 using System.Threading.Tasks;
 using SimpleInjector;
 using taldario.PDFCreator.Core.Services.JobEvents;
+using taldario.PDFCreator.Core.Services.Translation;
+using taldario.PDFCreator.Core.StartupInterface;
 using taldario.PDFCreator.Server.GUI.Startup;
 using taldario.PDFCreator.Utilities;
 using taldario.PDFCreatorServer.Service;
 using taldario.PDFCreatorServer.Service.ServiceCore.Factories;
 using taldario.PDFCreatorServer.Service.ServiceCore.JobHistory;
+using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
+using taldario.PDFCreatorServer.Service.Settings;
 using Translatable;
 using Xunit;
 
 namespace PDFCreatorServer.Tests.Gui
 {
     /// <summary>
-    /// The start of the admin GUI: the service core its container shares, and one instance.
+    /// The start of the admin GUI: the service core its container shares, its language, and one
+    /// instance.
     /// </summary>
     public class GuiStartTest
     {
@@ -29,6 +34,26 @@ namespace PDFCreatorServer.Tests.Gui
             container.Collection.Register<IJobEventsHandler>(new[] { typeof(HistoryJobEventsHandler) }, Lifestyle.Singleton);
 
             Assert.IsType<ServerConversionWorkflow>(container.GetInstance<IWorkflowFactory>().CreateWorkflow());
+        }
+
+        [Fact]
+        public void StartReadsTheLanguageWhereTheSettingsStoreIt()
+        {
+            var gui = new GuiContext(new ServerSettings());
+            var manager = gui.Core.GetInstance<IServerSettingsManager>();
+            manager.LoadSettings();
+            var settings = manager.Settings.Copy();
+            var language = settings.ApplicationSettings.Language;
+            settings.ApplicationSettings.Language = "de";
+            manager.SaveSettings(settings);
+            var translationHelper = new BaseTranslationHelper();
+
+            new AppStart(null, null, new CheckAllConditionsAndShowMessage(new IStartupCondition[0], null), translationHelper, null, null, null, null, null, null, null, null, null)
+                .CheckApplicationConditions();
+            settings.ApplicationSettings.Language = language;
+            manager.SaveSettings(settings);
+
+            Assert.Equal("de", translationHelper.CurrentLanguage);
         }
 
         [Fact]
