@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Threading.Tasks;
+using System.Threading;
 using SimpleInjector;
 using taldario.PDFCreator.Core.Services.JobEvents;
 using taldario.PDFCreator.Core.Services.Translation;
@@ -67,7 +67,9 @@ namespace PDFCreatorServer.Tests.Gui
             File.Copy("/bin/sleep", copy);
             using (var second = Process.Start(copy, "30"))
             {
-                Assert.True(Task.Run(() => new GlobalMutex(name).Acquire()).Wait(5000));
+                var secondStart = new Thread(() => new GlobalMutex(name).Acquire()) { IsBackground = true };
+                secondStart.Start();
+                Assert.True(secondStart.Join(5000));
                 var result = new SingleUiInstanceCondition(new TranslationFactory(null)).Check();
                 second.Kill();
                 first.Release();
