@@ -401,6 +401,9 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings.TitleReplace
         public string Title { get; private set; } = "Title";
         public string Add { get; private set; } = "Add";
         public string Remove { get; private set; } = "Remove";
+        public string Type { get; private set; } = "Type";
+        public string Search { get; private set; } = "Search";
+        public string Replace { get; private set; } = "Replace";
     }
 
     /// <summary>

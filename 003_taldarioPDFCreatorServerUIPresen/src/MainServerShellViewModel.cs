@@ -29,7 +29,6 @@ namespace taldario.PDFCreatorServer.UI.Presentation
         public string StopService { get; private set; } = "Stop service";
         public string RestartService { get; private set; } = "Restart service";
         public string ServiceRunning { get; private set; } = "The service is running.";
-        public string ServiceStopped { get; private set; } = "The service is stopped.";
     }
 
     /// <summary>

@@ -90,7 +90,6 @@ namespace taldario.PDFCreator.Conversion.Settings
     {
         public string AccountId { get; set; } = "";
         public string Url { get; set; } = "";
-        public bool IsSecured { get; set; }
     }
 
     public class Accounts : SettingsBase

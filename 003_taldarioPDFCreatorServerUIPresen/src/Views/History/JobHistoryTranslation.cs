@@ -18,6 +18,15 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
         public string Finished { get; private set; } = "Finished:";
         public string Errors { get; private set; } = "Errors:";
         public string RunningThreads { get; private set; } = "Running threads";
+        public string Go { get; private set; } = "Go";
+        public string File { get; private set; } = "File";
+        public string Folder { get; private set; } = "Folder";
+        public string Title { get; private set; } = "Title";
+        public string Author { get; private set; } = "Author";
+        public string Computer { get; private set; } = "Computer";
+        public string Size { get; private set; } = "Size";
+        public string Date { get; private set; } = "Date";
+        public string Result { get; private set; } = "Result";
         public EnumTranslation<GroupingColumn>[] GroupingColumnTranslation { get; private set; } = EnumTranslation<GroupingColumn>.CreateDefaultEnumTranslation();
         public EnumTranslation<TableColumns>[] TableColumnsTranslation { get; private set; } = EnumTranslation<TableColumns>.CreateDefaultEnumTranslation();
     }
