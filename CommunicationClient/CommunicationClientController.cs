@@ -11,12 +11,6 @@ using taldario.PDFCreatorServer.Service.ServiceCore.EventHandling;
 
 namespace CommunicationClient
 {
-    public interface ICommunicationClientController
-    {
-        Task Start();
-        void Stop();
-    }
-
     /// <summary>
     /// The GUI's side of the link to the service: it logs in on the service's pipe with a pipe of
     /// its own, tries again while the service is down, and raises what the service tells it on

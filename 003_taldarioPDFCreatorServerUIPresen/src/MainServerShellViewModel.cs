@@ -1,5 +1,4 @@
 using System;
-using System.Threading.Tasks;
 using System.Windows.Input;
 using Prism.Regions;
 using taldario.Obsidian;
@@ -14,23 +13,9 @@ using taldario.PDFCreatorServer.UI.Presentation.Commands;
 using taldario.PDFCreatorServer.UI.Presentation.Commands.EvaluateSettingsCommands;
 using taldario.PDFCreatorServer.UI.Presentation.Helper;
 using taldario.PDFCreatorServer.UI.Presentation.Regions;
-using Translatable;
 
 namespace taldario.PDFCreatorServer.UI.Presentation
 {
-    public class MainServerShellTranslation : ITranslatable
-    {
-        public string Title { get; private set; } = "PDFCreator Server";
-        public string JobHistory { get; private set; } = "Job History";
-        public string Queues { get; private set; } = "Queues";
-        public string Settings { get; private set; } = "Settings";
-        public string ErrorReports { get; private set; } = "Error Reports";
-        public string StartService { get; private set; } = "Start service";
-        public string StopService { get; private set; } = "Stop service";
-        public string RestartService { get; private set; } = "Restart service";
-        public string ServiceRunning { get; private set; } = "The service is running.";
-    }
-
     /// <summary>
     /// The main window: it navigates the main region between job history, queues, application
     /// settings and error reports, and starts, stops and restarts the service. The service starts

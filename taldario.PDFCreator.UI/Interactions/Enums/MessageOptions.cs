@@ -1,0 +1,10 @@
+namespace taldario.PDFCreator.UI.Interactions.Enums
+{
+    public enum MessageOptions
+    {
+        OK,
+        OKCancel,
+        YesNo,
+        YesNoCancel
+    }
+}

@@ -1,0 +1,10 @@
+namespace taldario.PDFCreator.UI.Interactions.Enums
+{
+    public enum MessageResponse
+    {
+        OK,
+        Cancel,
+        Yes,
+        No
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace taldario.PDFCreator.UI.Presentation.Assistants
+{
+    public interface IIniSettingsAssistant
+    {
+        Task<bool> LoadIniSettings();
+        bool SaveIniSettings();
+    }
+}

@@ -1,0 +1,8 @@
+using taldario.Obsidian;
+
+namespace taldario.PDFCreator.UI.Presentation.Commands
+{
+    public interface IPrintTestPageAsyncCommand : IAsyncCommand
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Prism.Events;
+
+namespace taldario.PDFCreator.UI.Presentation.Events
+{
+    public class RefreshHistoryRequestedEvent : PubSubEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace taldario.PDFCreator.UI.Presentation.Help
+{
+    public enum HelpTopic
+    {
+        General,
+        ApplicationSettingsGeneralTab,
+        ApplicationSettingsTitleReplacementTab,
+        ApplicationSettingsLicenseTab,
+        PerformanceTest
+    }
+}

@@ -1,0 +1,6 @@
+namespace taldario.PDFCreator.UI.Presentation.Helper
+{
+    public class SoundPlayer : ISoundPlayer
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace taldario.PDFCreator.UI.Presentation
+{
+    public interface IMountableAsync
+    {
+        Task MountViewAsync();
+        Task UnmountViewAsync();
+    }
+}

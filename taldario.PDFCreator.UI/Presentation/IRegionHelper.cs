@@ -1,0 +1,7 @@
+namespace taldario.PDFCreator.UI.Presentation
+{
+    public interface IRegionHelper
+    {
+        string CurrentRegionName { get; }
+    }
+}

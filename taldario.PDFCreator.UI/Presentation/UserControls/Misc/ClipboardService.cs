@@ -1,0 +1,6 @@
+namespace taldario.PDFCreator.UI.Presentation.UserControls.Misc
+{
+    public class ClipboardService : IClipboardService
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+
+namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings
+{
+    /// <summary>
+    /// One tab of the application settings: its view model as header and its views, made when
+    /// they are first shown.
+    /// </summary>
+    public class SettingsTab
+    {
+        private IList<object> _views;
+
+        public string Name { get; set; }
+        public object Header { get; set; }
+        public Func<IList<object>> CreateViews { get; set; }
+        public IList<object> Views => _views ?? (_views = CreateViews());
+    }
+}

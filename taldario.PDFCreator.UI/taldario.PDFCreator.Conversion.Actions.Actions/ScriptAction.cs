@@ -1,0 +1,6 @@
+namespace taldario.PDFCreator.Conversion.Actions.Actions
+{
+    public class ScriptAction : Conversion.Actions.IScriptActionHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace taldario.PDFCreator.Conversion.Actions
+{
+    public class ActionOrderChecker : IActionOrderChecker
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace taldario.PDFCreator.Core.Printing.Printer
+{
+    public class SystemPrinterProvider : ISystemPrinterProvider
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace taldario.PDFCreator.Utilities.Process
+{
+    public class ProcessStarter : IProcessStarter
+    {
+    }
+}

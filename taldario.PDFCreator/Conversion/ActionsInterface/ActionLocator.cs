@@ -1,0 +1,6 @@
+namespace taldario.PDFCreator.Conversion.ActionsInterface
+{
+    public class ActionLocator : IActionLocator
+    {
+    }
+}

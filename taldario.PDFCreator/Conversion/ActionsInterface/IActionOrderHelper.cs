@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using taldario.PDFCreator.Conversion.Settings;
+
+namespace taldario.PDFCreator.Conversion.ActionsInterface
+{
+    public interface IActionOrderHelper
+    {
+        void CleanUpAndEnsureValidOrder(IList<ConversionProfile> profiles);
+    }
+}

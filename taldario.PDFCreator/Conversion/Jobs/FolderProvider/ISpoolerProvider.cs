@@ -1,0 +1,7 @@
+namespace taldario.PDFCreator.Conversion.Jobs.FolderProvider
+{
+    public interface ISpoolerProvider
+    {
+        string SpoolFolder { get; }
+    }
+}

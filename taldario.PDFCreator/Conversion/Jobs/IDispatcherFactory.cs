@@ -1,0 +1,7 @@
+namespace taldario.PDFCreator.Conversion.Jobs
+{
+    public interface IDispatcherFactory
+    {
+        IDispatcher CreateDispatcher();
+    }
+}

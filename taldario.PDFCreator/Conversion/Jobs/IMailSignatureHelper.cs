@@ -1,0 +1,7 @@
+namespace taldario.PDFCreator.Conversion.Jobs
+{
+    public interface IMailSignatureHelper
+    {
+        string ComposeMailSignature();
+    }
+}

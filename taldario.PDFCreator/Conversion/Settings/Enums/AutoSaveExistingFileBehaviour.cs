@@ -1,0 +1,8 @@
+namespace taldario.PDFCreator.Conversion.Settings.Enums
+{
+    public enum AutoSaveExistingFileBehaviour
+    {
+        AppendIndex,
+        Overwrite
+    }
+}

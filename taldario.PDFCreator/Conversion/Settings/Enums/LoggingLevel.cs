@@ -1,0 +1,11 @@
+namespace taldario.PDFCreator.Conversion.Settings.Enums
+{
+    public enum LoggingLevel
+    {
+        Error,
+        Warn,
+        Info,
+        Debug,
+        Trace
+    }
+}

@@ -1,0 +1,14 @@
+namespace taldario.PDFCreator.Conversion.Settings.Enums
+{
+    public enum OutputFormat
+    {
+        Pdf,
+        PdfA1B,
+        PdfA2B,
+        PdfX,
+        Png,
+        Jpeg,
+        Tif,
+        Txt
+    }
+}

@@ -1,0 +1,10 @@
+namespace taldario.PDFCreator.Conversion.Settings.Enums
+{
+    public enum ReplacementType
+    {
+        Replace,
+        Start,
+        End,
+        RegEx
+    }
+}

@@ -1,0 +1,10 @@
+namespace taldario.PDFCreator.Conversion.Settings.Enums
+{
+    public enum SelectPrinter
+    {
+        DefaultPrinter,
+        SelectedPrinter,
+        AskUser,
+        NoPrinterSelection
+    }
+}

@@ -1,0 +1,7 @@
+namespace taldario.PDFCreator.Conversion.Settings
+{
+    public class UsageStatistics : SettingsBase
+    {
+        public bool Enable { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace taldario.PDFCreator.Core.Controller.Routing
+{
+    public interface IStartupAction
+    {
+        void Execute();
+    }
+}

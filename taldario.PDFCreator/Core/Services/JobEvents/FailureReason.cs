@@ -1,0 +1,8 @@
+namespace taldario.PDFCreator.Core.Services.JobEvents
+{
+    public enum FailureReason
+    {
+        Cancel,
+        Error
+    }
+}

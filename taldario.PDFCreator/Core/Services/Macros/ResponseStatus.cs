@@ -1,0 +1,9 @@
+namespace taldario.PDFCreator.Core.Services.Macros
+{
+    public enum ResponseStatus
+    {
+        Success,
+        Cancel,
+        Error
+    }
+}

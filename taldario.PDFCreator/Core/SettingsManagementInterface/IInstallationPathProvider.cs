@@ -1,0 +1,8 @@
+namespace taldario.PDFCreator.Core.SettingsManagementInterface
+{
+    public interface IInstallationPathProvider
+    {
+        string ApplicationRegistryPath { get; }
+        string SettingsRegistryPath { get; }
+    }
+}

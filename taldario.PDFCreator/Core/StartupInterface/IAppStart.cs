@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace taldario.PDFCreator.Core.StartupInterface
+{
+    public interface IAppStart
+    {
+        Task<ExitCode> Run();
+        void CheckApplicationConditions();
+    }
+}

@@ -1,0 +1,7 @@
+namespace taldario.PDFCreator.Core.StartupInterface
+{
+    public interface ICheckAllStartupConditions
+    {
+        void CheckAll();
+    }
+}

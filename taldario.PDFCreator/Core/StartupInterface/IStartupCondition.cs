@@ -1,0 +1,8 @@
+namespace taldario.PDFCreator.Core.StartupInterface
+{
+    public interface IStartupCondition
+    {
+        bool CanRequestUserInteraction { get; }
+        StartupConditionResult Check();
+    }
+}

@@ -1,0 +1,9 @@
+namespace taldario.PDFCreator.Core.Workflow
+{
+    public enum WorkflowResultState
+    {
+        Success,
+        Cancel,
+        Error
+    }
+}

@@ -1,0 +1,6 @@
+namespace taldario.PDFCreator.Utilities
+{
+    public class FontHelper : IFontHelper
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace taldario.PDFCreator.Utilities
+{
+    public interface IOsHelper
+    {
+        bool Is64BitOperatingSystem { get; }
+    }
+}
