@@ -11,7 +11,7 @@ namespace taldario.PDFCreatorServer.PerformanceTest
     /// Fixed English-only language provider: every lookup resolves to the same invariant-culture
     /// English language, so the tool shows no translations.
     /// </summary>
-    public class PerformanceTestLanguageProvider : IApplicationLanguageProvider
+    public class PerformanceTestLanguageProvider : IApplicationLanguageProvider, ILanguageProvider
     {
         /// <summary>
         /// Never raised, since the language can never change.
