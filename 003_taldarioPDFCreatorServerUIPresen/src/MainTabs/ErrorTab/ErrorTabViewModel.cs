@@ -67,6 +67,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.MainTabs.ErrorTab
                 RaisePropertyChanged(nameof(ComposeErrorText));
                 RaisePropertyChanged(nameof(CanClearSelectedReport));
                 ClearSelectedCommand.RaiseCanExecuteChanged();
+                SendSelectedReportCommand.RaiseCanExecuteChanged();
             }
         }
 

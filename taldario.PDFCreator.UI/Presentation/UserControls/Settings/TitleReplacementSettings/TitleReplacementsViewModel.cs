@@ -20,7 +20,8 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings.TitleReplace
             _titleReplacements = titleReplacements;
             currentSettingsProvider.SettingsChanged += (sender, args) => RaisePropertyChanged(nameof(TitleReplacements));
             AddCommand = new DelegateCommand(_ => TitleReplacements.Add(new TitleReplacement()));
-            RemoveCommand = new DelegateCommand(r => TitleReplacements.Remove((TitleReplacement)r), r => r is TitleReplacement);
+            // No selection removes nothing.
+            RemoveCommand = new DelegateCommand(r => TitleReplacements.Remove(r as TitleReplacement));
         }
 
         public ObservableCollection<TitleReplacement> TitleReplacements => _titleReplacements.Settings;
