@@ -32,7 +32,12 @@ namespace CommunicationClient
         public CommunicationClientController(IServiceClientEvents serviceClientEvents)
         {
             _serviceClientEvents = serviceClientEvents;
-            _serviceClientEvents.RequestReloadSettings += (sender, args) => _serverPipe.SendMessage(ClientProtocol.RequestReloadSettings);
+            // A stopped service loads the settings when it starts.
+            _serviceClientEvents.RequestReloadSettings += (sender, args) =>
+            {
+                if (PipeServer.ServerInstanceRunning(ClientProtocol.ServerPipeName))
+                    _serverPipe.SendMessage(ClientProtocol.RequestReloadSettings);
+            };
         }
 
         public Task Start()
