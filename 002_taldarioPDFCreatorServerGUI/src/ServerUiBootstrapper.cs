@@ -1,4 +1,3 @@
-using System.Collections.ObjectModel;
 using System.Linq.Expressions;
 using CommunicationClient;
 using Prism.Ioc;
@@ -11,7 +10,6 @@ using taldario.Obsidian.Trigger;
 using taldario.PDFCreator.Conversion.Actions.Actions;
 using taldario.PDFCreator.Conversion.ActionsInterface;
 using taldario.PDFCreator.Conversion.Jobs;
-using taldario.PDFCreator.Conversion.Settings;
 using taldario.PDFCreator.Conversion.Settings.GroupPolicies;
 using taldario.PDFCreator.Core.Controller;
 using taldario.PDFCreator.Core.Controller.Routing;
