@@ -115,6 +115,20 @@ namespace PDFCreatorServer.Tests.Service
         }
 
         [Fact]
+        public void SplitDocumentOfAnAnnouncedJobComesBackAsANewJob()
+        {
+            _server.Start();
+            var folder = TestEnvironment.NewFolder();
+            var inf = TestEnvironment.WriteJob(folder, "Printer A", "Whole");
+            File.WriteAllText(Path.Combine(folder, "rest.ps"), "%!PS\n72 700 moveto (Rest) show showpage\n");
+            File.AppendAllText(inf, "[Job]\nSplitDocument=rest.ps\n");
+            var program = Assembly.Load("PrintJobSource").GetType("taldario.PDFCreator.Server.PrintJobSource.Program");
+            program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "/InfoDataFile=" + inf } });
+            TestEnvironment.WaitFor(() => Directory.GetFiles(_queueA.TargetDirectory).Length == 2);
+            Assert.Equal(new[] { "Whole.pdf", "Whole_2.pdf" }, Directory.GetFiles(_queueA.TargetDirectory).Select(Path.GetFileName).OrderBy(n => n));
+        }
+
+        [Fact]
         public void ForwardedResultIsConvertedByTheFurtherQueue()
         {
             _queueA.ForwardToFurtherProfile.Enabled = true;

@@ -45,7 +45,9 @@ namespace taldario.PDFCreator.Conversion.Jobs.JobInfo
                     TotalPages = ReadInt(data, section + "TotalPages")
                 });
             }
-            SplitDocument = data.GetValue("Job\\SplitDocument") ?? "";
+            // Resolved as the source files are, beside the .inf.
+            var splitDocument = data.GetValue("Job\\SplitDocument");
+            SplitDocument = string.IsNullOrEmpty(splitDocument) ? "" : Path.Combine(folder, splitDocument);
             TotalPages = SourceFiles.Sum(s => s.TotalPages);
             PrintDateTime = File.GetLastWriteTime(infFile);
         }

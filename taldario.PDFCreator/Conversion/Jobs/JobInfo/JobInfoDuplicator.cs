@@ -30,6 +30,8 @@ namespace taldario.PDFCreator.Conversion.Jobs.JobInfo
                 Metadata = jobInfo.Metadata,
                 TotalPages = numberOfPages
             };
+            // The finished job's clean-up may have removed its folder.
+            Directory.CreateDirectory(folder);
             splitJobInfo.SaveInf(infFile);
             return splitJobInfo;
         }
