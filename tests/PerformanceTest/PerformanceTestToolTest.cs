@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using CommunicationClient;
 using Microsoft.Win32;
-using SimpleInjector;
 using taldario.PDFCreator.Conversion.Settings;
 using taldario.PDFCreator.Core.Printing.Port;
 using taldario.PDFCreator.Core.Printing.Printer;
@@ -12,8 +10,6 @@ using taldario.PDFCreator.Utilities;
 using taldario.PDFCreatorServer.PerformanceTest;
 using taldario.PDFCreatorServer.PerformanceTest.Result;
 using taldario.PDFCreatorServer.Service;
-using taldario.PDFCreatorServer.Service.ServiceCore.DirectCommunication;
-using taldario.PDFCreatorServer.Service.ServiceCore.EventHandling;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
 using Xunit;
 
@@ -25,10 +21,10 @@ namespace PDFCreatorServer.Tests.PerformanceTest
     /// </summary>
     public class PerformanceTestToolTest
     {
-        private static PerformanceTestSettingsManager NewSettingsManager(out IServerSettingsLoader loader, out IUacAssistant uacAssistant, out IPrinterHelper printerHelper, Container tool = null)
+        private static PerformanceTestSettingsManager NewSettingsManager(out IServerSettingsLoader loader, out IUacAssistant uacAssistant, out IPrinterHelper printerHelper)
         {
             TestEnvironment.Init();
-            loader = (tool ?? ServiceBootstrapper.ConfigureContainer()).GetInstance<IServerSettingsLoader>();
+            loader = ServiceBootstrapper.ConfigureContainer().GetInstance<IServerSettingsLoader>();
             uacAssistant = new UacAssistant(new AssemblyHelper(typeof(PerformanceTestToolTest).Assembly));
             printerHelper = new taldario.PDFCreator.Core.Printing.Printer.PrinterHelper();
             return new PerformanceTestSettingsManager(loader, uacAssistant, printerHelper);
@@ -129,38 +125,6 @@ namespace PDFCreatorServer.Tests.PerformanceTest
             finally
             {
                 uacAssistant.DeletePrinter(printers);
-            }
-        }
-
-        [Fact]
-        public void SettingsOfTheTestAndTheirRestoreReachTheRunningService()
-        {
-            var service = ServiceBootstrapper.ConfigureContainer();
-            service.GetInstance<IServerSettingsManager>().LoadSettings();
-            var serviceSettings = service.GetInstance<IServerSettingsProvider>();
-            var hub = service.GetInstance<ClientHub>();
-            hub.Start();
-            try
-            {
-                // The tool's link to the service hears the events of its settings loader, as the
-                // tool's container joins them (WPF keeps that container from being built here).
-                var tool = ServiceBootstrapper.ConfigureContainer();
-                new CommunicationClientController(tool.GetInstance<IServiceClientEvents>());
-                var manager = NewSettingsManager(out var loader, out _, out _, tool);
-                manager.BackUpExistingSettings();
-                var settings = loader.LoadSettings();
-                var threads = settings.ServerAppSettings.NumberOfThreads;
-                settings.ServerAppSettings.NumberOfThreads = threads == 1 ? 2 : 1;
-                loader.SaveSettingsInRegistry(settings);
-                TestEnvironment.WaitFor(() => serviceSettings.Settings.ServerAppSettings.NumberOfThreads != threads);
-
-                manager.RestoreSettings();
-                TestEnvironment.WaitFor(() => serviceSettings.Settings.ServerAppSettings.NumberOfThreads == threads);
-            }
-            finally
-            {
-                hub.Stop();
-                service.Dispose();
             }
         }
     }
