@@ -13,5 +13,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation
         public string StopService { get; private set; } = "Stop service";
         public string RestartService { get; private set; } = "Restart service";
         public string ServiceRunning { get; private set; } = "The service is running.";
+        public string StartServiceFailed { get; private set; } = "The service could not be started.";
+        public string StopServiceFailed { get; private set; } = "The service could not be stopped.";
     }
 }

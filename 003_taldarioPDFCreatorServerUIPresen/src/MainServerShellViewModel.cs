@@ -2,9 +2,12 @@ using System;
 using System.Windows.Input;
 using Prism.Regions;
 using taldario.Obsidian;
+using taldario.Obsidian.Trigger;
 using taldario.PDFCreator.Conversion.Jobs;
 using taldario.PDFCreator.Core.Controller.Routing;
 using taldario.PDFCreator.Core.Services.Macros;
+using taldario.PDFCreator.UI.Interactions;
+using taldario.PDFCreator.UI.Interactions.Enums;
 using taldario.PDFCreator.UI.Presentation.Helper.Translation;
 using taldario.PDFCreator.UI.Presentation.Routing;
 using taldario.PDFCreator.UI.Presentation.UserControls.Settings;
@@ -19,7 +22,8 @@ namespace taldario.PDFCreatorServer.UI.Presentation
     /// <summary>
     /// The main window: it navigates the main region between job history, queues, application
     /// settings and error reports, and starts, stops and restarts the service. The service starts
-    /// after the settings are checked, saved and have at least one printer.
+    /// after the settings are checked, saved and have at least one printer; a start or stop that
+    /// fails is shown as an error.
     /// </summary>
     public class MainServerShellViewModel : TranslatableViewModelBase<MainServerShellTranslation>
     {
@@ -29,10 +33,11 @@ namespace taldario.PDFCreatorServer.UI.Presentation
         private readonly EvaluateServerStartSettingsAndNotifyUserCommand _evaluateSettingsCommand;
         private readonly ServerSaveChangedSettingsCommand _saveSettingsCommand;
         private readonly IWaitableCommand _requirePrinterMappingCommand;
+        private readonly IInteractionRequest _interactionRequest;
 
         public MainServerShellViewModel(ITranslationUpdater translationUpdater, IRegionManager regionManager, IPdfCreatorService pdfCreatorService, IDispatcher dispatcher,
             ApplicationSettingsViewModel applicationSettings, EvaluateServerStartSettingsAndNotifyUserCommand evaluateSettingsCommand,
-            ServerSaveChangedSettingsCommand saveSettingsCommand, RequireOneValidPrinterMappingCommand requirePrinterMappingCommand)
+            ServerSaveChangedSettingsCommand saveSettingsCommand, RequireOneValidPrinterMappingCommand requirePrinterMappingCommand, IInteractionRequest interactionRequest)
             : base(translationUpdater)
         {
             _regionManager = regionManager;
@@ -41,11 +46,14 @@ namespace taldario.PDFCreatorServer.UI.Presentation
             _evaluateSettingsCommand = evaluateSettingsCommand;
             _saveSettingsCommand = saveSettingsCommand;
             _requirePrinterMappingCommand = requirePrinterMappingCommand;
+            _interactionRequest = interactionRequest;
             NavigateCommand = new DelegateCommand(target => _regionManager.RequestNavigate(ServerRegionAndViewNames.ServerMainRegion, (string)target));
             StartServiceCommand = new DelegateCommand(_ => StartService());
             StopServiceCommand = new AsyncCommand(_ => _pdfCreatorService.StopAsync());
             RestartServiceCommand = new AsyncCommand(_ => _pdfCreatorService.RestartAsync());
             _pdfCreatorService.StatusChanged += (sender, args) => dispatcher.BeginInvoke(() => RaisePropertyChanged(nameof(IsServiceRunning)));
+            _pdfCreatorService.StartServiceFailedAction = () => ShowError(Translation.StartServiceFailed);
+            _pdfCreatorService.StopServiceFailedAction = () => ShowError(Translation.StopServiceFailed);
         }
 
         public ICommand NavigateCommand { get; }
@@ -75,6 +83,11 @@ namespace taldario.PDFCreatorServer.UI.Presentation
                 _saveSettingsCommand.ExecuteWithoutNotification();
                 RunThen(_requirePrinterMappingCommand, () => _ = _pdfCreatorService.StartAsync());
             });
+        }
+
+        private void ShowError(string message)
+        {
+            _interactionRequest.Raise(new MessageInteraction(message, Translation.Title, MessageOptions.OK, MessageIcon.Error));
         }
 
         private static void RunThen(IWaitableCommand command, Action next)

@@ -31,6 +31,15 @@ namespace Prism.Events
             lock (_subscribers)
                 _subscribers.Remove(action);
         }
+
+        public void Publish()
+        {
+            Action[] subscribers;
+            lock (_subscribers)
+                subscribers = _subscribers.ToArray();
+            foreach (var subscriber in subscribers)
+                subscriber();
+        }
     }
 
     public class PubSubEvent<TPayload> : EventBase

@@ -1,5 +1,5 @@
-// Stand-in for the taldario.LicenseValidator library and its licence server, which cannot be had:
-// it keeps no activation and refuses every key, so no licence ever counts as valid.
+// Stand-in for the taldario.LicenseValidator library and its license server, which cannot be had:
+// it keeps no activation and refuses every key, so no license ever counts as valid.
 using System;
 using Optional;
 
@@ -42,7 +42,7 @@ namespace taldario.LicenseValidator.Interface
         }
 
         /// <summary>
-        /// The licence server always refuses.
+        /// The license server always refuses.
         /// </summary>
         public Option<Activation> ActivateWithKey(string key)
         {

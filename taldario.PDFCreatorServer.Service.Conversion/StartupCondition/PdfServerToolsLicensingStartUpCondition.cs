@@ -5,7 +5,7 @@ using taldario.PDFCreator.Core.StartupInterface;
 namespace taldario.PDFCreatorServer.Service.ServiceCore.StartupCondition
 {
     /// <summary>
-    /// The server's tools run under the server's licence: fails while there is no valid activation.
+    /// The server's tools run under the server's license: fails while there is no valid activation.
     /// </summary>
     public class PdfServerToolsLicensingStartUpCondition : IStartupCondition
     {
@@ -23,8 +23,8 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.StartupCondition
         {
             if (_licenseChecker.GetSavedActivation().Exists(a => a.IsLicenseStillValid()))
                 return StartupConditionResult.BuildSuccess();
-            _logger.Warn("There is no valid licence for the PDFCreator Server tools.");
-            return StartupConditionResult.BuildErrorWithMessage(1, "There is no valid licence for the PDFCreator Server tools.");
+            _logger.Warn("There is no valid license for the PDFCreator Server tools.");
+            return StartupConditionResult.BuildErrorWithMessage(1, "There is no valid license for the PDFCreator Server tools.");
         }
     }
 }

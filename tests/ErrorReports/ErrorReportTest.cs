@@ -94,7 +94,7 @@ namespace PDFCreatorServer.Tests.ErrorReports
             var report = ReadByTheGui().GetAllErrors().Single();
             var text = _container.GetInstance<ErrorHelper>().ComposeErrorText(report);
             Assert.Contains("IOException", text);
-            // The licence stand-in has no activation, so no key goes into the report.
+            // The license stand-in has no activation, so no key goes into the report.
             Assert.DoesNotContain("license-key", text);
         }
 

@@ -13,13 +13,25 @@ namespace PDFCreatorServer.Tests.Gui
     {
         private readonly Queue<Action> _pending = new Queue<Action>();
 
-        public void BeginInvoke(Action action) => _pending.Enqueue(action);
+        public void BeginInvoke(Action action)
+        {
+            lock (_pending)
+                _pending.Enqueue(action);
+        }
+
         public IDispatcher CreateDispatcher() => this;
 
         public void RunPending()
         {
-            while (_pending.Count > 0)
-                _pending.Dequeue()();
+            Action next;
+            while ((next = Next()) != null)
+                next();
+        }
+
+        private Action Next()
+        {
+            lock (_pending)
+                return _pending.Count > 0 ? _pending.Dequeue() : null;
         }
     }
 
@@ -30,11 +42,14 @@ namespace PDFCreatorServer.Tests.Gui
     {
         public List<string> Calls { get; } = new List<string>();
         public ServiceControllerStatus Status { get; set; } = ServiceControllerStatus.Stopped;
+        public bool Fails { get; set; }
         public event EventHandler<ServiceStatusChangedEventArgs> StatusChanged;
 
         public void Start()
         {
             Calls.Add("Start");
+            if (Fails)
+                throw new InvalidOperationException("The service did not start.");
             Status = ServiceControllerStatus.Running;
             StatusChanged?.Invoke(this, new ServiceStatusChangedEventArgs(Status));
         }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using CommunicationClient;
 using NLog;
+using Prism.Events;
 using SystemInterface.Diagnostics;
 using SystemInterface.IO;
 using taldario.PDFCreator.Conversion.Jobs.JobInfo;
@@ -11,6 +12,7 @@ using taldario.PDFCreator.Conversion.Settings;
 using taldario.PDFCreator.Core.Controller;
 using taldario.PDFCreator.Core.Services.Logging;
 using taldario.PDFCreator.ErrorReport;
+using taldario.PDFCreator.UI.Presentation.Events;
 using taldario.PDFCreator.Utilities;
 using taldario.PDFCreator.Server.GUI.Startup;
 using taldario.PDFCreator.Core.SettingsManagementInterface;
@@ -71,7 +73,7 @@ namespace PDFCreatorServer.Tests.Gui
         {
             var gui = new GuiContext(new ServerSettings { ServerAppSettings = { NumberOfThreads = 2 } });
             var events = new ServiceClientEvents();
-            var threads = new ServerServerThreadStateManager(events, gui.SettingsProvider);
+            var threads = new ServerServerThreadStateManager(events, gui.SettingsProvider, new EventAggregator(), new QueuedDispatcher());
             Assert.Equal(2, threads.ThreadDataCollectionView.Count(t => t.Status == ThreadStatus.NotStarted));
 
             events.RaiseJobStarted(new InformJobArgs(new[] { NewJob(1) }));
@@ -94,12 +96,59 @@ namespace PDFCreatorServer.Tests.Gui
             container.RegisterSingleton<ISettingsChanged, ServerSettingsChanged>();
             container.RegisterSingleton<ICommunicationClientController, CommunicationClientController>();
             container.RegisterSingleton<IServerThreadStateManager, ServerServerThreadStateManager>();
+            container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            container.RegisterInstance<taldario.PDFCreator.Conversion.Jobs.IDispatcher>(new QueuedDispatcher());
             new ServerStartupSingletonInitializer(container).Init();
 
             // The GUI's start loads the settings, then the link's login reply brings the running jobs.
             container.GetInstance<IServerSettingsManager>().LoadSettings();
             container.GetInstance<IServiceClientEvents>().RaiseServiceConnected(new InformJobArgs(new[] { NewJob(7) }));
             Assert.Equal(ThreadStatus.Running, container.GetInstance<IServerThreadStateManager>().ThreadDataCollectionView.Single(t => t.Id == 7).Status);
+        }
+
+        [Fact]
+        public void EndOfAJobAsksTheShownHistoryToRefreshOnTheWindowsThread()
+        {
+            var gui = new GuiContext(new ServerSettings());
+            var events = new ServiceClientEvents();
+            var aggregator = new EventAggregator();
+            var dispatcher = new QueuedDispatcher();
+            new ServerServerThreadStateManager(events, gui.SettingsProvider, aggregator, dispatcher);
+            var refreshes = 0;
+            aggregator.GetEvent<RefreshHistoryRequestedEvent>().Subscribe(() => refreshes++);
+
+            events.RaiseJobFinished(new InformJobArgs(new[] { NewJob(1) }));
+            events.RaiseJobFailed(new InformJobArgs(new[] { NewJob(2) }));
+            Assert.Equal(0, refreshes);
+            dispatcher.RunPending();
+            Assert.Equal(2, refreshes);
+        }
+
+        [Fact]
+        public void ReportWrittenBeforeTheErrorTabWasShownIsListed()
+        {
+            var gui = new GuiContext(new ServerSettings());
+            var errorLog = gui.Core.GetInstance<taldario.PDFCreatorServer.Service.ServiceCore.Wrapper.IServerFolderProvider>().ErrorLogFolder;
+            Directory.CreateDirectory(errorLog);
+            foreach (var file in Directory.GetFiles(errorLog))
+                File.Delete(file);
+            // The GUI watches the reports from its start, as Program does.
+            var errors = gui.Core.GetInstance<IErrorHandlingHelper>();
+            errors.StartWatchingLogDirectory();
+            var changed = new System.Threading.ManualResetEventSlim();
+            errors.OnReportsChanged += (s, e) => changed.Set();
+
+            // The service writes a report, and it changes again (Linux merges changes that come
+            // at once).
+            var errorHelper = gui.Core.GetInstance<ErrorHelper>();
+            var report = Path.Combine(errorLog, "new.err");
+            errorHelper.SaveReport(errorHelper.BuildReport(new InvalidOperationException("while no screen shows")), report);
+            TestEnvironment.WaitFor(() =>
+            {
+                File.AppendAllText(report, " ");
+                return changed.IsSet;
+            });
+            Assert.Contains("while no screen shows", errorHelper.ComposeErrorText(errors.GetAllErrors().Single()));
         }
 
         [Fact]

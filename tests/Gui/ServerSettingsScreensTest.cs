@@ -21,6 +21,7 @@ using taldario.PDFCreator.UI.Presentation.UserControls.Settings.UsageStatisticsS
 using taldario.PDFCreatorServer.Service.ServiceCore;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
 using taldario.PDFCreatorServer.Service.Settings;
+using taldario.PDFCreatorServer.UI.Presentation;
 using taldario.PDFCreatorServer.UI.Presentation.Commands;
 using taldario.PDFCreatorServer.UI.Presentation.Commands.EvaluateSettingsCommands;
 using taldario.PDFCreatorServer.UI.Presentation.Helper;
@@ -84,6 +85,27 @@ namespace PDFCreatorServer.Tests.Gui
             service.Stop();
             Assert.True(service.IsStopped());
             Assert.Equal(new[] { "Init PDFCreatorServer", "Start", "Stop", "Start", "Stop" }, controller.Calls);
+        }
+
+        [Fact]
+        public void ServiceThatFailsToStartEndsInAnErrorMessage()
+        {
+            var dispatcher = new QueuedDispatcher();
+            var service = new PdfCreatorService(new ServiceControllerFake { Fails = true }, dispatcher);
+            var evaluate = new EvaluateServerStartSettingsAndNotifyUserCommand(_gui.Request, _gui.TranslationUpdater, new TabSwitchSettingsCheck(_gui.Current, _settingsChanged));
+            var requirePrinter = new RequireOneValidPrinterMappingCommand(_gui.TranslationUpdater, _gui.Settings(s => s.Queues), _gui.Settings(s => s.ApplicationSettings), _gui.Request);
+            var shell = new MainServerShellViewModel(_gui.TranslationUpdater, null, service, dispatcher, null, evaluate, SaveCommand(new ServiceControllerFake()), requirePrinter, _gui.Request);
+
+            shell.StartServiceCommand.Execute(null);
+            // The failure is shown on the window's thread.
+            TestEnvironment.WaitFor(() =>
+            {
+                dispatcher.RunPending();
+                return _gui.Request.Raised.Count > 0;
+            });
+            var message = (MessageInteraction)_gui.Request.Raised.Single();
+            Assert.Equal(MessageIcon.Error, message.Icon);
+            Assert.Equal(new MainServerShellTranslation().StartServiceFailed, message.Text);
         }
 
         private ResponseStatus Run(taldario.PDFCreator.Core.Services.Macros.IWaitableCommand command)

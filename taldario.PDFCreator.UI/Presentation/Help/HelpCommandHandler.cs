@@ -4,7 +4,8 @@ using System.Windows.Input;
 namespace taldario.PDFCreator.UI.Presentation.Help
 {
     /// <summary>
-    /// F1 in any window opens the help of the topic set on the focused element or its parents.
+    /// F1 in any window opens the help of the topic set on the focused element or its parents
+    /// (HelpProvider's topic is inherited down the element tree).
     /// </summary>
     public class HelpCommandHandler
     {

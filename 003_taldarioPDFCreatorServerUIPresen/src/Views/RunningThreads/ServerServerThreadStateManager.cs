@@ -2,13 +2,17 @@ using taldario.PDFCreatorServer.Service.ServiceCore.EventHandling;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Prism.Events;
+using taldario.PDFCreator.Conversion.Jobs;
+using taldario.PDFCreator.UI.Presentation.Events;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
 
 namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
 {
     /// <summary>
     /// Maps server job events onto a fixed number of thread rows, one per configured worker thread,
-    /// and raises OnChanged after each update.
+    /// and raises OnChanged after each update; a finished or failed job also asks for a history
+    /// refresh.
     /// </summary>
     public class ServerServerThreadStateManager : IServerThreadStateManager
     {
@@ -18,13 +22,17 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         /// </summary>
         private readonly ManualResetEvent _threadsSetBySettings = new ManualResetEvent(false);
         private readonly IServerSettingsProvider _settingsProvider;
+        private readonly IEventAggregator _eventAggregator;
+        private readonly IDispatcher _dispatcher;
         private bool _threadDataSetup;
         public System.EventHandler OnChanged { get; set; }
         public List<ThreadOverviewInfo> ThreadDataCollectionView { get; set; }
 
-        public ServerServerThreadStateManager(IServiceClientEvents serverEvents, IServerSettingsProvider settingsProvider)
+        public ServerServerThreadStateManager(IServiceClientEvents serverEvents, IServerSettingsProvider settingsProvider, IEventAggregator eventAggregator, IDispatcher dispatcher)
         {
             _settingsProvider = settingsProvider;
+            _eventAggregator = eventAggregator;
+            _dispatcher = dispatcher;
             ThreadDataCollectionView = CreateThreadList();
             // OnChanged cannot have subscribers yet inside the constructor, so this call raises
             // nothing.
@@ -117,6 +125,8 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         /// </summary>
         private void OnJobFinished(object sender, InformJobArgs e)
         {
+            // The history shown refreshes its bound lists on the window's thread.
+            _dispatcher.BeginInvoke(() => _eventAggregator.GetEvent<RefreshHistoryRequestedEvent>().Publish());
             if (ThreadDataCollectionView.Count <= 0) return;
             var job = e.Jobs.First();
             var jobId = job.JobInfo.SourceFiles[0].JobId;

@@ -70,6 +70,9 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
             _sendAllReportsWorker.WorkerReportsProgress = true;
             // The send worker is created here, so SendAllReports before this call throws.
             _sendAllReportsWorker.DoWork += (sender, args) => SendAllReportsWork();
+            // The stored reports are loaded before the watcher reports a change, which is
+            // compared with them.
+            GetAllErrors();
             watcher.Changed += OnChanged;
 
             watcher.EnableRaisingEvents = true;
@@ -86,8 +89,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
             }
 
             var newReport = LoadReport(e.FullPath);
-            // Reports whose first fingerprint entry matches a loaded report are dropped; _reports
-            // must already be loaded or this throws.
+            // Reports whose first fingerprint entry matches a loaded report are dropped.
             if (_reports.All(r => r.Fingerprint.FirstOrDefault() != newReport.Fingerprint.FirstOrDefault()))
             {
                 _reports.Add(newReport);

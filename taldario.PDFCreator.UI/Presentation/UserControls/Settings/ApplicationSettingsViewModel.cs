@@ -19,6 +19,7 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings
             {
                 Name = tab.ViewTypes.First().Name,
                 Header = container.Resolve(tab.ViewModelType),
+                HelpTopic = tab.HelpTopic,
                 // The tab's views and, as view discovery does, those the shell registered with the
                 // tab's region since, each once.
                 CreateViews = () => tab.ViewTypes.Union(regionManager.GetViewTypes(tab.RegionName)).Select(container.Resolve).ToList()

@@ -8,7 +8,7 @@ namespace taldario.PDFCreator.UI.Presentation.UserControls.Settings.License
     using taldario.LicenseValidator.Interface;
 
     /// <summary>
-    /// The licence: its state, and activation with a key through the licence checker.
+    /// The license: its state, and activation with a key through the license checker.
     /// </summary>
     public class LicenseSettingsViewModel : TranslatableViewModelBase<LicenseSettingsTranslation>
     {
