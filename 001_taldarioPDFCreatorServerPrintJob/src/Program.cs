@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -50,14 +51,15 @@ namespace taldario.PDFCreator.Server.PrintJobSource
                     var infoDataFile = commandLine.GetArgument("InfoDataFile");
                     Logger.Debug("PrintJobSource called with inf file: {0}", infoDataFile);
 
-                    // If moving fails, the original inf path is still sent to the server below, so
-                    // the job is announced from where the driver left it.
+                    // If moving fails, the error is logged and the original inf path is still sent
+                    // to the server below, so the job is announced from where the driver left it.
                     try
                     {
                         infoDataFile = EnsureJobFileIsInSpoolForService(infoDataFile);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        Logger.Error("Print job {0} could not be moved into the spool folder. {1}", infoDataFile, ex);
                     }
 
                     // Without a running server the job stays in the spool folder unannounced.
@@ -122,13 +124,26 @@ namespace taldario.PDFCreator.Server.PrintJobSource
             folderPath = new UniqueDirectory(folderPath).MakeUniqueDirectory();
             Directory.CreateDirectory(folderPath);
 
-            foreach (var sourceFile in jobInfo.SourceFiles)
+            var movedFiles = new List<string>();
+            try
             {
-                var sourcePath = Path.Combine(folderPath, Path.GetFileName(sourceFile.Filename));
-                File.Move(sourceFile.Filename, sourcePath);
-                // The inf keeps only the bare file name, so source files resolve relative to the
-                // job folder the inf is saved in.
-                sourceFile.Filename = Path.GetFileName(sourceFile.Filename);
+                foreach (var sourceFile in jobInfo.SourceFiles)
+                {
+                    var sourcePath = Path.Combine(folderPath, Path.GetFileName(sourceFile.Filename));
+                    File.Move(sourceFile.Filename, sourcePath);
+                    movedFiles.Add(sourceFile.Filename);
+                    // The inf keeps only the bare file name, so source files resolve relative to the
+                    // job folder the inf is saved in.
+                    sourceFile.Filename = Path.GetFileName(sourceFile.Filename);
+                }
+            }
+            catch (Exception)
+            {
+                // The files moved so far go back, so the driver's inf still names them all.
+                foreach (var movedFile in movedFiles)
+                    File.Move(Path.Combine(folderPath, Path.GetFileName(movedFile)), movedFile);
+                Directory.Delete(folderPath);
+                throw;
             }
             var infPath = Path.Combine(folderPath, infFileName + ".inf");
             jobInfo.SaveInf(infPath);

@@ -43,7 +43,9 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore
 
         private void SetTimer(TimerCallback timerCallback, TimeSpan timeSpan)
         {
-            // A period of -1 ms disables periodic signaling, so this timer fires only once.
+            // A period of -1 ms disables periodic signaling, so this timer fires only once; the
+            // one that fired before is disposed.
+            _timer?.Dispose();
             _timer = new Timer(timerCallback, null, timeSpan, TimeSpan.FromMilliseconds(-1));
         }
 

@@ -32,9 +32,10 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore
         {
             var totalAmountOfCores = 0;
 
-            var searcher = new ManagementObjectSearcher("Select NumberOfCores from Win32_Processor");
+            using var searcher = new ManagementObjectSearcher("Select NumberOfCores from Win32_Processor");
+            using var cpus = searcher.Get();
 
-            foreach (var cpu in searcher.Get())
+            foreach (var cpu in cpus)
             {
                 // Cores are summed across all Win32_Processor entries, e.g. two sockets with 8
                 // cores each give 16. A query with no rows yields 0, not 4.

@@ -33,7 +33,7 @@ namespace SystemInterface.IO
 
 namespace SystemInterface.Microsoft.Win32
 {
-    public interface IRegistryKey
+    public interface IRegistryKey : System.IDisposable
     {
         IRegistryKey OpenSubKey(string name);
         object GetValue(string name);

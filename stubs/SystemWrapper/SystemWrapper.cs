@@ -60,6 +60,8 @@ namespace SystemWrapper.Microsoft.Win32
         }
 
         public object GetValue(string name) => _key.GetValue(name);
+
+        public void Dispose() => _key.Dispose();
     }
 
     public class RegistryWrap : IRegistry

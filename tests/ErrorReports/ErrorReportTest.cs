@@ -119,5 +119,26 @@ namespace PDFCreatorServer.Tests.ErrorReports
                 Assert.Contains("to be sent", body);
             }
         }
+
+        [Fact]
+        public void AskingTwiceInARowSendsAllReportsOnce()
+        {
+            _helper.BuildAndSaveReport(new InvalidOperationException("to be sent"));
+            var gui = ReadByTheGui();
+            gui.StartWatchingLogDirectory();
+            var worker = gui.SendAllReports();
+            Assert.Same(worker, gui.SendAllReports());
+            TestEnvironment.WaitFor(() => !worker.IsBusy);
+        }
+
+        [Fact]
+        public void ReportStillBeingWrittenIsKeptOnReload()
+        {
+            _helper.BuildAndSaveReport(new InvalidOperationException("being written"));
+            var report = Directory.GetFiles(_errorLog, "*.err").Single();
+            using (new FileStream(report, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Assert.Empty(ReadByTheGui().GetAllErrors());
+            Assert.Single(ReadByTheGui().GetAllErrors());
+        }
     }
 }

@@ -138,11 +138,23 @@ namespace PDFCreatorServer.Tests.Gui
             var changed = new System.Threading.ManualResetEventSlim();
             errors.OnReportsChanged += (s, e) => changed.Set();
 
-            // The service writes a report, and it changes again (Linux merges changes that come
-            // at once).
+            // The service writes a report, locked while it changes twice: the watcher leaves it.
             var errorHelper = gui.Core.GetInstance<ErrorHelper>();
+            var saved = Path.Combine(TestEnvironment.NewFolder(), "saved.err");
+            errorHelper.SaveReport(errorHelper.BuildReport(new InvalidOperationException("while no screen shows")), saved);
             var report = Path.Combine(errorLog, "new.err");
-            errorHelper.SaveReport(errorHelper.BuildReport(new InvalidOperationException("while no screen shows")), report);
+            using (var writing = new FileStream(report, FileMode.CreateNew, FileAccess.Write, FileShare.None))
+            {
+                var bytes = File.ReadAllBytes(saved);
+                writing.Write(bytes, 0, bytes.Length);
+                writing.Flush();
+                System.Threading.Thread.Sleep(300);
+                writing.WriteByte((byte)' ');
+                writing.Flush();
+                System.Threading.Thread.Sleep(3000);
+            }
+            Assert.False(changed.IsSet);
+            // Written, it changes again and is listed (Linux merges changes that come at once).
             TestEnvironment.WaitFor(() =>
             {
                 File.AppendAllText(report, " ");

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using Microsoft.Win32;
 using SimpleInjector;
 using taldario.PDFCreator.Core.Services.JobEvents;
 using taldario.PDFCreator.Core.Services.Translation;
@@ -50,10 +51,17 @@ namespace PDFCreatorServer.Tests.Gui
 
             new AppStart(null, null, new CheckAllConditionsAndShowMessage(new IStartupCondition[0], null), translationHelper, null, null, null, null, null, null, null, null, null)
                 .CheckApplicationConditions();
+            // Without a Language value the start goes on in English.
+            using (var key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\taldario\\PDFCreator Server\\Settings\\GeneralSettings", true))
+                key.DeleteValue("Language");
+            var withoutLanguage = new BaseTranslationHelper();
+            new AppStart(null, null, new CheckAllConditionsAndShowMessage(new IStartupCondition[0], null), withoutLanguage, null, null, null, null, null, null, null, null, null)
+                .CheckApplicationConditions();
             settings.ApplicationSettings.Language = language;
             manager.SaveSettings(settings);
 
             Assert.Equal("de", translationHelper.CurrentLanguage);
+            Assert.Equal("en", withoutLanguage.CurrentLanguage);
         }
 
         [Fact]

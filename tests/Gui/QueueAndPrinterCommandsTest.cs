@@ -56,6 +56,7 @@ namespace PDFCreatorServer.Tests.Gui
             new QueueRemoveCommand(_gui.Request, _gui.Settings(s => s.Queues), _gui.Settings(s => s.ApplicationSettings.PrinterMappings), _gui.Current,
                 _gui.TranslationUpdater, _gui.UacAssistant).Execute(null);
             Assert.DoesNotContain(queue, _gui.Current.Profiles);
+            Assert.Equal("First", _gui.Current.SelectedProfile.Name);
             Assert.DoesNotContain(_printer, _gui.PrinterHelper.GetPDFCreatorPrinters());
             Assert.Empty(Mappings);
         }

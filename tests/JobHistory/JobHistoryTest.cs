@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using taldario.PDFCreator.Conversion.Jobs.JobInfo;
 using taldario.PDFCreator.Conversion.Jobs.Jobs;
 using taldario.PDFCreator.Conversion.Settings;
@@ -68,6 +69,9 @@ namespace PDFCreatorServer.Tests.JobHistory
             Assert.Equal(1, foundTotal);
             Assert.Equal("Invoice.pdf", found.Single().FileName);
             Assert.Equal(8, found.Single().SizeInBytes);
+            // Read back from its JSON, a job keeps its file name and result.
+            var read = JsonConvert.DeserializeObject<JobHistoryJob>(JsonConvert.SerializeObject(found.Single()));
+            Assert.Equal(("Invoice.pdf", "Success"), (read.FileName, read.Result));
 
             var grouped = _repository.GetHistoryJobsGroupedByTime(DateTime.Now.AddHours(-1), DateTime.Now.AddMinutes(1), 12);
             Assert.Equal(3, grouped.HistoricNumberOfConversionPerDateTimeList.Sum(p => p.Total));

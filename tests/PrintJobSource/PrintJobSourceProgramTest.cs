@@ -26,5 +26,21 @@ namespace PDFCreatorServer.Tests.PrintJobSource
             Assert.True(File.Exists(jobInfo.SourceFiles.Single().Filename));
             Directory.Delete(Path.GetDirectoryName(spooled), true);
         }
+
+        [Fact]
+        public void JobWhoseFileCannotBeMovedStaysWhereTheDriverLeftIt()
+        {
+            TestEnvironment.Init();
+            var folder = TestEnvironment.NewFolder();
+            var inf = TestEnvironment.WriteJob(folder, "Printer A", "Half");
+            File.AppendAllText(inf, "[1]\nFilename=missing.ps\nPrinterName=Printer A\nJobCounter=2\n");
+            var name = Path.GetFileNameWithoutExtension(inf);
+
+            var program = Assembly.Load("PrintJobSource").GetType("taldario.PDFCreator.Server.PrintJobSource.Program");
+            program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "/InfoDataFile=" + inf } });
+
+            Assert.True(File.Exists(Path.Combine(folder, name + ".ps")));
+            Assert.False(Directory.Exists(Path.Combine(new TempPathWrapper().TempFolder, "Spool", name)));
+        }
     }
 }

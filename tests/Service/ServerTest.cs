@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using SimpleInjector;
 using taldario.PDFCreator.Conversion.Settings;
+using taldario.PDFCreator.Core.StartupInterface;
 using taldario.PDFCreatorServer.Service;
 using taldario.PDFCreatorServer.Service.ServiceCore;
 using taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling;
@@ -138,6 +139,24 @@ namespace PDFCreatorServer.Tests.Service
             _server.PrintJobSource.CreateNewPrintJob(SpoolJob("Printer A", "Forwarded"));
             TestEnvironment.WaitFor(() => File.Exists(Path.Combine(_queueB.TargetDirectory, "Forwarded.pdf")));
             Assert.True(File.Exists(Path.Combine(_queueA.TargetDirectory, "Forwarded.pdf")));
+        }
+
+        [Fact]
+        public void ServiceDoesNotStartWithoutAPrinter()
+        {
+            var printers = new taldario.PDFCreator.Core.Printing.Printer.PrinterProvider().GetPDFCreatorPrinters();
+            foreach (var printer in printers)
+                TestEnvironment.PrinterHelper("/DeletePrinter=" + printer);
+            try
+            {
+                var failed = Assert.Throws<StartupConditionFailedException>(() => _container.GetInstance<ICheckAllStartupConditions>().CheckAll());
+                Assert.Equal(1, failed.ExitCode);
+            }
+            finally
+            {
+                foreach (var printer in printers)
+                    TestEnvironment.PrinterHelper("/AddPrinter=" + printer);
+            }
         }
 
         [Fact]

@@ -69,6 +69,12 @@ public class ServerShellManager : IServerShellManager
         // several callers arrive at the same time.
         lock (this)
         {
+            // An open shell is brought to the front; it is not shown a second time.
+            if (MainShell != null)
+            {
+                MainShellToFront();
+                return;
+            }
             if(! wasStarted)
                 RunStartup();
             if (MainShell == null)

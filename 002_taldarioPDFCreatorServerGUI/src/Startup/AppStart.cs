@@ -181,11 +181,12 @@ public class AppStart : IAppStart
         if (_translationHelper.CurrentLanguage != null)
             return;
 
-        var regValue = Registry.LocalMachine.OpenSubKey("SOFTWARE\\taldario\\PDFCreator Server\\Settings\\GeneralSettings");
+        using var regValue = Registry.LocalMachine.OpenSubKey("SOFTWARE\\taldario\\PDFCreator Server\\Settings\\GeneralSettings");
 
         if (regValue != null)
         {
-            var registryLanguageString = regValue.GetValue("Language").ToString();
+            // Without a Language value the translator falls back to English.
+            var registryLanguageString = regValue.GetValue("Language")?.ToString();
             _translationHelper.InitTranslator(registryLanguageString);
         }
         else

@@ -127,7 +127,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
                     _interactionRequester.Raise(errorInteraction);
                 });
 
-            return true;
+            return false;
         }
 
         public void PrintQueueSettingsTestPage(ConversionProfile queue)

@@ -11,6 +11,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
     {
         private readonly IServiceFactory _serviceFactory;
         private IServiceControllerAdapter _serviceController;
+        private Timer _statusCheckTimer;
 
         public ServiceControllerStatus Status
         {
@@ -63,7 +64,11 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
             RaiseStatusChanged();
         }
 
-        public void Close() => _serviceController.Close();
+        public void Close()
+        {
+            _statusCheckTimer?.Dispose();
+            _serviceController.Close();
+        }
 
         public IList<string> GetNamesOfRunningServices()
         {
@@ -85,7 +90,8 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
         /// </summary>
         private void StartStatusCheckTimer()
         {
-            var timer = new Timer();
+            _statusCheckTimer?.Dispose();
+            var timer = _statusCheckTimer = new Timer();
             var lastStatus = _serviceController.Status;
 
             timer.Elapsed += (sender, args) =>

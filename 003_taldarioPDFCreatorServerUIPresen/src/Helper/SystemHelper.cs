@@ -54,7 +54,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
             // result.
             try
             {
-                var productKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
+                using var productKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
                     @"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
                 // The result has the form "ProductName (OSVersion)".
                 if (productKey != null)

@@ -225,6 +225,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.MainTabs
                 RaisePropertyChanged("CanClearSelectedReport");
 
                 ClearSelectedCommand.RaiseCanExecuteChanged();
+                SendSelectedReportCommand.RaiseCanExecuteChanged();
             }
         }
 

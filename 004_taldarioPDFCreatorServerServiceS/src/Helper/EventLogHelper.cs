@@ -12,7 +12,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper
         public bool HasErrors(string logName, TimeSpan timeSpan)
         {
             var minDate = DateTime.Now - timeSpan;
-            var log = new EventLog(logName);
+            using var log = new EventLog(logName);
             for (var i = log.Entries.Count-1; i >= 0; i--)
             {
                 // Relies on entries being stored in time order; an out-of-order older entry ends

@@ -42,13 +42,11 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobHistory
         /// parameter names must keep matching the property names.
         /// </summary>
         [JsonConstructor]
-        public JobHistoryJob(int jobId, string firstFileName, string directory, long sizeInBytes, OutputFormat format, DateTime creationTime, Metadata metadata, string clientComputerName, int numberOfPages, TimeSpan elapsedTime, WorkflowResultState resultState)
+        public JobHistoryJob(int jobId, string fileName, string directory, long sizeInBytes, OutputFormat format, DateTime creationTime, Metadata metadata, string clientComputerName, int numberOfPages, TimeSpan elapsedTime, WorkflowResultState result)
         {
             JobId = jobId;
             SizeInBytes = sizeInBytes;
-            // The parameter is named firstFileName, but it is stored as FileName; renaming either
-            // breaks the name matching used by deserialization.
-            FileName = firstFileName;
+            FileName = fileName;
             Directory = directory;
             Format = format;
             CreationTime = creationTime;
@@ -57,7 +55,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobHistory
             NumberOfPages = numberOfPages;
             ElapsedTime = elapsedTime;
             // Stored as the enum name, e.g. "Success", "Cancel" or "Error", not its numeric value.
-            Result = resultState.ToString();
+            Result = result.ToString();
         }
     }
 }

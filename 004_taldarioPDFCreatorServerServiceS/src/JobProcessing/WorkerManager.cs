@@ -69,12 +69,11 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
 
         private void WorkerAvailable(object sender, EventArgs e)
         {
-            // Set before taking the lock, so a waiter in WaitForAvailableWorker is released even
-            // if another thread holds the lock.
-            WorkerResetEvent.Set();
-
             lock (this)
             {
+                // Set under the lock, so it cannot fall between the check and the Reset in
+                // HasAvailableWorker and be erased.
+                WorkerResetEvent.Set();
                 var availWorkers = _threadPool.GetAvailableThreads();
                 _logger.Trace($"Available thread: {availWorkers}/{_threadPool.MaxThreads}");
                 // Idle is raised only when every pool thread is free again.
@@ -129,7 +128,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
             var newProfile = profile.Copy();
 
             var jobId = GetJobId(jobInfo);
-            var job = _serverJobBuilder.CreateJob(jobInfo, profile);
+            var job = _serverJobBuilder.CreateJob(jobInfo, newProfile);
             try
             {
                 // Taken before the workflow runs because TotalPages can drop when part of the
@@ -151,9 +150,9 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
                             documentCount-job.JobInfo.TotalPages, profile.Guid);
 
                         _logger.Debug("Split document found in JobInfo: " + splitJobInfo.InfFile);
-                        // The split job carries the untouched profile copy, because the workflow
-                        // may have changed the original.
-                        SplitJobCreated?.Invoke(this, new SplitJobEventArgs(splitJobInfo, newProfile));
+                        // The split job carries the untouched profile, because the workflow may
+                        // have changed the copy.
+                        SplitJobCreated?.Invoke(this, new SplitJobEventArgs(splitJobInfo, profile));
                     }
                 }
                 else

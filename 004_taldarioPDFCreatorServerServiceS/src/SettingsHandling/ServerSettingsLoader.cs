@@ -53,7 +53,8 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling
             {
                 try
                 {
-                    return _registry.LocalMachine.OpenSubKey(_installationPathProvider.ApplicationRegistryPath)?.GetValue("SetupLanguage")?.ToString() ?? "";
+                    using var key = _registry.LocalMachine.OpenSubKey(_installationPathProvider.ApplicationRegistryPath);
+                    return key?.GetValue("SetupLanguage")?.ToString() ?? "";
                 }
                 catch
                 {

@@ -17,11 +17,12 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Startup
 
         public StartupConditionResult Check()
         {
-            // Only an exception counts as failure. Whatever the call returns, the check passes.
-            // Failure uses exit code 1, with a retry allowed.
+            // An exception or an empty printer list counts as failure. Failure uses exit code 1,
+            // with a retry allowed.
             try
             {
-                _printerProvider.GetPDFCreatorPrinters();
+                if (_printerProvider.GetPDFCreatorPrinters().Count == 0)
+                    return StartupConditionResult.BuildErrorWithMessage(1, "No PDFCreator Server printer found.", canRetry: true);
             }
             catch (Exception)
             {

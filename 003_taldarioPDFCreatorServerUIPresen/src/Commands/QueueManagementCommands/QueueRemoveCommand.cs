@@ -78,6 +78,11 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Commands.QueueManagementComm
                 // disabled until a queue exists again.
                 CurrentSettingsProvider.SelectedProfile = new ConversionProfile();
             }
+            else
+            {
+                // The removed queue gives way to the first one left.
+                CurrentSettingsProvider.SelectedProfile = _profilesProvider.Settings[0];
+            }
 
             RaiseCanExecuteChanged();
         }

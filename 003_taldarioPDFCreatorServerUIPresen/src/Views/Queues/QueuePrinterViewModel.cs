@@ -82,9 +82,9 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Queues {
         public override void MountView() {
             _selectedProfileProvider.SelectedProfileChanged += UpdatePrinterView;
             _selectedProfileProvider.SettingsChanged += UpdatePrinterView;
-            // UpdatePrinterView below detaches from activeList first, so this handler is not
-            // attached twice.
-            _printerMappingProvider.Settings.CollectionChanged += OnCollectionChanged;
+            // Detached here, as the constructor attached it; UpdatePrinterView below attaches it
+            // once.
+            _printerMappingProvider.Settings.CollectionChanged -= OnCollectionChanged;
             UpdatePrinterView();
             base.MountView();
         }

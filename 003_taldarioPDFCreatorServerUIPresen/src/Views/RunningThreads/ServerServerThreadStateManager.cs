@@ -17,8 +17,8 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
     public class ServerServerThreadStateManager : IServerThreadStateManager
     {
         /// <summary>
-        /// Starts unsignaled; OnServiceConnected blocks on it until settings have produced a
-        /// non-empty thread list.
+        /// Starts unsignaled; OnServiceConnected blocks on it until settings have set the thread
+        /// list, or there is no settings provider.
         /// </summary>
         private readonly ManualResetEvent _threadsSetBySettings = new ManualResetEvent(false);
         private readonly IServerSettingsProvider _settingsProvider;
@@ -55,7 +55,10 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         private void SetupSettingsProvider(IServerSettingsProvider settingsProvider)
         {
             if (settingsProvider == null)
+            {
+                _threadsSetBySettings.Set();
                 return;
+            }
             settingsProvider.SettingsChanged += ResetList;
         }
         
@@ -65,14 +68,15 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         /// </summary>
         private void ResetList(object sender, System.EventArgs e)
         {
+            // Releases any OnServiceConnected call waiting for the thread list, also when the
+            // thread count is zero.
+            _threadsSetBySettings.Set();
             if (ThreadDataCollectionView.Count == _settingsProvider.Settings.ServerAppSettings.NumberOfThreads)
             {
                 return;
             }
             ThreadDataCollectionView = CreateThreadList();
             OnChanged?.Invoke(this, System.EventArgs.Empty);
-            // Releases any OnServiceConnected call waiting for the thread list.
-            _threadsSetBySettings.Set();
         }
         
         /// <summary>
@@ -83,8 +87,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         {
             if (!_threadDataSetup)
             {
-                // Blocks the calling thread, with no timeout, until settings set a thread count
-                // above zero.
+                // Blocks the calling thread, with no timeout, until settings set the thread list.
                 _threadsSetBySettings.WaitOne();
             }
             foreach (var job in e.Jobs.ToArray())
@@ -141,12 +144,12 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         }
 
         /// <summary>
-        /// Clears all rows back to NotStarted but raises no OnChanged, so views keep the old list
-        /// until the next update.
+        /// Clears all rows back to NotStarted.
         /// </summary>
         private void OnServiceStopped(object sender, System.EventArgs e)
         {
             ThreadDataCollectionView = CreateThreadList();
+            OnChanged?.Invoke(this, System.EventArgs.Empty);
         }
 
         /// <summary>
@@ -192,7 +195,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         {
             var threadOverviewInfos = new List<ThreadOverviewInfo>();
             var numberOfThreads = _settingsProvider?.Settings?.ServerAppSettings.NumberOfThreads ?? 0;
-            // Marks the thread data as set up only when at least one row exists, which lets
+            // Marks the thread data as set up when at least one row exists, which lets
             // OnServiceConnected skip the wait.
             if (numberOfThreads > 0)
             {

@@ -89,6 +89,9 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
             }
 
             var newReport = LoadReport(e.FullPath);
+            // A file that stayed locked for every attempt is loaded on a later change.
+            if (newReport == null)
+                return;
             // Reports whose first fingerprint entry matches a loaded report are dropped.
             if (_reports.All(r => r.Fingerprint.FirstOrDefault() != newReport.Fingerprint.FirstOrDefault()))
             {
@@ -164,6 +167,10 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
                             _reports.Add(report);
                             ReportWithUris[report] = file.FullName;
                         }
+                        catch (IOException)
+                        {
+                            // Still being written: kept, and loaded on a later reload.
+                        }
                         catch
                         {
                             // Files that fail to load as reports are deleted.
@@ -190,7 +197,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
 
         public BackgroundWorker SendAllReports()
         {
-            if (!IsSending)
+            if (!IsSending && !_sendAllReportsWorker.IsBusy)
                 _sendAllReportsWorker.RunWorkerAsync();
 
             return _sendAllReportsWorker;
@@ -200,14 +207,22 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
         {
             var count = 0;
             IsSending = true;
-            foreach (var report in _reports)
+            // A copy, because the watcher adds reports on its own thread.
+            var reports = GetAllErrors().ToList();
+            try
             {
-                _sentryClient.CaptureEvent(report);
-                count++;
-                // Progress in percent: the 3rd of 4 reports gives 3 * 100 / 4 = 75.
-                _sendAllReportsWorker.ReportProgress(count * 100 / _reports.Count);
+                foreach (var report in reports)
+                {
+                    _sentryClient.CaptureEvent(report);
+                    count++;
+                    // Progress in percent: the 3rd of 4 reports gives 3 * 100 / 4 = 75.
+                    _sendAllReportsWorker.ReportProgress(count * 100 / reports.Count);
+                }
             }
-            IsSending = false;
+            finally
+            {
+                IsSending = false;
+            }
         }
 
         public BackgroundWorker SendReport(SentryEvent selectedItem)
@@ -221,9 +236,14 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
             var backgroundWorker = new BackgroundWorker();
             backgroundWorker.DoWork += (sender, args) =>
             {
-                _sentryClient.CaptureEvent(selectedItem);
-                // Not reset when CaptureEvent throws, and IsSending then stays true.
-                IsSending = false;
+                try
+                {
+                    _sentryClient.CaptureEvent(selectedItem);
+                }
+                finally
+                {
+                    IsSending = false;
+                }
             };
             backgroundWorker.RunWorkerAsync();
             return backgroundWorker;

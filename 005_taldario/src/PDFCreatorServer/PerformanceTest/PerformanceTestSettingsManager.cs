@@ -50,9 +50,10 @@ namespace taldario.PDFCreatorServer.PerformanceTest
         public void SaveSettings(PerformanceTestSettings settings)
         {
             IStorage storage = new DataStorageFactory().BuildIniStorage("PerformanceTestSettings.ini");
-            settings.SaveData(storage);
-            // After saving, the saved state becomes the new baseline for change detection.
-            _settingsCopy = settings.Copy();
+            // After saving, the saved state becomes the new baseline for change detection; a
+            // failed save leaves the changes unsaved.
+            if (settings.SaveData(storage))
+                _settingsCopy = settings.Copy();
         }
 
         /// <summary>

@@ -26,8 +26,8 @@ namespace taldario.PDFCreator.Server.PerformanceTest
 
         public static void SaveSettings(PerformanceTestSettings settings)
         {
-            settings.SaveData("PerformanceTestSettings.ini");
-            _settingsCopy = settings.Copy();
+            if (settings.SaveData("PerformanceTestSettings.ini"))
+                _settingsCopy = settings.Copy();
         }
 
         /// <summary>

@@ -450,8 +450,8 @@ namespace taldario.PDFCreatorServer.PerformanceTest.GUI
 
         /// <summary>
         /// Returns true when a test may start: the spool folder is missing, empty, or its files
-        /// were deleted. Files in all subfolders are deleted before the top-level folders, because
-        /// Directory.Delete without recursion only removes empty folders.
+        /// were deleted. Files in all subfolders are deleted before the top-level folders, which
+        /// are deleted with the empty folders below them.
         /// </summary>
         private async Task<bool> CheckSpoolFolderForFiles()
         {
@@ -475,7 +475,7 @@ namespace taldario.PDFCreatorServer.PerformanceTest.GUI
                     File.Delete(file);
 
                 foreach (var folder in Directory.EnumerateDirectories(spoolFolder))
-                    Directory.Delete(folder);
+                    Directory.Delete(folder, true);
             }
             catch (IOException)
             {

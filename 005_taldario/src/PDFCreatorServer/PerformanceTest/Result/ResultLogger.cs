@@ -14,9 +14,9 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Result
 
         public ResultLogger()
         {
-            // "hh" is a 12-hour clock, so a morning run and an evening run at the same clock time
-            // get the same folder. The header is then appended to the existing Result.csv.
-            var now = DateTime.Now.ToString("yyyy-MM-dd_hh-mm-ss");
+            // A 24-hour clock, so a morning run and an evening run get folders of their own, which
+            // sort by time.
+            var now = DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss");
             var resultDirectoryBase = Path.Combine(Path.GetTempPath(), "PDFCreator-PerformanceTest\\Result");
             ResultDirectory = Path.Combine(resultDirectoryBase, now);
             if (!Directory.Exists(ResultDirectory))

@@ -285,7 +285,7 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Test
             if (LoggingHelper.LogFile != null)
                 arguments += " /log";
 
-            var process = new Process();
+            using var process = new Process();
             var startInfo = new ProcessStartInfo("PerformanceTestPrinter.exe", arguments);
             startInfo.UseShellExecute = false;
             startInfo.WindowStyle = ProcessWindowStyle.Hidden;

@@ -299,9 +299,8 @@ namespace taldario.PDFCreator.Server.PerformanceTest.GUI
 
             foreach (var directory in Directory.EnumerateDirectories(workSubDir))
             {
-                // Directory.Delete without recursion only removes directories that are already
-                // empty; the files were deleted above.
-                Directory.Delete(directory);
+                // Recursive, so empty folders below go too; the files were deleted above.
+                Directory.Delete(directory, true);
             }
 
             return true;

@@ -180,9 +180,10 @@ namespace taldario.PDFCreator.Server.PerformanceTest.Test
       _logger.Info("Waiting for jobs");
 
       var spoolDir = Path.Combine(new TempPathWrapper().TempFolder, "Spool");
-      // Waits until the spool folder holds two files per job. Like the output wait, it has no
+      // When the jobs are created first, waits until the spool folder holds two files per job; a
+      // running service takes them from the spool meanwhile. Like the output wait, it has no
       // timeout and hangs if the count is never reached exactly.
-      while (Directory.EnumerateFiles(spoolDir).Count() != _numberOfJobs * 2)
+      while (CreatePrintJobsFirst && Directory.EnumerateFiles(spoolDir).Count() != _numberOfJobs * 2)
       {
         Thread.Sleep(100);
       }
@@ -300,7 +301,7 @@ namespace taldario.PDFCreator.Server.PerformanceTest.Test
       startInfo.UseShellExecute = false;
       startInfo.WindowStyle = ProcessWindowStyle.Hidden;
 
-      var printProcess = new Process();
+      using var printProcess = new Process();
       printProcess.StartInfo = startInfo;
       printProcess.Start();
 

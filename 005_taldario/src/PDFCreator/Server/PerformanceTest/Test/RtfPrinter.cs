@@ -62,8 +62,8 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Printer
 
 
       PrintDialog printDia = new PrintDialog();
-      PrintServer ps = new PrintServer();
-      PrintQueueCollection queues = ps.GetPrintQueues();
+      using PrintServer ps = new PrintServer();
+      using PrintQueueCollection queues = ps.GetPrintQueues();
       bool printerFound = false;
       foreach (PrintQueue PQ in queues)
       {
@@ -98,9 +98,10 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Printer
       if (!Directory.Exists(directory))
         return new List<string>();
 
-      // Searches subfolders but returns only file names, so the same name in two subfolders
-      // appears twice and Print, which joins the name to the root folder, does not find it.
-      return Directory.EnumerateFiles(directory, "*.rtf", SearchOption.AllDirectories).Select(Path.GetFileName).ToList();
+      // Searches subfolders and returns the paths relative to the folder, so Print, which joins
+      // the name to the folder, finds a document in a subfolder too.
+      var root = Path.GetFullPath(directory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+      return Directory.EnumerateFiles(root, "*.rtf", SearchOption.AllDirectories).Select(file => file.Substring(root.Length)).ToList();
     }
   }
 }
