@@ -124,6 +124,7 @@ namespace taldario.PDFCreator.Server.PrintJobSource
             folderPath = new UniqueDirectory(folderPath).MakeUniqueDirectory();
             Directory.CreateDirectory(folderPath);
 
+            var infPath = Path.Combine(folderPath, infFileName + ".inf");
             var movedFiles = new List<string>();
             try
             {
@@ -136,20 +137,19 @@ namespace taldario.PDFCreator.Server.PrintJobSource
                     // job folder the inf is saved in.
                     sourceFile.Filename = Path.GetFileName(sourceFile.Filename);
                 }
+                jobInfo.SaveInf(infPath);
+                // The driver's inf is deleted only after the rewritten copy is saved, so a failed save
+                // leaves the original in place.
+                File.Delete(infFile);
             }
             catch (Exception)
             {
                 // The files moved so far go back, so the driver's inf still names them all.
                 foreach (var movedFile in movedFiles)
                     File.Move(Path.Combine(folderPath, Path.GetFileName(movedFile)), movedFile);
-                Directory.Delete(folderPath);
+                Directory.Delete(folderPath, true);
                 throw;
             }
-            var infPath = Path.Combine(folderPath, infFileName + ".inf");
-            jobInfo.SaveInf(infPath);
-            // The driver's inf is deleted only after the rewritten copy is saved, so a failed save
-            // leaves the original in place.
-            File.Delete(infFile);
 
             Logger.Info("File moved from {0} to {1}", infFile, infPath);
 

@@ -62,12 +62,14 @@ public class SimpleInjectorPrismApplication : PrismApplicationBase
             return;
         }
 
-        // Run is awaited on the dispatcher and its ExitCode ends the application.
-        Dispatcher.Invoke(async () =>
+        // Run is awaited on the dispatcher and its ExitCode ends the application. As an Action,
+        // an exception of Run is raised on the dispatcher, so Application.Run throws it to
+        // Program's handler.
+        Dispatcher.Invoke(new Action(async () =>
         {
             var exitCode = await _appStart.Run();
             Shutdown((int)exitCode);
-        });
+        }));
     }
     
     protected override IContainerExtension CreateContainerExtension()

@@ -82,8 +82,8 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Queues {
         public override void MountView() {
             _selectedProfileProvider.SelectedProfileChanged += UpdatePrinterView;
             _selectedProfileProvider.SettingsChanged += UpdatePrinterView;
-            // Detached here, as the constructor attached it; UpdatePrinterView below attaches it
-            // once.
+            // Detached from the list the constructor may have attached it to; UpdatePrinterView
+            // below attaches it to the current list once.
             _printerMappingProvider.Settings.CollectionChanged -= OnCollectionChanged;
             UpdatePrinterView();
             base.MountView();

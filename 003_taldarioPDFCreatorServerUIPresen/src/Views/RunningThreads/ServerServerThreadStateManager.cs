@@ -68,15 +68,17 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         /// </summary>
         private void ResetList(object sender, System.EventArgs e)
         {
-            // Releases any OnServiceConnected call waiting for the thread list, also when the
-            // thread count is zero.
-            _threadsSetBySettings.Set();
             if (ThreadDataCollectionView.Count == _settingsProvider.Settings.ServerAppSettings.NumberOfThreads)
             {
+                // Releases any OnServiceConnected call waiting for the thread list, also when the
+                // thread count is zero.
+                _threadsSetBySettings.Set();
                 return;
             }
             ThreadDataCollectionView = CreateThreadList();
             OnChanged?.Invoke(this, System.EventArgs.Empty);
+            // Releases any OnServiceConnected call waiting for the thread list.
+            _threadsSetBySettings.Set();
         }
         
         /// <summary>

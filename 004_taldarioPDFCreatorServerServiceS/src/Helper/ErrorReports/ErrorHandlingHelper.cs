@@ -207,10 +207,10 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
         {
             var count = 0;
             IsSending = true;
-            // A copy, because the watcher adds reports on its own thread.
-            var reports = GetAllErrors().ToList();
             try
             {
+                // A copy, because the watcher adds reports on its own thread.
+                var reports = GetAllErrors().ToList();
                 foreach (var report in reports)
                 {
                     _sentryClient.CaptureEvent(report);
@@ -278,17 +278,20 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
                 Directory.CreateDirectory(reportsFolder);
             }
             // Reloads the folder and skips saving when a stored report has the same first
-            // fingerprint entry.
-            if (report.Fingerprint.Count > 0)
+            // fingerprint entry; one job at a time, as the reload replaces the list.
+            lock (this)
             {
-                LoadAllErrors();
-                foreach (var sentryEvent in _reports)
+                if (report.Fingerprint.Count > 0)
                 {
-                    if (sentryEvent.Fingerprint.FirstOrDefault() == report.Fingerprint.FirstOrDefault())
-                        return false;
+                    LoadAllErrors();
+                    foreach (var sentryEvent in _reports)
+                    {
+                        if (sentryEvent.Fingerprint.FirstOrDefault() == report.Fingerprint.FirstOrDefault())
+                            return false;
+                    }
                 }
+                return SaveReport(report, Path.Combine(reportsFolder, reportFileName));
             }
-            return SaveReport(report, Path.Combine(reportsFolder, reportFileName));
         }
 
         private Dictionary<string, string> BuildAdditionalEntries()

@@ -47,13 +47,15 @@ namespace taldario.PDFCreatorServer.PerformanceTest
             return settings;
         }
 
-        public void SaveSettings(PerformanceTestSettings settings)
+        public bool SaveSettings(PerformanceTestSettings settings)
         {
             IStorage storage = new DataStorageFactory().BuildIniStorage("PerformanceTestSettings.ini");
             // After saving, the saved state becomes the new baseline for change detection; a
             // failed save leaves the changes unsaved.
-            if (settings.SaveData(storage))
-                _settingsCopy = settings.Copy();
+            if (!settings.SaveData(storage))
+                return false;
+            _settingsCopy = settings.Copy();
+            return true;
         }
 
         /// <summary>

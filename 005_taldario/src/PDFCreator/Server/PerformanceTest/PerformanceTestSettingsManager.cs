@@ -24,10 +24,12 @@ namespace taldario.PDFCreator.Server.PerformanceTest
             return settings;
         }
 
-        public static void SaveSettings(PerformanceTestSettings settings)
+        public static bool SaveSettings(PerformanceTestSettings settings)
         {
-            if (settings.SaveData("PerformanceTestSettings.ini"))
-                _settingsCopy = settings.Copy();
+            if (!settings.SaveData("PerformanceTestSettings.ini"))
+                return false;
+            _settingsCopy = settings.Copy();
+            return true;
         }
 
         /// <summary>

@@ -366,8 +366,9 @@ namespace taldario.PDFCreatorServer.PerformanceTest.GUI
             foreach (var preset in Presets)
                 Settings.Presets.Add(preset);
 
-            _performanceTestSettingsManager.SaveSettings(Settings);
-            SaveSuccessful?.Invoke();
+            // The success message only after the file was written.
+            if (_performanceTestSettingsManager.SaveSettings(Settings))
+                SaveSuccessful?.Invoke();
         }
 
         /// <summary>

@@ -198,8 +198,7 @@ namespace taldario.PDFCreator.Server.PerformanceTest.GUI
             {
                 Settings.Presets.Add(preset);
             }
-            PerformanceTestSettingsManager.SaveSettings(Settings);
-            if (SaveSuccessful != null)
+            if (PerformanceTestSettingsManager.SaveSettings(Settings) && SaveSuccessful != null)
             {
                 SaveSuccessful();
             }

@@ -98,8 +98,8 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Printer
       if (!Directory.Exists(directory))
         return new List<string>();
 
-      // Searches subfolders and returns the paths relative to the folder, so Print, which joins
-      // the name to the folder, finds a document in a subfolder too.
+      // Searches subfolders and returns the paths relative to the folder, so a document in a
+      // subfolder is found by its listed name too.
       var root = Path.GetFullPath(directory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
       return Directory.EnumerateFiles(root, "*.rtf", SearchOption.AllDirectories).Select(file => file.Substring(root.Length)).ToList();
     }
