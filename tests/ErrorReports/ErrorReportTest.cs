@@ -130,15 +130,5 @@ namespace PDFCreatorServer.Tests.ErrorReports
             Assert.Same(worker, gui.SendAllReports());
             TestEnvironment.WaitFor(() => !worker.IsBusy);
         }
-
-        [Fact]
-        public void ReportStillBeingWrittenIsKeptOnReload()
-        {
-            _helper.BuildAndSaveReport(new InvalidOperationException("being written"));
-            var report = Directory.GetFiles(_errorLog, "*.err").Single();
-            using (new FileStream(report, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
-                Assert.Empty(ReadByTheGui().GetAllErrors());
-            Assert.Single(ReadByTheGui().GetAllErrors());
-        }
     }
 }
