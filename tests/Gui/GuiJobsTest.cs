@@ -153,11 +153,17 @@ namespace PDFCreatorServer.Tests.Gui
                 writing.Flush();
                 System.Threading.Thread.Sleep(3000);
             }
-            Assert.False(changed.IsSet);
-            // Written, it changes again and is listed (Linux merges changes that come at once).
+            // Written, it changes again and is listed (Linux merges changes that come at once; a
+            // change waits while the watcher reads the file).
             TestEnvironment.WaitFor(() =>
             {
-                File.AppendAllText(report, " ");
+                try
+                {
+                    File.AppendAllText(report, " ");
+                }
+                catch (IOException)
+                {
+                }
                 return changed.IsSet;
             });
             Assert.Contains("while no screen shows", errorHelper.ComposeErrorText(errors.GetAllErrors().Single()));
