@@ -197,7 +197,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         {
             var threadOverviewInfos = new List<ThreadOverviewInfo>();
             var numberOfThreads = _settingsProvider?.Settings?.ServerAppSettings.NumberOfThreads ?? 0;
-            // Marks the thread data as set up when at least one row exists, which lets
+            // Marks the thread data as set up only when at least one row exists, which lets
             // OnServiceConnected skip the wait.
             if (numberOfThreads > 0)
             {
