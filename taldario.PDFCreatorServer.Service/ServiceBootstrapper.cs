@@ -134,7 +134,7 @@ namespace taldario.PDFCreatorServer.Service
             container.RegisterSingleton<ILicenseChecker, LicenseChecker>();
             container.RegisterInstance(new ErrorHelper("PDFCreator Server", environment, typeof(ServiceBootstrapper).Assembly.GetName().Version,
                 ConfigurationManager.AppSettings["SentryDsn"]));
-            container.RegisterSingleton<IServerTartarosClientFactory, ServerTartarosClientFactory>();
+            container.RegisterSingleton<IServerSentryClientFactory, ServerSentryClientFactory>();
             container.RegisterSingleton<IErrorHandlingHelper, ErrorHandlingHelper>();
         }
     }

@@ -40,13 +40,13 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
         public event EventHandler OnReportsChanged;
 
         public ErrorHandlingHelper(IServerFolderProvider serverFolderProvider, ILicenseChecker licenseChecker,
-            IServerTartarosClientFactory tartarosFactory)
+            IServerSentryClientFactory sentryFactory)
         {
             _serverFolderProvider = serverFolderProvider;
             _liceneChecker = licenseChecker;
             // A null factory leaves the helper and Sentry client null, and any later load, build
             // or send call then throws.
-            _errorHelper = tartarosFactory?.Build();
+            _errorHelper = sentryFactory?.Build();
             _sentryClient = _errorHelper?.BuildSentryClient();
         }
 

@@ -5,11 +5,11 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
     /// <summary>
     /// Hands out the one ErrorHelper it was constructed with; Build never creates a new one.
     /// </summary>
-    public class ServerTartarosClientFactory : IServerTartarosClientFactory
+    public class ServerSentryClientFactory : IServerSentryClientFactory
     {
         private readonly ErrorHelper _errorHelper;
 
-        public ServerTartarosClientFactory(ErrorHelper errorHelper)
+        public ServerSentryClientFactory(ErrorHelper errorHelper)
         {
             _errorHelper = errorHelper;
         }

@@ -5,7 +5,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
     /// <summary>
     /// Supplies the error-report helper.
     /// </summary>
-    public interface IServerTartarosClientFactory
+    public interface IServerSentryClientFactory
     {
         ErrorHelper Build();
     }
