@@ -24,8 +24,7 @@ namespace taldario.PDFCreator.Server.PrintJobSource
 
         private static bool TrySendPipeMessage(string message)
         {
-            var client = PipeClient.CreatePipeClient(PipeName);
-            return client.SendMessage(message);
+            return PipeClient.CreatePipeClient(PipeName).SendMessage(message);
         }
 
         private static void SendNewPrintJob(string path)
