@@ -81,8 +81,8 @@ namespace taldario.PDFCreator.Server.GUI
 
                 // The messaging client and the update check start before the main window. They run
                 // alongside it and are awaited only after the UI threads end.
-                var updateTask = Task.Run(async () => await _communicationClientController.Start());
-                var licenseCheckTask = _updateHelper.UpdateCheckAsync(updateSettings: true);
+                var communicationTask = Task.Run(async () => await _communicationClientController.Start());
+                var updateCheckTask = _updateHelper.UpdateCheckAsync(updateSettings: true);
 
                 _threadManager.StartSynchronizedUiThread(() =>
                 {
@@ -97,7 +97,7 @@ namespace taldario.PDFCreator.Server.GUI
 
                 // Faults from the background tasks come out here, after the window has closed, and
                 // fall into the catch below.
-                await Task.WhenAll(updateTask, licenseCheckTask);
+                await Task.WhenAll(communicationTask, updateCheckTask);
 
             }
             catch (Exception ex)

@@ -78,8 +78,7 @@ public class Program
         if (Debugger.IsAttached)
             container.Verify(VerificationOption.VerifyOnly);
 
-        var singletonInitializer = new ServerStartupSingletonInitializer(container);
-        singletonInitializer.Init();
+        new ServerStartupSingletonInitializer(container).Init();
 
         // The file logger starts at Debug level; AppStart.Run later changes the level to the value
         // from the loaded settings.

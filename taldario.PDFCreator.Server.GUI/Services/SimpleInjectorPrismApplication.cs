@@ -57,8 +57,8 @@ public class SimpleInjectorPrismApplication : PrismApplicationBase
         {
             // The exit code from the failed condition becomes the process exit code, and the main
             // shell is never shown.
-            _logger.Error($"Error while starting the application: {ex.Message} ({(int)ex.ExitCode})");
-            Shutdown((int)ex.ExitCode);
+            _logger.Error($"Error while starting the application: {ex.Message} ({ex.ExitCode})");
+            Shutdown(ex.ExitCode);
             return;
         }
 

@@ -39,14 +39,14 @@ public class ServerShellManager : IServerShellManager
     private readonly IEventAggregator _eventAggregator;
     private readonly IServerSettingsProvider _serverSettingsProvider;
 
-    private bool wasStarted;
+    private bool _wasStarted;
 
-    public ServerShellManager(IWhitelistedServiceLocator serviceLocator, IRegionManager regionManager, IWpfTopMostHelper topMostHelper, IStartupRoutine startupActions, IEventAggregator eventAggregator, IServerSettingsProvider serverSettingsProvider)
+    public ServerShellManager(IWhitelistedServiceLocator serviceLocator, IRegionManager regionManager, IWpfTopMostHelper topMostHelper, IStartupRoutine startupRoutine, IEventAggregator eventAggregator, IServerSettingsProvider serverSettingsProvider)
     {
         _regionManager = regionManager;
         _serviceLocator = serviceLocator;
         _topMostHelper = topMostHelper;
-        _startupRoutine = startupActions;
+        _startupRoutine = startupRoutine;
         _eventAggregator = eventAggregator;
         _serverSettingsProvider = serverSettingsProvider;
     }
@@ -60,7 +60,7 @@ public class ServerShellManager : IServerShellManager
         foreach (var startupAction in dataActions)
             startupAction.Execute();
 
-        wasStarted = true;
+        _wasStarted = true;
     }
 
     public void ShowMainShell(StartupRoutine routine)
@@ -75,7 +75,7 @@ public class ServerShellManager : IServerShellManager
                 MainShellToFront();
                 return;
             }
-            if(! wasStarted)
+            if(! _wasStarted)
                 RunStartup();
             if (MainShell == null)
             {

@@ -97,7 +97,6 @@ public class AppStart : IAppStart
 
             HandleDeferredLicenseCheck();
 
-            var shellManager = _shellManager;
             var routine = DetermineStartupView();
 
             // The service connection and the update check run while the window is open, and both
@@ -107,7 +106,7 @@ public class AppStart : IAppStart
 
             _threadManager.StartSynchronizedUiThread(() =>
             {
-                shellManager.ShowMainShell(routine);
+                _shellManager.ShowMainShell(routine);
             }, "MainServerShellThread");
 
             // Returns when the main window thread ends, that is, when the user closes the shell.
@@ -181,12 +180,12 @@ public class AppStart : IAppStart
         if (_translationHelper.CurrentLanguage != null)
             return;
 
-        using var regValue = Registry.LocalMachine.OpenSubKey("SOFTWARE\\taldario\\PDFCreator Server\\Settings\\GeneralSettings");
+        using var generalSettingsKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\taldario\\PDFCreator Server\\Settings\\GeneralSettings");
 
-        if (regValue != null)
+        if (generalSettingsKey != null)
         {
             // Without a Language value the translator falls back to English.
-            var registryLanguageString = regValue.GetValue("Language")?.ToString();
+            var registryLanguageString = generalSettingsKey.GetValue("Language")?.ToString();
             _translationHelper.InitTranslator(registryLanguageString);
         }
         else
