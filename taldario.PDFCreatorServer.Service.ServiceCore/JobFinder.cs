@@ -8,12 +8,12 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore
     public class JobFinder : IJobFinder
     {
         private readonly IDirectory _directory;
-        private readonly IServerFolderProvider _tempPathWrapper;
+        private readonly IServerFolderProvider _serverFolderProvider;
         private readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
-        public JobFinder(IServerFolderProvider tempPathWrapper, IDirectory directory)
+        public JobFinder(IServerFolderProvider serverFolderProvider, IDirectory directory)
         {
-            _tempPathWrapper = tempPathWrapper;
+            _serverFolderProvider = serverFolderProvider;
             _directory = directory;
         }
 
@@ -44,7 +44,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore
 
         private string GetSpoolFolder()
         {
-            return _tempPathWrapper.SpoolFolder;
+            return _serverFolderProvider.SpoolFolder;
         }
     }
 }

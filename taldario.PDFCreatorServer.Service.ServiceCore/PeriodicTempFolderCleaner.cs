@@ -43,10 +43,10 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore
 
         private void SetTimer(TimerCallback timerCallback, TimeSpan timeSpan)
         {
-            // A period of -1 ms disables periodic signaling, so this timer fires only once; the
+            // An infinite period disables periodic signaling, so this timer fires only once; the
             // one that fired before is disposed.
             _timer?.Dispose();
-            _timer = new Timer(timerCallback, null, timeSpan, TimeSpan.FromMilliseconds(-1));
+            _timer = new Timer(timerCallback, null, timeSpan, Timeout.InfiniteTimeSpan);
         }
 
         private void DisposeTimer()
@@ -55,7 +55,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore
                 return;
 
             // Disables any pending callback before the timer is disposed.
-            _timer.Change(-1, -1);
+            _timer.Change(Timeout.Infinite, Timeout.Infinite);
             _timer.Dispose();
             _timer = null;
         }

@@ -35,9 +35,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore
 
         private void HandleNewPrintEvent(object sender, JobInfoEventArgs jobInfoEventArgs)
         {
-            var infFilePath = jobInfoEventArgs.InfFilePath;
-
-            CreateNewJobInfo(infFilePath);
+            CreateNewJobInfo(jobInfoEventArgs.InfFilePath);
         }
 
         private void CreateNewJobInfo(string infFilePath)

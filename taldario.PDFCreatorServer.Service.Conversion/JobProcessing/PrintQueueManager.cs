@@ -130,7 +130,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
             }
         }
 
-        public void StopPollingQueues(bool waitUntilDone, TimeSpan fromSeconds)
+        public void StopPollingQueues(bool waitUntilDone, TimeSpan timeout)
         {
             _polling = false;
             _jobAdded.Set();
@@ -139,8 +139,8 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
             _workerManager.WorkerResetEvent.Set();
             if (!waitUntilDone)
                 return;
-            var deadline = DateTime.Now + fromSeconds;
-            _pollThread.Join(fromSeconds);
+            var deadline = DateTime.Now + timeout;
+            _pollThread.Join(timeout);
             var rest = deadline - DateTime.Now;
             _workerManager.Idle.Wait(rest > TimeSpan.Zero ? rest : TimeSpan.Zero);
         }

@@ -10,21 +10,21 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper
     /// </summary>
     public class RunningJobsJobEventsHandler : IJobEventsHandler
     {
-        private readonly IRunningJobsTracker _provider;
+        private readonly IRunningJobsTracker _runningJobsTracker;
 
-        public RunningJobsJobEventsHandler(IRunningJobsTracker provider)
+        public RunningJobsJobEventsHandler(IRunningJobsTracker runningJobsTracker)
         {
-            _provider = provider;
+            _runningJobsTracker = runningJobsTracker;
         }
 
         public void HandleJobStarted(Job job, string currentThreadName)
         {
-            _provider.AddJob(job);
+            _runningJobsTracker.AddJob(job);
         }
 
         public void HandleJobCompleted(Job job, TimeSpan duration)
         {
-            _provider.RemoveJob(job);
+            _runningJobsTracker.RemoveJob(job);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper
         /// </summary>
         public void HandleJobFailed(Job job, TimeSpan duration, FailureReason reason)
         {
-            _provider.RemoveJob(job);
+            _runningJobsTracker.RemoveJob(job);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
         void Enqueue(JobInfo jobInfo);
 
         /// <summary>
-        /// Remove the last added job from the queue and return it.
+        /// Remove a job from the queue and return it.
         /// If no job is queued the job is null and the method return false.
         /// </summary>
         bool TryDequeue(out JobInfo jobInfo);

@@ -27,7 +27,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
         /// Stops worker from beginning a new print job
         /// </summary>
         /// <param name="waitUntilDone">If true, wait until all ongoing queue checkups are done</param>
-        /// <param name="fromSeconds">Time in seconds to wait for all ongoing queue checkups to finish. If time is elapsed, no exception is thrown!</param>
-        void StopPollingQueues(bool waitUntilDone, TimeSpan fromSeconds);
+        /// <param name="timeout">Time to wait for all ongoing queue checkups to finish. If time is elapsed, no exception is thrown!</param>
+        void StopPollingQueues(bool waitUntilDone, TimeSpan timeout);
     }
 }

@@ -17,7 +17,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
         event EventHandler<SplitJobEventArgs> SplitJobCreated;
 
         /// <summary>
-        /// Wait's until all queued jobs are processed.
+        /// Set when a worker becomes available.
         /// </summary>
         AutoResetEventWrapper WorkerResetEvent { get; set; }
 

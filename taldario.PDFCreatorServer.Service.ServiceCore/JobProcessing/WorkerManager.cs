@@ -134,7 +134,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
                 // Taken before the workflow runs because TotalPages can drop when part of the
                 // document is split off. The difference is the page count of the split part, for
                 // example 10 before and 4 after gives 6.
-                var documentCount = job.JobInfo.TotalPages;
+                var totalPagesBeforeWorkflow = job.JobInfo.TotalPages;
                 var workflowResult = _workflowFactory.CreateWorkflow().RunWorkflow(job);
 
                 //Output JobInfo
@@ -147,7 +147,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.JobProcessing
                     if (!string.IsNullOrEmpty(jobInfo.SplitDocument))
                     {
                         var splitJobInfo = _jobInfoDuplicator.CreateJobInfoForSplitDocument(jobInfo, jobInfo.SplitDocument, job.OutputFileTemplate,
-                            documentCount-job.JobInfo.TotalPages, profile.Guid);
+                            totalPagesBeforeWorkflow-job.JobInfo.TotalPages, profile.Guid);
 
                         _logger.Debug("Split document found in JobInfo: " + splitJobInfo.InfFile);
                         // The split job carries the untouched profile, because the workflow may

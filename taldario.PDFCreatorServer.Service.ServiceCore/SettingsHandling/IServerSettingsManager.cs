@@ -18,7 +18,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling
         ServerSettings Settings { get; set; }
 
         /// <summary>
-        ///     Loads the settings from disk
+        ///     Loads the settings from the registry
         /// </summary>
         void LoadSettings();
 

@@ -103,8 +103,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling
 
         public void SaveSettingsInRegistry(ServerSettings settings)
         {
-            IStorage storage = BuildMigrationStorage();
-            settings.SaveData(storage);
+            settings.SaveData(BuildMigrationStorage());
             // Clients are told to reload only after the write, so they read the new values.
             _serviceClientEvents.RaiseRequestReloadSettings();
         }
@@ -164,19 +163,19 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling
         {
             // Removal happens in a second pass because changing a List<T> while enumerating it
             // throws.
-            var printersToRemove = new List<PrinterMapping>();
+            var mappingsToRemove = new List<PrinterMapping>();
 
             foreach (var mapping in printerMappings)
             {
                 if (printers.All(p => p != mapping.PrinterName))
                 {
-                    printersToRemove.Add(mapping);
+                    mappingsToRemove.Add(mapping);
                 }
             }
 
-            foreach (var printer in printersToRemove)
+            foreach (var mapping in mappingsToRemove)
             {
-                printerMappings.Remove(printer);
+                printerMappings.Remove(mapping);
             }
         }
 
@@ -206,8 +205,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.SettingsHandling
 
         private void SetOptimalNumberOfThreads(ServerSettings settings)
         {
-            var optimalNumberOfThreads = _threadNumberCalculator.CalculateOptimalNumberOfThreads();
-            settings.ServerAppSettings.NumberOfThreads = optimalNumberOfThreads;
+            settings.ServerAppSettings.NumberOfThreads = _threadNumberCalculator.CalculateOptimalNumberOfThreads();
         }
 
         /// <summary>

@@ -30,9 +30,9 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Wrapper
             TempFolder = PathSafe.Combine(tempPath, "Temp");
             SpoolFolder = PathSafe.Combine(tempPath, "Spool");
             ErrorLogFolder = PathSafe.Combine(tempPath, "ErrorLog");
-            string windows = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            string localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            LocalAppDataFolder = PathSafe.Combine(windows, "taldario", "PDFCreator");
+            LocalAppDataFolder = PathSafe.Combine(localAppData, "taldario", "PDFCreator");
             RoamingAppDataFolder = PathSafe.Combine(appData, "taldario", "PDFCreator");
         }
 

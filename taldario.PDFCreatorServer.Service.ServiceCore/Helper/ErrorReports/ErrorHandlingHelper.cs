@@ -32,7 +32,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
         private readonly ILicenseChecker _liceneChecker;
         private readonly SentryClient _sentryClient;
         private List<SentryEvent> _reports;
-        public Dictionary<SentryEvent, string> ReportWithUris;
+        public Dictionary<SentryEvent, string> ReportFilePaths;
         public bool IsSending;
         private BackgroundWorker _sendAllReportsWorker;
         private readonly ErrorHelper _errorHelper;
@@ -96,7 +96,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
             if (_reports.All(r => r.Fingerprint.FirstOrDefault() != newReport.Fingerprint.FirstOrDefault()))
             {
                 _reports.Add(newReport);
-                ReportWithUris[newReport] = e.FullPath;
+                ReportFilePaths[newReport] = e.FullPath;
             }
 
             OnReportsChanged?.Invoke(this, new EventArgs());
@@ -129,13 +129,13 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
         public void ClearReport(SentryEvent selectedItem)
         {
             // Throws KeyNotFoundException for a report that was never loaded from a file.
-            var path = ReportWithUris[selectedItem];
+            var path = ReportFilePaths[selectedItem];
             try
             {
                 var info = new FileInfo(path);
                 info.Delete();
                 _reports.Remove(selectedItem);
-                ReportWithUris.Remove(selectedItem);
+                ReportFilePaths.Remove(selectedItem);
             }
             catch (Exception e)
             {
@@ -153,7 +153,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
         public void LoadAllErrors()
         {
             _reports = new List<SentryEvent>();
-            ReportWithUris = new Dictionary<SentryEvent, string>();
+            ReportFilePaths = new Dictionary<SentryEvent, string>();
             var directory = new DirectoryInfo(_serverFolderProvider.ErrorLogFolder);
             if (directory.Exists)
             {
@@ -165,7 +165,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
                         {
                             var report = _errorHelper.LoadReport(file.FullName);
                             _reports.Add(report);
-                            ReportWithUris[report] = file.FullName;
+                            ReportFilePaths[report] = file.FullName;
                         }
                         catch (IOException)
                         {
@@ -258,7 +258,7 @@ namespace taldario.PDFCreatorServer.Service.ServiceCore.Helper.ErrorReports
             }
             // Throws when reports were never loaded, although the files are already deleted.
             _reports.Clear();
-            ReportWithUris.Clear();
+            ReportFilePaths.Clear();
             OnReportsChanged?.Invoke(this, new EventArgs());
         }
 
