@@ -157,7 +157,7 @@ public class ServerUiBootstrapper
         container.RegisterSingleton<RequireOneValidPrinterMappingCommand>();
 
         // View models
-        container.RegisterSingleton<IServerThreadStateManager, ServerServerThreadStateManager>();
+        container.RegisterSingleton<IServerThreadStateManager, ServerThreadStateManager>();
         container.RegisterSingleton<IHistoryGraphHelper, HistoryGraphHelper>();
         container.RegisterSingleton<IApplicationSettingsTabs, ApplicationSettingsTabs>();
         container.RegisterSingleton<RestoreSettingsViewModelBase, RestoreServerSettingsViewModel>();

@@ -1,5 +1,6 @@
 using taldario.Obsidian;
 using taldario.PDFCreator.UI.Interactions;
+using taldario.PDFCreator.UI.Interactions.Enums;
 using taldario.PDFCreator.UI.Presentation;
 using taldario.PDFCreator.UI.Presentation.Commands;
 using taldario.PDFCreator.Core.Controller;
@@ -9,8 +10,6 @@ using taldario.PDFCreator.UI.Presentation.ViewModelBases;
 using taldario.Obsidian.Trigger;
 using System;
 using System.Threading.Tasks;
-using InteractionOptions = taldario.PDFCreator.UI.Interactions.Enums.MessageOptions;
-using InteractionIcon = taldario.PDFCreator.UI.Interactions.Enums.MessageIcon;
 
 
 namespace taldario.PDFCreatorServer.UI.Presentation.Commands
@@ -57,7 +56,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Commands
             {
                 var interaction = new MessageInteraction(
                     Translation.InvalidQueueErrorDesc,
-                    Translation.InvalidQueueErrorTitle, InteractionOptions.OK, InteractionIcon.Error);
+                    Translation.InvalidQueueErrorTitle, MessageOptions.OK, MessageIcon.Error);
                 _request.Raise(interaction);
             }
         }

@@ -12,7 +12,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Converter
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var units = 1024;
+            var bytesPerUnit = 1024;
             if (value != null)
             {
                 if (!(value is long))
@@ -27,14 +27,14 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Converter
                 var val = (long) value;
                 // Values of at least 1048576 (1024 squared) are shown in MB, rounded to two
                 // decimals.
-                if (val >= Math.Pow(units, 2))
+                if (val >= Math.Pow(bytesPerUnit, 2))
                 {
-                    return Math.Round(val/Math.Pow(units, 2), 2) + " MB";
+                    return Math.Round(val/Math.Pow(bytesPerUnit, 2), 2) + " MB";
                 }
 
-                if (val >= units)
+                if (val >= bytesPerUnit)
                 {
-                    return Math.Round(val/(double) units, 2) + " KB";
+                    return Math.Round(val/(double) bytesPerUnit, 2) + " KB";
                 }
 
                 // Values below 1024, including negative ones, are shown as raw bytes.

@@ -20,7 +20,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
 
         void Close();
 
-        IList<string> GetNamesOfRunningServices();
+        IList<string> GetNamesOfInstalledServices();
 
         void Init(string serviceName);
     }

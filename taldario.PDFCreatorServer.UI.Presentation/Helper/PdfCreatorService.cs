@@ -127,9 +127,9 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
             _serviceController.Close();
         }
 
-        private void Update(ServiceControllerStatus argsCurrent)
+        private void Update(ServiceControllerStatus status)
         {
-            InvokeAndHandleExceptions(() => StatusChanged?.Invoke(this, new ServiceStatusChangedEventArgs(argsCurrent)));
+            InvokeAndHandleExceptions(() => StatusChanged?.Invoke(this, new ServiceStatusChangedEventArgs(status)));
         }
 
         /// <summary>
@@ -153,9 +153,8 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
 
         public bool ServiceExists()
         {
-            // The names come from ServiceController.GetServices, which includes installed services
-            // in any state. A stopped service therefore counts as existing.
-            return _serviceController.GetNamesOfRunningServices().Contains(ServiceName);
+            // Installed services are listed in any state, so a stopped service counts as existing.
+            return _serviceController.GetNamesOfInstalledServices().Contains(ServiceName);
         }
     }
 }

@@ -44,10 +44,9 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
 
         public bool HaveChanged()
         {
-            var currentSettings = _serverCurrentSettingsProvider.Settings;
             // A snapshot must exist before this is called, because it is dereferenced without a
             // check.
-            return !_currentSettingsSnapshot.Equals(currentSettings);
+            return !_currentSettingsSnapshot.Equals(_serverCurrentSettingsProvider.Settings);
         }
     }
 }

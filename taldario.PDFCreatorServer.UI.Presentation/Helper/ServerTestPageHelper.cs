@@ -71,9 +71,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
         protected override string GetSpoolFolder()
         {
             // Example: a temp path of C:\Windows\Temp\ gives C:\Windows\Temp\PDFCreator-Server.
-            var folder = PathSafe.Combine(_systemHelper.TempPath, "PDFCreator-Server");
-
-            return folder;
+            return PathSafe.Combine(_systemHelper.TempPath, "PDFCreator-Server");
         }
 
         protected override void PrintTestPage(string infFilePath, ConversionProfile queue = null)

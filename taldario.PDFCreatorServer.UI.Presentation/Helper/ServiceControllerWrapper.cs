@@ -70,9 +70,9 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Helper
             _serviceController.Close();
         }
 
-        public IList<string> GetNamesOfRunningServices()
+        public IList<string> GetNamesOfInstalledServices()
         {
-            // GetServices returns every installed service, not only running ones.
+            // GetServices returns installed services in any state.
             return ServiceController.GetServices()
                 .Select(service => service.ServiceName)
                 .ToList();

@@ -158,7 +158,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.MainTabs
         /// <summary>
         /// Backing store for UploadProgress. It starts at "0%" and is never reset between uploads.
         /// </summary>
-        public string Progress = "0%";
+        private string _uploadProgress = "0%";
 
         private void ExecuteClearAndSendCommand(object obj)
         {
@@ -243,10 +243,10 @@ namespace taldario.PDFCreatorServer.UI.Presentation.MainTabs
 
         public string UploadProgress
         {
-            get { return Progress; }
+            get { return _uploadProgress; }
             private set
             {
-                Progress = value;
+                _uploadProgress = value;
                 RaisePropertyChanged("UploadProgress");
             }
         }

@@ -15,8 +15,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.MainTabs
             // "Exception".
             if (value is SentryEvent sentryEvent)
             {
-                var failureSentryException = sentryEvent.SentryExceptions?.FirstOrDefault();
-                return failureSentryException?.Type;
+                return sentryEvent.SentryExceptions?.FirstOrDefault()?.Type;
             }
 
             return "Exception";

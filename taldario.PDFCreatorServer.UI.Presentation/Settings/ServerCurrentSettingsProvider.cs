@@ -19,9 +19,9 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Settings
         /// Starts with one empty queue so a profile can be selected before the server settings
         /// arrive.
         /// </summary>
-        private ServerSettings _currentSettings = DefaultSetings();
+        private ServerSettings _currentSettings = DefaultSettings();
 
-        private static ServerSettings DefaultSetings()
+        private static ServerSettings DefaultSettings()
         {
             return new ServerSettings {Queues = {new ConversionProfile()}};
         }

@@ -62,7 +62,7 @@ namespace PDFCreatorServer.Tests.Gui
         }
 
         public void Close() => Calls.Add("Close");
-        public IList<string> GetNamesOfRunningServices() => new List<string> { "PDFCreatorServer" };
+        public IList<string> GetNamesOfInstalledServices() => new List<string> { "PDFCreatorServer" };
         public void Init(string serviceName) => Calls.Add("Init " + serviceName);
     }
 }

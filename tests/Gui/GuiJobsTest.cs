@@ -73,7 +73,7 @@ namespace PDFCreatorServer.Tests.Gui
         {
             var gui = new GuiContext(new ServerSettings { ServerAppSettings = { NumberOfThreads = 2 } });
             var events = new ServiceClientEvents();
-            var threads = new ServerServerThreadStateManager(events, gui.SettingsProvider, new EventAggregator(), new QueuedDispatcher());
+            var threads = new ServerThreadStateManager(events, gui.SettingsProvider, new EventAggregator(), new QueuedDispatcher());
             Assert.Equal(2, threads.ThreadDataCollectionView.Count(t => t.Status == ThreadStatus.NotStarted));
 
             events.RaiseJobStarted(new InformJobArgs(new[] { NewJob(1) }));
@@ -95,7 +95,7 @@ namespace PDFCreatorServer.Tests.Gui
             container.RegisterSingleton<ServerCurrentSettingsProvider>();
             container.RegisterSingleton<ISettingsChanged, ServerSettingsChanged>();
             container.RegisterSingleton<ICommunicationClientController, CommunicationClientController>();
-            container.RegisterSingleton<IServerThreadStateManager, ServerServerThreadStateManager>();
+            container.RegisterSingleton<IServerThreadStateManager, ServerThreadStateManager>();
             container.RegisterSingleton<IEventAggregator, EventAggregator>();
             container.RegisterInstance<taldario.PDFCreator.Conversion.Jobs.IDispatcher>(new QueuedDispatcher());
             new ServerStartupSingletonInitializer(container).Init();
@@ -113,7 +113,7 @@ namespace PDFCreatorServer.Tests.Gui
             var events = new ServiceClientEvents();
             var aggregator = new EventAggregator();
             var dispatcher = new QueuedDispatcher();
-            new ServerServerThreadStateManager(events, gui.SettingsProvider, aggregator, dispatcher);
+            new ServerThreadStateManager(events, gui.SettingsProvider, aggregator, dispatcher);
             var refreshes = 0;
             aggregator.GetEvent<RefreshHistoryRequestedEvent>().Subscribe(() => refreshes++);
 

@@ -15,25 +15,25 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Commands.EvaluateSettingsCom
     /// </summary>
     public class EvaluateServerStartSettingsAndNotifyUserCommand : EvaluateSettingsAndNotifyUserCommandBase
     {
-        private readonly ITabSwitchSettingsCheck _revTabSwitchSettingsCheck;
+        private readonly ITabSwitchSettingsCheck _tabSwitchSettingsCheck;
 
         public EvaluateServerStartSettingsAndNotifyUserCommand(
             IInteractionRequest interactionRequest, ITranslationUpdater translationUpdater,
-            ITabSwitchSettingsCheck revTabSwitchSettingsCheck)
+            ITabSwitchSettingsCheck tabSwitchSettingsCheck)
             : base(interactionRequest, translationUpdater)
         {
-            _revTabSwitchSettingsCheck = revTabSwitchSettingsCheck;
+            _tabSwitchSettingsCheck = tabSwitchSettingsCheck;
         }
 
         protected override SettingsCheckResult EvaluateRelevantSettings()
         {
-            return _revTabSwitchSettingsCheck.CheckAllSettings();
+            return _tabSwitchSettingsCheck.CheckAllSettings();
         }
 
         protected override MessageInteraction DetermineInteraction(SettingsCheckResult result)
         {
-            // Result is cast to bool, so the check result must carry a bool here.
-            var checkFailed = !(bool) result.Result;
+            // The check fails when any action result reports an error.
+            var checkFailed = !result.Result;
             var settingsHaveChanged = result.SettingsHaveChanged;
 
             // Clean, saved settings need no prompt; a null interaction lets start-up continue.

@@ -3,7 +3,7 @@ using System.Windows.Input;
 using taldario.Obsidian;
 using taldario.PDFCreator.UI.Presentation.Helper.Translation;
 using taldario.PDFCreator.UI.Presentation.ViewModelBases;
-using taldario.PDFCreatorServer.UI.Presentation.Interacrions;
+using taldario.PDFCreatorServer.UI.Presentation.Interactions;
 
 namespace taldario.PDFCreatorServer.UI.Presentation.Commands.QueueManagementCommands
 {

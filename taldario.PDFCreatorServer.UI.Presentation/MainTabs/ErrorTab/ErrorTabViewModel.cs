@@ -208,21 +208,21 @@ namespace taldario.PDFCreatorServer.UI.Presentation.MainTabs.ErrorTab
         {
             SendingNotInProgress = false;
 
-            var sentWorker = _errorHandler.SendAllReports();
+            var sendWorker = _errorHandler.SendAllReports();
 
             // Clearing runs in the completion handler, so the reports stay listed while the upload
             // is running.
-            sentWorker.RunWorkerCompleted += (sender, workerCompletedEventArgs) =>
+            sendWorker.RunWorkerCompleted += (sender, workerCompletedEventArgs) =>
             {
                 SendingNotInProgress = true;
 
                 _errorHandler.ClearReports();
             };
 
-            sentWorker.ProgressChanged += (sender, progresseventArgs) =>
+            sendWorker.ProgressChanged += (sender, progressEventArgs) =>
             {
                 // For example, a ProgressPercentage of 40 is shown as "40%".
-                UploadProgress = progresseventArgs.ProgressPercentage + "%";
+                UploadProgress = progressEventArgs.ProgressPercentage + "%";
             };
         }
 

@@ -50,11 +50,11 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
 
             // Groups are assumed to be in ascending date order and aligned to fromDate plus whole
             // steps; a group falling between steps is plotted at the next step.
-            foreach (var historicNumberOfConversionPerData in jobsGroupedByDate)
+            foreach (var historicNumberOfConversionPerDateTime in jobsGroupedByDate)
             {
                 // Fills each gap before a group with zero points, one per step; with a one-hour
                 // step and a group at 03:00, points for 00:00, 01:00 and 02:00 are added first.
-                while (currentDate < historicNumberOfConversionPerData.Date)
+                while (currentDate < historicNumberOfConversionPerDateTime.Date)
                 {
                     successfulPoints.Add(new DateTimePoint(currentDate, emptyValue));
                     failedPoints.Add(new DateTimePoint(currentDate, emptyValue));
@@ -64,8 +64,8 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
                     currentDate = currentDate.Add(timeResolution);
                 }
 
-                successfulPoints.Add(new DateTimePoint(currentDate, historicNumberOfConversionPerData.Successful));
-                failedPoints.Add(new DateTimePoint(currentDate, historicNumberOfConversionPerData.Errors));
+                successfulPoints.Add(new DateTimePoint(currentDate, historicNumberOfConversionPerDateTime.Successful));
+                failedPoints.Add(new DateTimePoint(currentDate, historicNumberOfConversionPerDateTime.Errors));
 
                 currentDate = currentDate.Add(timeResolution);
             }

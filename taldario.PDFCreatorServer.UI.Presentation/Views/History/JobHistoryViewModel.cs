@@ -120,14 +120,11 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
 
                 RaisePropertyChanged(nameof(PageCapacityCombo));
 
-                // Keeps the first row of the old page visible after a capacity change. Example:
-                // page 3 at 20 rows starts at row 41; with 50 rows, (3*20-20+50)/50 = 2, and page
-                // 2 covers rows 51-100, so integer division gives the page holding row 41 (page 1
-                // holds 1-50, so this lands one later when the row is not a multiple). With
-                // capacity zero this divides by zero.
-                var pageCount = (CurrentPage * oldCapacity - oldCapacity + capacity) / capacity;
-
-                CurrentPage = pageCount;
+                // Keeps the first row of the old page visible after a capacity change: integer
+                // division gives the page holding that row. Example: page 4 at 20 rows starts at
+                // row 61; with 50 rows, (4*20-20+50)/50 = 110/50 = 2, and page 2 holds rows
+                // 51-100. With capacity zero this divides by zero.
+                CurrentPage = (CurrentPage * oldCapacity - oldCapacity + capacity) / capacity;
 
                 GoToCurrentPageCommand.Execute(null);
             }
@@ -403,10 +400,8 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.History
 
         private void UpdateHistoryGraph()
         {
-            // The chart is built for the current date range with 60 as its third argument.
-            var chartValues = _historyGraphHelper.GetChartValues(FromDate, ToDate, 60);
-
-            HistoryChartValues = chartValues;
+            // The chart is built for the current date range, split into 60 equal time intervals.
+            HistoryChartValues = _historyGraphHelper.GetChartValues(FromDate, ToDate, 60);
             RaisePropertyChanged(nameof(HistoryChartValues));
         }
 

@@ -35,7 +35,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Queues {
             _printerMappingProvider = printerMappingProvider;
 
             AddPrinterAsyncCommand = commandLocator.GetCommand<AddPrinterAsyncCommand>();
-            RemovePrinterAsyncCommand = commandLocator.GetCommand<RemovePrinterAsyncCommand>() as RemovePrinterAsyncCommand;
+            RemovePrinterAsyncCommand = commandLocator.GetCommand<RemovePrinterAsyncCommand>();
             RenamePrinterAsyncCommand = commandLocator.GetCommand<RenamePrinterAsyncCommand>();
 
             UpdatePrinterView(_printerMappingProvider.Settings, null);

@@ -38,14 +38,14 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Queues
 
         #region SetTopic
 
-        private void QueuesView_OnLoaded(object sender, RoutedEventArgs eventArgs)
+        private void QueueSettingsView_OnLoaded(object sender, RoutedEventArgs eventArgs)
         {
             // Subscribes on load and unsubscribes on unload, so only a view that is shown reacts
             // to topic changes; the true argument keeps a strong reference until Unsubscribe.
             _eventAggregator.GetEvent<SetProfileTabHelpTopicEvent>().Subscribe(OnSetTopic, true);
         }
 
-        private void QueuesView_OnUnloaded(object sender, RoutedEventArgs e)
+        private void QueueSettingsView_OnUnloaded(object sender, RoutedEventArgs e)
         {
             _eventAggregator.GetEvent<SetProfileTabHelpTopicEvent>().Unsubscribe(OnSetTopic);
         }

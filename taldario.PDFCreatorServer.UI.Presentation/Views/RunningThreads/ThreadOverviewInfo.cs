@@ -14,7 +14,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         public int Id { get; private set; }
         public string Author { get; private set; }
         public string Format { get; private set; }
-        public string TitleTemplate { get; private set; }
+        public string Title { get; private set; }
         public string ComputerName { get; private set; }
         public string StartedDate { get; private set; }
         public string PageCount { get; private set; }
@@ -25,7 +25,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         /// </summary>
         public long FinishedTime { get; private set; }
 
-        public ThreadOverviewInfo(int id, ThreadStatus status = ThreadStatus.NotStarted, string queueName = "", string author = "", string format = "", string titleTemplate = "", string computerName = "", string startedDate = "", string pageCount = "" )
+        public ThreadOverviewInfo(int id, ThreadStatus status = ThreadStatus.NotStarted, string queueName = "", string author = "", string format = "", string title = "", string computerName = "", string startedDate = "", string pageCount = "" )
         {
             Status = status;
             StatusString = GetStatusText(status);
@@ -33,7 +33,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
             Id = id;
             QueueName = queueName;
             Format = format;
-            TitleTemplate = titleTemplate;
+            Title = title;
             ComputerName = computerName;
             StartedDate = startedDate;
             PageCount = pageCount;
@@ -46,16 +46,16 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         /// The new info takes none of this instance's values; only the caller's arguments are used.
         /// MaxValue sorts a running thread last so it is never picked as free.
         /// </summary>
-        public ThreadOverviewInfo Start(int id, string queueName, string author = "", string format = "", string titleTemplate = "", string computerName = "", string startedDate = "", string pageCount = "")
+        public ThreadOverviewInfo Start(int id, string queueName, string author = "", string format = "", string title = "", string computerName = "", string startedDate = "", string pageCount = "")
         {
-            return (new ThreadOverviewInfo(id, ThreadStatus.Running, queueName, author, format, titleTemplate, computerName, startedDate, pageCount) { FinishedTime = long.MaxValue });
+            return (new ThreadOverviewInfo(id, ThreadStatus.Running, queueName, author, format, title, computerName, startedDate, pageCount) { FinishedTime = long.MaxValue });
         }
 
         public ThreadOverviewInfo Finished(int pageCount)
         {
             // Keeps the job details but marks the thread as waiting, and stores the finish time so
             // the thread that has been idle longest is reused first.
-            return (new ThreadOverviewInfo(Id, ThreadStatus.Waiting, QueueName, Author, Format, TitleTemplate, ComputerName, StartedDate, pageCount.ToString()) { FinishedTime = System.DateTime.Now.ToFileTimeUtc() });
+            return (new ThreadOverviewInfo(Id, ThreadStatus.Waiting, QueueName, Author, Format, Title, ComputerName, StartedDate, pageCount.ToString()) { FinishedTime = System.DateTime.Now.ToFileTimeUtc() });
         }
         
         private string GetStatusText(ThreadStatus status)

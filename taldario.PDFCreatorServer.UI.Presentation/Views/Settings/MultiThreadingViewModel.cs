@@ -61,10 +61,6 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Settings
             }
         }
 
-        /// <summary>
-        /// The provider is cast to ISelectedProfileProvider to reach SettingsChanged; a provider
-        /// that does not implement it throws InvalidCastException here.
-        /// </summary>
         public MultiThreadingViewModel(IThreadNumberCalculator threadNumberCalculator,
             ICurrentSettings<ServerAppSettings> serverAppSettings, ICurrentSettingsProvider provider,
             ITranslationUpdater translationUpdater)
@@ -73,7 +69,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Settings
             _threadNumberCalculator = threadNumberCalculator;
             _serverAppSettings = serverAppSettings;
 
-            ((ISelectedProfileProvider)provider).SettingsChanged += (sender, args) =>
+            provider.SettingsChanged += (sender, args) =>
             {
                 // When settings are reloaded or reset, this refreshes the bound thread count,
                 // because the property has no setter notification for external changes.

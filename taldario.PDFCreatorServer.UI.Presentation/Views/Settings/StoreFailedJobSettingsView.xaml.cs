@@ -1,12 +1,11 @@
 using taldario.PDFCreator.UI.Presentation.Helper;
-using System.Windows.Markup;
 
 namespace taldario.PDFCreatorServer.UI.Presentation.Views.Settings
 {
     /// <summary>
     /// Interaction logic for StoreFailedJobSettingsView.xaml
     /// </summary>
-    public partial class StoreFailedJobSettingsView : IComponentConnector
+    public partial class StoreFailedJobSettingsView
     {
         /// <summary>
         /// DataContext is set before InitializeComponent so bindings resolve against the view model

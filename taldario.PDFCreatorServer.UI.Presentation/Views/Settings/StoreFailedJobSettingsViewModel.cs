@@ -69,7 +69,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Settings
         /// </summary>
         public void MountView()
         {
-            ((ISelectedProfileProvider)_currentSettingsProvider).SettingsChanged += _currentSettingsProvider_SettingsChanged;
+            _currentSettingsProvider.SettingsChanged += _currentSettingsProvider_SettingsChanged;
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.Settings
 
         public void UnmountView()
         {
-            ((ISelectedProfileProvider)_currentSettingsProvider).SettingsChanged -= _currentSettingsProvider_SettingsChanged;
+            _currentSettingsProvider.SettingsChanged -= _currentSettingsProvider_SettingsChanged;
         }
     }
 }

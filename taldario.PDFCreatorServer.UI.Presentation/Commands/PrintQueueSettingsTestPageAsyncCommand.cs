@@ -19,13 +19,13 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Commands
     /// Test-page command for the server settings screen; it prints with whichever queue is
     /// currently selected in the settings provider.
     /// </summary>
-    public class PrintPdfCreatorServerTestpageAsyncCommand : TranslatableAsyncCommandBase<PrintPdfCreatorServerTestpageTranslation>, IPrintTestPageAsyncCommand
+    public class PrintQueueSettingsTestPageAsyncCommand : TranslatableAsyncCommandBase<PrintPdfCreatorServerTestpageTranslation>, IPrintTestPageAsyncCommand
     {
         private readonly IInteractionRequest _request;
         private readonly IServerTestPageHelper _testPageHelper;
         private readonly ICurrentSettingsProvider _currentSettingsProvider;
 
-        public PrintPdfCreatorServerTestpageAsyncCommand(IInteractionRequest interactionRequest,
+        public PrintQueueSettingsTestPageAsyncCommand(IInteractionRequest interactionRequest,
             IServerTestPageHelper testPageHelper, ICurrentSettingsProvider currentSettingsProvider,
             ITranslationUpdater transUpdater) : base(transUpdater)
         {

@@ -14,7 +14,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
     /// and raises OnChanged after each update; a finished or failed job also asks for a history
     /// refresh.
     /// </summary>
-    public class ServerServerThreadStateManager : IServerThreadStateManager
+    public class ServerThreadStateManager : IServerThreadStateManager
     {
         /// <summary>
         /// Starts unsignaled; OnServiceConnected blocks on it until settings have set the thread
@@ -28,7 +28,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
         public System.EventHandler OnChanged { get; set; }
         public List<ThreadOverviewInfo> ThreadDataCollectionView { get; set; }
 
-        public ServerServerThreadStateManager(IServiceClientEvents serverEvents, IServerSettingsProvider settingsProvider, IEventAggregator eventAggregator, IDispatcher dispatcher)
+        public ServerThreadStateManager(IServiceClientEvents serverEvents, IServerSettingsProvider settingsProvider, IEventAggregator eventAggregator, IDispatcher dispatcher)
         {
             _settingsProvider = settingsProvider;
             _eventAggregator = eventAggregator;
@@ -140,8 +140,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
                 .FirstOrDefault(x => x.Id == jobId && x.Status == ThreadStatus.Running);
             // Ignored when no running row matches, for example after the list was rebuilt.
             if (jobThread == null) return;
-            var replacement = jobThread.Finished(job.NumberOfPages);
-            ReplaceJobThread(jobThread, replacement);
+            ReplaceJobThread(jobThread, jobThread.Finished(job.NumberOfPages));
             OnChanged?.Invoke(this, System.EventArgs.Empty);
         }
 
@@ -172,10 +171,10 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
             var list = ThreadDataCollectionView.ToList();
             if (list.Count <= 0) return;
 
-            var firstFreeJob = list.OrderBy(info => info.FinishedTime).First();
+            var firstFreeThread = list.OrderBy(info => info.FinishedTime).First();
             var job = e.Jobs.First();
             var jobInfo = job.JobInfo;
-            var startedJob = firstFreeJob.Start(
+            var startedThread = firstFreeThread.Start(
                 jobInfo.SourceFiles[0].JobId,
                 job.Profile.Name,
                 jobInfo.Metadata.PrintJobAuthor,
@@ -185,7 +184,7 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Views.RunningThreads
                 jobInfo.PrintDateTime.ToString(System.Globalization.CultureInfo.InstalledUICulture),
                 jobInfo.TotalPages.ToString()
                 );
-            ReplaceJobThread(firstFreeJob, startedJob);
+            ReplaceJobThread(firstFreeThread, startedThread);
             OnChanged?.Invoke(this, System.EventArgs.Empty);
         }
 

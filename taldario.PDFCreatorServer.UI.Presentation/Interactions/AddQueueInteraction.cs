@@ -2,7 +2,7 @@ using taldario.Obsidian.Interaction;
 using taldario.PDFCreator.Conversion.Settings;
 using taldario.PDFCreator.UI.Interactions;
 
-namespace taldario.PDFCreatorServer.UI.Presentation.Interacrions
+namespace taldario.PDFCreatorServer.UI.Presentation.Interactions
 {
     /// <summary>
     /// Carries the profile being created plus a name check; the caller reads Success afterwards to

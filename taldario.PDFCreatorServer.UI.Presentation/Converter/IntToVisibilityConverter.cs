@@ -10,9 +10,9 @@ namespace taldario.PDFCreatorServer.UI.Presentation.Converter
     /// can be set from XAML.
     /// </summary>
     [ValueConversion(typeof(int), typeof(Visibility))]
-    public class IntToVisibiltyConverter : IValueConverter
+    public class IntToVisibilityConverter : IValueConverter
     {
-        public IntToVisibiltyConverter()
+        public IntToVisibilityConverter()
         {
             EmptyValue = Visibility.Collapsed;
             FilledValue = Visibility.Visible;
