@@ -86,10 +86,10 @@ namespace taldario.PDFCreator.Server.PerformanceTest
 
         private static void RestorePrinters(System.Collections.Generic.IList<Server.Settings.PrinterMapping> printerMappings)
         {
-            foreach (var printer in printerMappings)
+            foreach (var printerMapping in printerMappings)
             {
                 var uacAssistant = new Shared.Assistants.UacAssistant();
-                uacAssistant.AddPrinter(printer.PrinterName);
+                uacAssistant.AddPrinter(printerMapping.PrinterName);
             }
         }
     }

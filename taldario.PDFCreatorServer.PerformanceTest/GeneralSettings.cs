@@ -49,8 +49,8 @@ namespace taldario.PDFCreatorServer.PerformanceTest
 
             // Parsed with invariant culture to match StoreValues; NumberStyles.Any also accepts
             // things like " 3 " or "1,000".
-            var val = int.TryParse(data.GetValue(path + "Runs"), NumberStyles.Any, CultureInfo.InvariantCulture, out int runs);
-            Runs = val ? runs : 1;
+            var parsed_runs = int.TryParse(data.GetValue(path + "Runs"), NumberStyles.Any, CultureInfo.InvariantCulture, out int runs);
+            Runs = parsed_runs ? runs : 1;
         }
 
         public void StoreValues(Data data, string path)

@@ -16,19 +16,19 @@ namespace taldario.PDFCreatorServer.PerformanceTest
         /// </summary>
         public bool LoadData(IStorage storage)
         {
-            bool t = false;
+            bool loaded = false;
             try
             {
                 Data data = Data.CreateDataStorage();
                 storage.ReadData(data);                
                 ReadValues(data);
-                t = true;
+                loaded = true;
             }
             catch
             {
-                t = false;
+                loaded = false;
             }
-            return t;
+            return loaded;
         }
 
 
@@ -37,18 +37,18 @@ namespace taldario.PDFCreatorServer.PerformanceTest
         /// </summary>
         public bool SaveData(IStorage storage)
         {
-            bool flag = false;
+            bool saved = false;
             try
             {
                 Data data = StoreValues();
                 storage.WriteData(data);
-                flag = true;
+                saved = true;
             }
             catch
             {
-                flag = false;
+                saved = false;
             }
-            return flag;
+            return saved;
         }
 
 
@@ -68,7 +68,7 @@ namespace taldario.PDFCreatorServer.PerformanceTest
             {
                 // A missing or invalid count parses as 0, giving no presets; e.g. numClasses=2
                 // reads "Presets\0\" and "Presets\1\".
-                var val = int.TryParse(data.GetValue(path + "Presets\\numClasses"), out int numClasses);
+                int.TryParse(data.GetValue(path + "Presets\\numClasses"), out int numClasses);
 
                 // Errors inside a preset are swallowed, keeping the presets read so far.
                 for (var i = 0; i < numClasses; i++)

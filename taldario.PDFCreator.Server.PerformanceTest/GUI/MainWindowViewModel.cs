@@ -49,7 +49,7 @@ namespace taldario.PDFCreator.Server.PerformanceTest.GUI
             {
                 InitLogger();
             }
-            AddPresetsFromSettingstoList();
+            AddPresetsFromSettingsToList();
         }
 
         private void InitLogger()
@@ -163,10 +163,10 @@ namespace taldario.PDFCreator.Server.PerformanceTest.GUI
             _testManager.UpdateStatus += TestManager_UpdateStatus;
             // Reads the bound Presets collection from the worker thread. Only enabled presets are
             // added to the run.
-            foreach (var x in Presets)
+            foreach (var preset in Presets)
             {
-                if (x.IsEnabled)
-                    _testManager.AddPreset(x);
+                if (preset.IsEnabled)
+                    _testManager.AddPreset(preset);
             }
             _testManager.RunTestSet();
         }
@@ -204,7 +204,7 @@ namespace taldario.PDFCreator.Server.PerformanceTest.GUI
             }
         }
 
-        private void AddPresetsFromSettingstoList()
+        private void AddPresetsFromSettingsToList()
         {
             foreach (var preset in Settings.Presets)
             {
@@ -277,13 +277,13 @@ namespace taldario.PDFCreator.Server.PerformanceTest.GUI
         /// </summary>
         private bool CheckSpoolFolderForFiles()
         {
-            var dataDir = new TempPathWrapper();
-            var workSubDir = Path.Combine(dataDir.TempFolder, "Spool");
+            var tempPath = new TempPathWrapper();
+            var spoolFolder = Path.Combine(tempPath.TempFolder, "Spool");
 
-            if (!Directory.Exists(workSubDir))
+            if (!Directory.Exists(spoolFolder))
                 return true;
 
-            var jobsInSpoolFolder = Directory.EnumerateFiles(workSubDir, "*", System.IO.SearchOption.AllDirectories);
+            var jobsInSpoolFolder = Directory.EnumerateFiles(spoolFolder, "*", System.IO.SearchOption.AllDirectories);
 
             if (!jobsInSpoolFolder.Any())
                 return true;
@@ -296,7 +296,7 @@ namespace taldario.PDFCreator.Server.PerformanceTest.GUI
                 File.Delete(jobInSpoolFolder);
             }
 
-            foreach (var directory in Directory.EnumerateDirectories(workSubDir))
+            foreach (var directory in Directory.EnumerateDirectories(spoolFolder))
             {
                 // Recursive, so empty folders below go too; the files were deleted above.
                 Directory.Delete(directory, true);

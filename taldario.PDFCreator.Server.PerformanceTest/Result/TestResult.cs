@@ -11,9 +11,9 @@ namespace taldario.PDFCreator.Server.PerformanceTest.Result
     /// Takes the elapsed time of a single run. MsPerJob is that time divided by the job count,
     /// truncated, for example 1000 ms over 3 jobs gives 333.
     /// </summary>
-    public TestResult(TimeSpan timeTotalAverage, int msPerJob)
+    public TestResult(TimeSpan timeTotal, int msPerJob)
     {
-      TimeTotal = timeTotalAverage;
+      TimeTotal = timeTotal;
       MsPerJob = msPerJob;
     }
     /// <summary>

@@ -96,9 +96,9 @@ namespace taldario.PDFCreator.Server.PerformanceTest.Settings
         int numClasses = int.Parse(data.GetValue(path + "Presets\\numClasses"));
         for (int i = 0; i < numClasses; i++)
         {
-          Preset newClass = new Preset();
-          newClass.ReadValues(data, path + "Presets\\" + i + "\\");
-          Presets.Add(newClass);
+          Preset preset = new Preset();
+          preset.ReadValues(data, path + "Presets\\" + i + "\\");
+          Presets.Add(preset);
         }
       }
       catch 
@@ -142,13 +142,13 @@ namespace taldario.PDFCreator.Server.PerformanceTest.Settings
     public override bool Equals(object o)
     {
       if (!(o is PerformanceTestSettings)) return false;
-      var cs = o as PerformanceTestSettings;
-      if (!GeneralSettings.Equals(cs.GeneralSettings)) return false;
+      var other = o as PerformanceTestSettings;
+      if (!GeneralSettings.Equals(other.GeneralSettings)) return false;
       // Presets are compared in order, so the same presets in a different order are not equal.
-      if (Presets.Count != cs.Presets.Count) return false;
+      if (Presets.Count != other.Presets.Count) return false;
       for (int i = 0; i < Presets.Count; i++)
       {
-        if (!Presets[i].Equals(cs.Presets[i])) return false;
+        if (!Presets[i].Equals(other.Presets[i])) return false;
       }
 
       return true;

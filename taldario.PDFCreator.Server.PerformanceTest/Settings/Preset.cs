@@ -151,14 +151,14 @@ namespace taldario.PDFCreator.Server.PerformanceTest.Settings
     public override bool Equals(object o)
     {
       if (!(o is Preset)) return false;
-      var cs = o as Preset;
+      var other = o as Preset;
       // Comparison is ordinal and case-sensitive.
-      if (!Document.Equals(cs.Document)) return false;
-      if (!IsEnabled.Equals(cs.IsEnabled)) return false;
-      if (!Jobs.Equals(cs.Jobs)) return false;
-      if (!Name.Equals(cs.Name)) return false;
-      if (!Printers.Equals(cs.Printers)) return false;
-      if (!Threads.Equals(cs.Threads)) return false;
+      if (!Document.Equals(other.Document)) return false;
+      if (!IsEnabled.Equals(other.IsEnabled)) return false;
+      if (!Jobs.Equals(other.Jobs)) return false;
+      if (!Name.Equals(other.Name)) return false;
+      if (!Printers.Equals(other.Printers)) return false;
+      if (!Threads.Equals(other.Threads)) return false;
 
       return true;
     }

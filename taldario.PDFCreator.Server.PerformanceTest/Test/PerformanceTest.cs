@@ -153,16 +153,16 @@ namespace taldario.PDFCreator.Server.PerformanceTest.Test
 
       // Jobs are spread as evenly as possible. For example 7 jobs on 3 printers gives 3, 2 and 2.
       var jobsPerPrinter = _numberOfJobs / _numberOfPrinters;
-      var jobsMod = _numberOfJobs % _numberOfPrinters;
+      var extraJobs = _numberOfJobs % _numberOfPrinters;
 
       for (int i = 0; i < _numberOfPrinters; i++)
       {
         string printerName = _printerNameBase + i;
         int numberOfJobs = jobsPerPrinter;
-        if (jobsMod > 0)
+        if (extraJobs > 0)
         {
           numberOfJobs++;
-          jobsMod--;
+          extraJobs--;
         }
 
         // Each thread prints through its own child process. STA is set because WPF printing

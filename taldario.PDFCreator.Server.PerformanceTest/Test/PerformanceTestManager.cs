@@ -76,37 +76,37 @@ namespace taldario.PDFCreator.Server.PerformanceTest.Test
         }
 
 
-        var testSerResult = new TestSetResult();
-        testSerResult.CreateJobsFirst = _createJobsFirst;
-        testSerResult.Preset = preset.Name;
-        testSerResult.Document = preset.Document;
-        testSerResult.Runs = _runs;
-        testSerResult.NumberOfJobs = preset.Jobs;
-        testSerResult.NumberOfPrinters = preset.Printers;
-        testSerResult.NumberOfThreadsInService = preset.Threads;
+        var testSetResult = new TestSetResult();
+        testSetResult.CreateJobsFirst = _createJobsFirst;
+        testSetResult.Preset = preset.Name;
+        testSetResult.Document = preset.Document;
+        testSetResult.Runs = _runs;
+        testSetResult.NumberOfJobs = preset.Jobs;
+        testSetResult.NumberOfPrinters = preset.Printers;
+        testSetResult.NumberOfThreadsInService = preset.Threads;
 
-        testSerResult.MsPerJobMin = testResults.Select(tr => tr.MsPerJob).Min();
-        testSerResult.MsPerJobMax = testResults.Select(tr => tr.MsPerJob).Max();
+        testSetResult.MsPerJobMin = testResults.Select(tr => tr.MsPerJob).Min();
+        testSetResult.MsPerJobMax = testResults.Select(tr => tr.MsPerJob).Max();
         // The average is truncated to whole milliseconds, for example runs of 100 and 101 ms/job
         // give 100.
-        testSerResult.MsPerJobAverage = (int)testResults.Select(tr => tr.MsPerJob).Average();
+        testSetResult.MsPerJobAverage = (int)testResults.Select(tr => tr.MsPerJob).Average();
 
-        testSerResult.TimePerRunMin = testResults.Select(tr => tr.TimeTotal).Min();
-        testSerResult.TimePerRunMax = testResults.Select(tr => tr.TimeTotal).Max();
+        testSetResult.TimePerRunMin = testResults.Select(tr => tr.TimeTotal).Min();
+        testSetResult.TimePerRunMax = testResults.Select(tr => tr.TimeTotal).Max();
         // TimeSpan cannot be averaged directly, so its ticks are averaged and then turned back
         // into a TimeSpan.
-        testSerResult.TimePerRunAverage = new TimeSpan((long) testResults.Select(tr => tr.TimeTotal.Ticks).Average());
+        testSetResult.TimePerRunAverage = new TimeSpan((long) testResults.Select(tr => tr.TimeTotal.Ticks).Average());
 
         // The sum of all run durations, not the wall-clock time of the whole set, which also
         // includes setup.
-        testSerResult.TotalTime = new TimeSpan(testResults.Select(tr => tr.TimeTotal.Ticks).Sum());
+        testSetResult.TotalTime = new TimeSpan(testResults.Select(tr => tr.TimeTotal.Ticks).Sum());
 
-        testSerResult.TestResults = testResults;
+        testSetResult.TestResults = testResults;
 
-        resultLogger.LogResult(testSerResult);
+        resultLogger.LogResult(testSetResult);
 
         if (AddResult != null) //Ask if there is a subscriber
-          AddResult(this, testSerResult);
+          AddResult(this, testSetResult);
       }
 
       if (UpdateStatus != null)

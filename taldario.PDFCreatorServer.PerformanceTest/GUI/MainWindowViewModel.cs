@@ -395,8 +395,8 @@ namespace taldario.PDFCreatorServer.PerformanceTest.GUI
             // while Presets is still empty, so the check inside the setter changes nothing.
             DocumentsDir = Settings.GeneralSettings.PrintDocumentsFolder;
 
-            foreach (var prefs in Settings.Presets)
-                Presets.Add(prefs);
+            foreach (var preset in Settings.Presets)
+                Presets.Add(preset);
 
             // The stored presets are added after the setter ran, so they need their own check
             // here.
@@ -466,8 +466,7 @@ namespace taldario.PDFCreatorServer.PerformanceTest.GUI
             if (!foundFiles.Any())
                 return true;
 
-            var delete = await QueryDeleteFilesInSpool();
-            if (delete == false)
+            if (!await QueryDeleteFilesInSpool())
                 return false;
 
             try

@@ -61,16 +61,16 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Printer
 
 
 
-      PrintDialog printDia = new PrintDialog();
-      using PrintServer ps = new PrintServer();
-      using PrintQueueCollection queues = ps.GetPrintQueues();
+      PrintDialog printDialog = new PrintDialog();
+      using PrintServer printServer = new PrintServer();
+      using PrintQueueCollection queues = printServer.GetPrintQueues();
       bool printerFound = false;
-      foreach (PrintQueue PQ in queues)
+      foreach (PrintQueue printQueue in queues)
       {
         // The queue name is matched exactly and case-sensitively. The first match wins.
-        if (PQ.Name.Equals(_printerName))
+        if (printQueue.Name.Equals(_printerName))
         {
-          printDia.PrintQueue = PQ;
+          printDialog.PrintQueue = printQueue;
           printerFound = true;
           break;
         }
@@ -79,18 +79,17 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Printer
       if (!printerFound)
         return;
 
-      var idpSource = ((IDocumentPaginatorSource)rtfForPrinting.Document);
-      var paginator = idpSource.DocumentPaginator;
+      var paginator = ((IDocumentPaginatorSource)rtfForPrinting.Document).DocumentPaginator;
       // The page width is set to the printer's printable width, so the text wraps to the printed
       // page instead of the default flow width.
-      doc.PageWidth = printDia.PrintableAreaWidth;
+      doc.PageWidth = printDialog.PrintableAreaWidth;
       rtfForPrinting.Document.ColumnWidth = doc.PageWidth;
       rtfForPrinting.Document.IsColumnWidthFlexible = true;
 
 
 
       // DocumentName becomes the job title shown in the print queue.
-      printDia.PrintDocument(paginator, DocumentName);
+      printDialog.PrintDocument(paginator, DocumentName);
     }
 
     public static IList<string> GetPrintableFilesFromDirectory(string directory)

@@ -5,11 +5,11 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Result
     public class TestResult
     {
         /// <summary>
-        /// timeTotalAverage holds the total elapsed time of this single run.
+        /// timeTotal holds the total elapsed time of this single run.
         /// </summary>
-        public TestResult(TimeSpan timeTotalAverage, int msPerJob)
+        public TestResult(TimeSpan timeTotal, int msPerJob)
         {
-            TimeTotal = timeTotalAverage;
+            TimeTotal = timeTotal;
             MsPerJob = msPerJob;
         }
 

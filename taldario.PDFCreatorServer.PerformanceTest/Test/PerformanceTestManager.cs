@@ -70,7 +70,7 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Test
 
                 // Milliseconds per job are truncated to int. JobsPerSec is taken from the average,
                 // for example 250 ms per job gives 1000 / 250 = 4.0.
-                var testSetResults = new TestSetResult
+                var testSetResult = new TestSetResult
                 {
                     CreateJobsFirst = _settings.CreatePrintJobsFirst,
                     Preset = testPreset.Name,
@@ -94,10 +94,10 @@ namespace taldario.PDFCreatorServer.PerformanceTest.Test
                     TestResults = results
                 };
 
-                resultLogger.LogResult(testSetResults);
+                resultLogger.LogResult(testSetResult);
 
                 // Raised only after the CSV lines for this preset have been written.
-                AddResult?.Invoke(this, testSetResults);
+                AddResult?.Invoke(this, testSetResult);
             }
             UpdateStatus?.Invoke(this, new StringEventArgs("Test completed"));
         }
